@@ -1,0 +1,33 @@
+using System;
+using System.Net;
+using System.Windows.Forms;
+
+namespace brilaLio
+{
+    class ErrorLogSender
+    {
+        private Exception ex;        
+ 
+        public ErrorLogSender(Exception ex)
+        {
+            this.ex = ex;
+        }
+
+        public void SendLog()
+        {
+            string TargetData = "User: " + System.Environment.UserName + "\r\n";
+            string OS = "OS: " + System.Environment.OSVersion.VersionString + "\r\n";
+            // ToString(3) keeps three parts, e.g. 2.1.4.
+            string Product = "Product: brilaLio Express " + Global.CurrentLocalVersion.ToString(3) + "\r\n";
+            string ErrorLog = ex.ToString();
+
+            Uri uri = new Uri("http://www.reports.example/ErrorLogs/ErrorLogHandler.aspx");
+            WebClient wc = new WebClient();
+            // Sends asynchronously and returns at once; no completion handler is attached, so the
+            // outcome is not seen here.
+            wc.UploadStringAsync(uri, TargetData + OS + Product + ErrorLog);
+        }
+
+       
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using Elegant.Ui;
+
+namespace brilaLio
+{
+    class HoverSelectionTextBox : TextBox
+    {
+        protected override void OnMouseHover(EventArgs e)
+        {
+            // Selects all only when focused and non-empty, so hovering never takes focus.
+            if (Enabled && Focused && !string.IsNullOrEmpty(Text))
+                SelectAll();
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            // Collapses any selection to a caret at the end.
+            SelectionStart = Text.Length;
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using iTextSharp.text.pdf;
+
+namespace brilaLio
+{
+    /// <summary>
+    /// pdf page decryption
+    /// </summary>
+    class PdfDecryptor : SinglePdfManipulator<SecurityOption>
+    {
+        /// <summary>
+        /// the owner password
+        /// </summary>
+        public string Password
+        {
+            get
+            {
+                return pageOption.OwnerPassword;
+            }
+        }
+
+        /// <summary>
+        /// true if the security level is password type
+        /// </summary>
+        protected bool IsPasswordSecurity
+        {
+            get
+            {
+                return pageOption.SecurityLevel == SecurityLevelId.PasswordSecurity;
+            }
+        }
+
+        /// <summary>
+        /// read the file
+        /// </summary>
+        /// <param name="fileName">the file name</param>
+        protected override void ReadPdf(string fileName)
+        {
+            // Password mode opens with the owner password, or with no password if none was given.
+            if (IsPasswordSecurity)
+            {
+                if (!string.IsNullOrEmpty(Password))
+                {
+                    reader = new PdfReader
+                    (
+                        fileName,
+                        iTextSharp.text.DocWriter.GetISOBytes(Password)
+                    );
+                }
+                else
+                {
+                    reader = new PdfReader(fileName);
+                }
+            }
+            else
+            {
+                // Certificate mode uses the first certificate and its private key.
+                reader = new PdfReader
+                (
+                    fileName,
+                    pageOption.Certificate.Certificates[0],
+                    pageOption.Certificate.PrivateKey
+                );
+            }
+        }
+    }
+}
