@@ -54,6 +54,16 @@ namespace brilaLio.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap AccessControl {
+            get {
+                object obj = ResourceManager.GetObject("AccessControl", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap Action16 {
             get {
                 object obj = ResourceManager.GetObject("Action16", resourceCulture);
@@ -294,6 +304,25 @@ namespace brilaLio.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap BrowseImage16 {
+            get {
+                object obj = ResourceManager.GetObject("BrowseImage16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Built-in Images.
+        /// </summary>
+        internal static string BuiltInImagesCategory {
+            get {
+                return ResourceManager.GetString("BuiltInImagesCategory", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap Burst16 {
             get {
                 object obj = ResourceManager.GetObject("Burst16", resourceCulture);
@@ -322,11 +351,31 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap CenterImage {
+            get {
+                object obj = ResourceManager.GetObject("CenterImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Select the position from the given layouts, then click the grid square corresponding to your selection..
         /// </summary>
         internal static string CenterLayoutTip {
             get {
                 return ResourceManager.GetString("CenterLayoutTip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap CenterText {
+            get {
+                object obj = ResourceManager.GetObject("CenterText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -389,6 +438,26 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Cloudy {
+            get {
+                object obj = ResourceManager.GetObject("Cloudy", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ConfidentialWatermark {
+            get {
+                object obj = ResourceManager.GetObject("ConfidentialWatermark", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to - Conversion of {0} to {1} failed..
         /// </summary>
         internal static string ConversionFailed {
@@ -417,11 +486,31 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap CustomImage {
+            get {
+                object obj = ResourceManager.GetObject("CustomImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to - Specify the vertical and horizontal adjustment along with desired left/bottom margin, in the boxes provided..
         /// </summary>
         internal static string CustomLayoutTip {
             get {
                 return ResourceManager.GetString("CustomLayoutTip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap CustomText {
+            get {
+                object obj = ResourceManager.GetObject("CustomText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -669,6 +758,66 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap FitToScreenButtonDisabled {
+            get {
+                object obj = ResourceManager.GetObject("FitToScreenButtonDisabled", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap FitToScreenButtonHovered {
+            get {
+                object obj = ResourceManager.GetObject("FitToScreenButtonHovered", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap FitToScreenButtonNormal {
+            get {
+                object obj = ResourceManager.GetObject("FitToScreenButtonNormal", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap FitToScreenButtonPressed {
+            get {
+                object obj = ResourceManager.GetObject("FitToScreenButtonPressed", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap FontColor {
+            get {
+                object obj = ResourceManager.GetObject("FontColor", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap FontColor16 {
+            get {
+                object obj = ResourceManager.GetObject("FontColor16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Request form field values preservation.
         /// </summary>
         internal static string FormFilling {
@@ -798,6 +947,16 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ImagesGallery16 {
+            get {
+                object obj = ResourceManager.GetObject("ImagesGallery16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Use this Action to convert one or more than one image files to PDF. In case you need to convert a  single image file then first type the PDF file name in the Destination box, then use Add Images  to add images to the PDF document. you can also re-arrange the order of pages and re-position the Images using Move Up and Move Down options, whereas Export Settings lets you set the export Quality and PDF Size.  
         ///
         ///In case you need to perform this action on multiple image files at one go, you should be using the Multi Destination Tasks..
@@ -815,6 +974,17 @@ namespace brilaLio.Properties {
             get {
                 object obj = ResourceManager.GetObject("ImageWatermark16", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This Action allows you to stamp an image watermark on PDF files. Pick a built-in or recently used image in the Watermark Images Gallery, or browse an image file, then set its Scale, Layout, Opacity Level, Rotation and the pages to watermark. 
+        ///
+        ///Underlay puts the image beneath the page content, Overlay puts it on top. Click Preview to see the watermark on a page before running the Action..
+        /// </summary>
+        internal static string ImageWatermarkPageIntroInfo {
+            get {
+                return ResourceManager.GetString("ImageWatermarkPageIntroInfo", resourceCulture);
             }
         }
         
@@ -876,6 +1046,16 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Layout16 {
+            get {
+                object obj = ResourceManager.GetObject("Layout16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Login Failed.
         /// </summary>
         internal static string LoginFailed {
@@ -903,11 +1083,31 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap LowerLeftImage {
+            get {
+                object obj = ResourceManager.GetObject("LowerLeftImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to - Vertical alignment in the lower-left corner and Horizontal alignment in the left-middle position.
         /// </summary>
         internal static string LowerLeftLayoutTip {
             get {
                 return ResourceManager.GetString("LowerLeftLayoutTip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap LowerLeftText {
+            get {
+                object obj = ResourceManager.GetObject("LowerLeftText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -921,6 +1121,26 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap LowerLeftToUpperRightText {
+            get {
+                object obj = ResourceManager.GetObject("LowerLeftToUpperRightText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap LowerMiddleImage {
+            get {
+                object obj = ResourceManager.GetObject("LowerMiddleImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to - Vertical alignment in the lower-middle position and Horizontal alignment in the left-middle position.
         /// </summary>
         internal static string LowerMiddleLayoutTip {
@@ -930,11 +1150,41 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap LowerMiddleText {
+            get {
+                object obj = ResourceManager.GetObject("LowerMiddleText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap LowerRightImage {
+            get {
+                object obj = ResourceManager.GetObject("LowerRightImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to - Vertical alignment in the lower-right corner and Horizontal alignment in the left-middle position.
         /// </summary>
         internal static string LowerRightLayoutTip {
             get {
                 return ResourceManager.GetString("LowerRightLayoutTip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap LowerRightText {
+            get {
+                object obj = ResourceManager.GetObject("LowerRightText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -956,6 +1206,16 @@ namespace brilaLio.Properties {
         internal static string MergePageIntroInfo {
             get {
                 return ResourceManager.GetString("MergePageIntroInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Metadata16 {
+            get {
+                object obj = ResourceManager.GetObject("Metadata16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -985,6 +1245,46 @@ namespace brilaLio.Properties {
         internal static System.Drawing.Bitmap MoveUp16 {
             get {
                 object obj = ResourceManager.GetObject("MoveUp16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap NextButtonDisabled {
+            get {
+                object obj = ResourceManager.GetObject("NextButtonDisabled", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap NextButtonHovered {
+            get {
+                object obj = ResourceManager.GetObject("NextButtonHovered", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap NextButtonNormal {
+            get {
+                object obj = ResourceManager.GetObject("NextButtonNormal", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap NextButtonPressed {
+            get {
+                object obj = ResourceManager.GetObject("NextButtonPressed", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -1142,6 +1442,66 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Preview {
+            get {
+                object obj = ResourceManager.GetObject("Preview", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Preview16 {
+            get {
+                object obj = ResourceManager.GetObject("Preview16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PreviousButtonDisabled {
+            get {
+                object obj = ResourceManager.GetObject("PreviousButtonDisabled", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PreviousButtonHovered {
+            get {
+                object obj = ResourceManager.GetObject("PreviousButtonHovered", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PreviousButtonNormal {
+            get {
+                object obj = ResourceManager.GetObject("PreviousButtonNormal", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PreviousButtonPressed {
+            get {
+                object obj = ResourceManager.GetObject("PreviousButtonPressed", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Recent Documents.
         /// </summary>
         internal static string RecentDocuments {
@@ -1230,6 +1590,16 @@ namespace brilaLio.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap Scale {
+            get {
+                object obj = ResourceManager.GetObject("Scale", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap Search {
             get {
                 object obj = ResourceManager.GetObject("Search", resourceCulture);
@@ -1243,6 +1613,16 @@ namespace brilaLio.Properties {
         internal static string Secured {
             get {
                 return ResourceManager.GetString("Secured", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap SelectServiceFolder {
+            get {
+                object obj = ResourceManager.GetObject("SelectServiceFolder", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1282,6 +1662,16 @@ namespace brilaLio.Properties {
         internal static System.Drawing.Bitmap Sign {
             get {
                 object obj = ResourceManager.GetObject("Sign", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Sign16 {
+            get {
+                object obj = ResourceManager.GetObject("Sign16", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -1430,6 +1820,38 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Text16 {
+            get {
+                object obj = ResourceManager.GetObject("Text16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This Action allows you to convert text files to PDF. Add the text files, set the output folder, then choose the Page Format, Font, Font Size, Font Color and Font Embedding used to lay out the text. 
+        ///
+        ///Each text file becomes one PDF document in the output folder..
+        /// </summary>
+        internal static string TextToPdfPageIntroInfo {
+            get {
+                return ResourceManager.GetString("TextToPdfPageIntroInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This Action allows you to stamp a text watermark on PDF files. Type the Watermark Text, then set its Font, Font Size, Font Color, Layout, Opacity Level, Rotation and the pages to watermark. 
+        ///
+        ///Underlay puts the text beneath the page content, Overlay puts it on top. Click Preview to see the watermark on a page before running the Action..
+        /// </summary>
+        internal static string TextWatermarkPageIntroInfo {
+            get {
+                return ResourceManager.GetString("TextWatermarkPageIntroInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Target path of the file.
         /// </summary>
         internal static string ToColumnDescription {
@@ -1444,6 +1866,16 @@ namespace brilaLio.Properties {
         internal static string ToColumnName {
             get {
                 return ResourceManager.GetString("ToColumnName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap TopSecretWatermark {
+            get {
+                object obj = ResourceManager.GetObject("TopSecretWatermark", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1587,11 +2019,42 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to This Action allows you to upload PDF files to a cloud service. Choose the Service from the gallery, enter your user name and password, then click Select Folder to pick the folder on the service that receives your documents. 
+        ///
+        ///Click Goto Service to open the service in your browser..
+        /// </summary>
+        internal static string UploadPageIntroInfo {
+            get {
+                return ResourceManager.GetString("UploadPageIntroInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UpperLeftImage {
+            get {
+                object obj = ResourceManager.GetObject("UpperLeftImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to - Vertical alignment in the upper-left corner and Horizontal alignment in the left-middle position.
         /// </summary>
         internal static string UpperLeftLayoutTip {
             get {
                 return ResourceManager.GetString("UpperLeftLayoutTip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UpperLeftText {
+            get {
+                object obj = ResourceManager.GetObject("UpperLeftText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1605,6 +2068,26 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UpperLeftToLowerRightText {
+            get {
+                object obj = ResourceManager.GetObject("UpperLeftToLowerRightText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UpperMiddleImage {
+            get {
+                object obj = ResourceManager.GetObject("UpperMiddleImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to - Vertical alignment in the upper-middle position and Horizontal alignment in the left-middle position.
         /// </summary>
         internal static string UpperMiddleLayoutTip {
@@ -1614,11 +2097,51 @@ namespace brilaLio.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UpperMiddleText {
+            get {
+                object obj = ResourceManager.GetObject("UpperMiddleText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UpperRightImage {
+            get {
+                object obj = ResourceManager.GetObject("UpperRightImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to - Vertical alignment in the upper-right corner and Horizontal alignment in the left-middle position.
         /// </summary>
         internal static string UpperRightLayoutTip {
             get {
                 return ResourceManager.GetString("UpperRightLayoutTip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UpperRightText {
+            get {
+                object obj = ResourceManager.GetObject("UpperRightText", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UrgentWatermark {
+            get {
+                object obj = ResourceManager.GetObject("UrgentWatermark", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1637,6 +2160,86 @@ namespace brilaLio.Properties {
         internal static string WmfFormat {
             get {
                 return ResourceManager.GetString("WmfFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomInButtonDisabled {
+            get {
+                object obj = ResourceManager.GetObject("ZoomInButtonDisabled", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomInButtonHovered {
+            get {
+                object obj = ResourceManager.GetObject("ZoomInButtonHovered", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomInButtonNormal {
+            get {
+                object obj = ResourceManager.GetObject("ZoomInButtonNormal", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomInButtonPressed {
+            get {
+                object obj = ResourceManager.GetObject("ZoomInButtonPressed", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomOutButtonDisabled {
+            get {
+                object obj = ResourceManager.GetObject("ZoomOutButtonDisabled", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomOutButtonHovered {
+            get {
+                object obj = ResourceManager.GetObject("ZoomOutButtonHovered", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomOutButtonNormal {
+            get {
+                object obj = ResourceManager.GetObject("ZoomOutButtonNormal", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomOutButtonPressed {
+            get {
+                object obj = ResourceManager.GetObject("ZoomOutButtonPressed", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
     }
