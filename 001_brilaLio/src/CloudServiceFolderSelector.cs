@@ -157,6 +157,20 @@ namespace brilaLio
 		}
 		
 		/// <summary>
+		/// The worker's body: makes the folder named in the search box when asked, reads the
+		/// folders from the service again, and fills the list on the control's thread.
+		/// </summary>
+		void FolderLoader_DoWork(object sender, System.ComponentModel.Custom.Generic.DoWorkEventArgs<bool> e)
+		{
+			if (e.Argument)
+				Service.MakeNewFolder((string)this.Invoke(new Func<string>(() => SearchText)));
+
+			Service.ReloadFolders();
+			object[] folders = Service.Folders;
+			this.Invoke(new MethodInvoker(() => folderList.SetObjects(folders)));
+		}
+
+		/// <summary>
 		/// This restarts the worker for a pending request. When none is left, it restores the
 		/// controls on the control's thread through Invoke.
 		/// </summary>

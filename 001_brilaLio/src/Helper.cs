@@ -841,6 +841,40 @@ namespace brilaLio
             screenTip.Show();
         }
 
+        /// <summary>
+        /// The first style the family has, in the order regular, bold, italic, bold italic.
+        /// </summary>
+        public static PdfSharp.Drawing.XFontStyleEx GetAvailableFontStyle(FontFamily family)
+        {
+            foreach (FontStyle style in new[] { FontStyle.Regular, FontStyle.Bold, FontStyle.Italic, FontStyle.Bold | FontStyle.Italic })
+            {
+                if (family.IsStyleAvailable(style))
+                    return (PdfSharp.Drawing.XFontStyleEx)style;
+            }
+            return PdfSharp.Drawing.XFontStyleEx.Regular;
+        }
+
+        /// <summary>
+        /// Colours are stored as "#RRGGBB" or, with their alpha, "#AARRGGBB".
+        /// </summary>
+        public static string RGBToString(uint r, uint g, uint b)
+        {
+            return string.Format("#{0:X2}{1:X2}{2:X2}", r, g, b);
+        }
+
+        public static string XColorToString(PdfSharp.Drawing.XColor color)
+        {
+            return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", (int)Math.Round(color.A * 255), color.R, color.G, color.B);
+        }
+
+        public static PdfSharp.Drawing.XColor StringToXColor(string text)
+        {
+            uint argb = Convert.ToUInt32(text.TrimStart('#'), 16);
+            if (text.TrimStart('#').Length <= 6)
+                argb |= 0xFF000000;
+            return PdfSharp.Drawing.XColor.FromArgb((int)argb);
+        }
+
         public static void BuyNow()
         {
             try

@@ -1405,9 +1405,8 @@ namespace brilaLio
         {
             if (this.InvokeRequired)
             {
-                // The marshaled call passes "brilaLio" as a title, which differs from the direct call.
-                // The three array items must match the NotifierWithEvent parameters in order.
-                object[] objects = { "brilaLio", text, messageClickEventCallback };
+                // The array items must match the NotifierWithEvent parameters in order.
+                object[] objects = { text, messageClickEventCallback };
                 this.Invoke(new NotifierWithEvent(Helper.ShowNotification),
                             objects);
             }

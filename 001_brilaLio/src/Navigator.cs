@@ -25,9 +25,9 @@ namespace brilaLio
             PdfPCell cell = new PdfPCell(phrase);
             cell.FixedHeight = cellHeight;
             cell.BorderWidth = 1;
-            cell.BorderColor = Color.RED;
+            cell.BorderColor = BaseColor.Red;
             cell.UseBorderPadding = true;
-            cell.BackgroundColor = Color.BLUE;
+            cell.BackgroundColor = BaseColor.Blue;
 
             //make the text center at the cell
             cell.UseBorderPadding = true;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Net;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 namespace brilaLio
 {
@@ -54,7 +54,7 @@ namespace brilaLio
         public PageFormat PageFormat;
         public string FontName;
         public Unit FontSize;
-        public MigraDoc.DocumentObjectModel.Color FontColor;
+        public MigraDocCore.DocumentObjectModel.Color FontColor;
         public PdfFontEmbedding FontEmbedding;
     }
 

@@ -21,17 +21,17 @@ namespace brilaLio
                 "GrabbedAttachmentsFrom" + fileName + Helper.TimeStamp);
 
             PdfDictionary catalog = reader.Catalog;
-            PdfDictionary names = (PdfDictionary)PdfReader.GetPdfObject(catalog.Get(PdfName.NAMES));
+            PdfDictionary names = (PdfDictionary)PdfReader.GetPdfObject(catalog.Get(PdfName.Names));
 
             // A document without a Names or EmbeddedFiles entry skips straight to the page
             // annotations.
             if (names != null)
             {
-                PdfDictionary files = (PdfDictionary)PdfReader.GetPdfObject(names.Get(PdfName.EMBEDDEDFILES));
+                PdfDictionary files = (PdfDictionary)PdfReader.GetPdfObject(names.Get(PdfName.Embeddedfiles));
 
                 if (files != null)
                 {
-                    System.Collections.Hashtable fileTree = PdfNameTree.ReadTree(files);
+                    var fileTree = PdfNameTree.ReadTree(files);
 
                     //extract the attached files
                     foreach (PdfObject obj in fileTree.Values)
@@ -55,7 +55,7 @@ namespace brilaLio
             // Page numbers in PdfReader are 1-based.
             for (int i = 1; i <= reader.NumberOfPages; ++i)
             {
-                PdfArray annots = (PdfArray)PdfReader.GetPdfObject(reader.GetPageN(i).Get(PdfName.ANNOTS));
+                PdfArray annots = (PdfArray)PdfReader.GetPdfObject(reader.GetPageN(i).Get(PdfName.Annots));
 
                 if (annots != null)
                 {
@@ -69,16 +69,16 @@ namespace brilaLio
                                 continue;
 
                             PdfName subType
-                                = (PdfName)PdfReader.GetPdfObject(annot.Get(PdfName.SUBTYPE));
+                                = (PdfName)PdfReader.GetPdfObject(annot.Get(PdfName.Subtype));
 
                             // Only file-attachment annotations are unpacked; links, notes and
                             // others are skipped.
-                            if (!PdfName.FILEATTACHMENT.Equals(subType))
+                            if (!PdfName.Fileattachment.Equals(subType))
                                 continue;
 
                             // fetch file specification dictionary
                             PdfDictionary fileSpec
-                                = (PdfDictionary)PdfReader.GetPdfObject(annot.Get(PdfName.FS));
+                                = (PdfDictionary)PdfReader.GetPdfObject(annot.Get(PdfName.Fs));
 
                             SharpHelper.UnpackFile(reader, fileSpec, folderName);
                         }

@@ -43,7 +43,7 @@ namespace brilaLio
                     reader = new PdfReader
                     (
                         fileName,
-                        iTextSharp.text.DocWriter.GetISOBytes(Password)
+                        iTextSharp.text.DocWriter.GetIsoBytes(Password)
                     );
                 }
                 else

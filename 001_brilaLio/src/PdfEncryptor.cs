@@ -30,7 +30,7 @@ namespace brilaLio
                 reader = new PdfReader
                 (
                     fileName,
-                    iTextSharp.text.DocWriter.GetISOBytes(pageOption.OwnerPassword)
+                    iTextSharp.text.DocWriter.GetIsoBytes(pageOption.OwnerPassword)
                 );
             }
             else

@@ -48,7 +48,7 @@ namespace brilaLio
 				if(pageOption.Bookmark)
 				{
 					Hashtable namedDestinations = PdfPageRearranger.GetNamedDestinations(reader);
-					ArrayList rearrangedBookmarks = PdfPageRearranger.ProcessBookmarks(SimpleBookmark.GetBookmark(reader),
+					ArrayList rearrangedBookmarks = PdfPageRearranger.ProcessBookmarks(SharpHelper.ToArrayList(SimpleBookmark.GetBookmark(reader)),
 						namedDestinations,
 						workItem.From,
 						workItem.To,
@@ -82,7 +82,7 @@ namespace brilaLio
 		{
 			if(copyCat != null && bookmarks != null && bookmarks.Count > 0)
 			{
-				copyCat.Outlines = bookmarks;
+				copyCat.Outlines = SharpHelper.ToOutlines(bookmarks);
 			}
 			// An output with no pages cannot be closed as a valid PDF, so a one-page notice is
 			// written instead and the copy objects are dropped.

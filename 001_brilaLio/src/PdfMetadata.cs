@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.util;
 using System.IO;
 
 using iTextSharp.text.xml.xmp;
@@ -13,7 +14,7 @@ namespace brilaLio
         /// Keys are the document info entry names; the same table is handed to the stamper as
         /// MoreInfo and to the XMP writer.
         /// </summary>
-        private Hashtable info = new Hashtable();
+        private NullValueDictionary<string, string> info = new NullValueDictionary<string, string>();
 
         public String Author
         {
@@ -89,7 +90,7 @@ namespace brilaLio
             }
         }
 
-        public Hashtable Data
+        public INullValueDictionary<string, string> Data
         {
             get
             {

@@ -69,8 +69,8 @@ namespace brilaLio
 		}
 		public static Hashtable GetNamedDestinations(PdfReader reader)
 		{
-			Hashtable destinations = SimpleNamedDestination.GetNamedDestination(reader,false);
-			Hashtable _names = SimpleNamedDestination.GetNamedDestination(reader,true);
+			Hashtable destinations = new Hashtable((IDictionary)SimpleNamedDestination.GetNamedDestination(reader,false));
+			Hashtable _names = new Hashtable((IDictionary)SimpleNamedDestination.GetNamedDestination(reader,true));
 			foreach(DictionaryEntry de in _names)
 			{
 				// Add throws if the same name shows up in both lookups.

@@ -21,7 +21,7 @@ namespace brilaLio
 
             // The Windows certificate filter is chosen, and the same certificate supplies both the
             // private key and the chain.
-            sap.SetCrypto(pageOption.Certificate.PrivateKey, pageOption.Certificate.Certificates, null, PdfSignatureAppearance.WINCER_SIGNED);
+            sap.SetCrypto(pageOption.Certificate.PrivateKey, pageOption.Certificate.Certificates, null, PdfSignatureAppearance.WincerSigned);
 
             sap.Reason = pageOption.Reason;
             sap.Contact = pageOption.Contact;

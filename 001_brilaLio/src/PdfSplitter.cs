@@ -62,12 +62,12 @@ namespace brilaLio
 					Hashtable namedDestinations = PdfPageRearranger.GetNamedDestinations(reader);
 
 					// This manages all the bookmark operation for each splitted file
-					ArrayList newOutlines = PdfPageRearranger.ProcessBookmarks(SimpleBookmark.GetBookmark(reader), 
+					ArrayList newOutlines = PdfPageRearranger.ProcessBookmarks(SharpHelper.ToArrayList(SimpleBookmark.GetBookmark(reader)), 
 						namedDestinations, workItem.From, workItem.To, reader.NumberOfPages, 1 - workItem.From);
 
 					// Keep the copy's default outline when no bookmark falls inside the range.
 					if (newOutlines != null) {
-						copy.Outlines = newOutlines;
+						copy.Outlines = SharpHelper.ToOutlines(newOutlines);
 					}
 				}
 

@@ -38,7 +38,8 @@ namespace brilaLio
 		private void ProcessCert()
 		{
 			string alias = null;
-			Pkcs12Store pk12 = new Pkcs12Store(input, password.ToCharArray());
+			Pkcs12Store pk12 = new Pkcs12StoreBuilder().Build();
+			pk12.Load(input, password.ToCharArray());
 			foreach(object obj in pk12.Aliases)
 			{
 				alias = (string)obj;

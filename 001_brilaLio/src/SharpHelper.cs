@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.util;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using iTextSharp.text.xml.xmp;
+using PdfSharp.Drawing;
 
 namespace brilaLio
 {
@@ -109,6 +112,39 @@ namespace brilaLio
 			return bookmark;
 		}
 		/// <summary>
+		/// SimpleBookmark gives and takes outlines as lists of generic maps; the page rearranger
+		/// works on ArrayList and Hashtable, so bookmarks are turned into those and back, with
+		/// their "Kids" lists turned the same way.
+		/// </summary>
+		public static ArrayList ToArrayList(IList<INullValueDictionary<string,object>> outlines)
+		{
+			if(outlines == null)
+				return null;
+			ArrayList bookmarks = new ArrayList();
+			foreach(INullValueDictionary<string,object> map in outlines)
+			{
+				Hashtable bookmark = new Hashtable();
+				foreach(KeyValuePair<string,object> entry in map)
+					bookmark[entry.Key] = entry.Key == "Kids" ? ToArrayList((IList<INullValueDictionary<string,object>>)entry.Value) : entry.Value;
+				bookmarks.Add(bookmark);
+			}
+			return bookmarks;
+		}
+		public static IList<INullValueDictionary<string,object>> ToOutlines(ArrayList bookmarks)
+		{
+			if(bookmarks == null)
+				return null;
+			List<INullValueDictionary<string,object>> outlines = new List<INullValueDictionary<string,object>>();
+			foreach(Hashtable bookmark in bookmarks)
+			{
+				NullValueDictionary<string,object> map = new NullValueDictionary<string,object>();
+				foreach(DictionaryEntry entry in bookmark)
+					map[(string)entry.Key] = "Kids".Equals(entry.Key) ? ToOutlines((ArrayList)entry.Value) : entry.Value;
+				outlines.Add(map);
+			}
+			return outlines;
+		}
+		/// <summary>
 		/// Returns 0 for any file that cannot be opened or parsed, so 0 means either empty or
 		/// unreadable.
 		/// </summary>
@@ -146,7 +182,7 @@ namespace brilaLio
 			if(fileSpec == null)
 				return;
 			PdfName type = (PdfName)PdfReader.GetPdfObject(fileSpec.Get(PdfName.TYPE));
-			if(!PdfName.F.Equals(type) && !PdfName.FILESPEC.Equals(type))
+			if(!PdfName.F.Equals(type) && !PdfName.Filespec.Equals(type))
 				return;
 			PdfDictionary refs = (PdfDictionary)PdfReader.GetPdfObject(fileSpec.Get(PdfName.EF));
 			if(refs == null)
@@ -179,16 +215,16 @@ namespace brilaLio
 		public static void RemoveAttachments(PdfReader reader)
 		{
 			PdfDictionary catalog = reader.Catalog;
-			PdfDictionary embFiles = (PdfDictionary)PdfReader.GetPdfObject(catalog.Get(PdfName.NAMES));
+			PdfDictionary embFiles = (PdfDictionary)PdfReader.GetPdfObject(catalog.Get(PdfName.Names));
 
 			if(embFiles != null)
 			{
-				PdfDictionary nameTree = (PdfDictionary)PdfReader.GetPdfObject(embFiles.Get(PdfName.EMBEDDEDFILES));
+				PdfDictionary nameTree = (PdfDictionary)PdfReader.GetPdfObject(embFiles.Get(PdfName.Embeddedfiles));
 				if(nameTree != null)
 				{
 					// The keys are copied first because removing entries while enumerating the
 					// dictionary's own key collection would invalidate the enumeration.
-					foreach(PdfName embFileName in new ArrayList(nameTree.Keys))
+					foreach(PdfName embFileName in new List<PdfName>(nameTree.Keys))
 					{
 						nameTree.Remove(embFileName);
 					}
@@ -198,7 +234,7 @@ namespace brilaLio
 
 			for(int pageNo = 1; pageNo <= reader.NumberOfPages; pageNo++)
 			{
-				PdfArray annotations = (PdfArray)PdfReader.GetPdfObject(reader.GetPageN(pageNo).Get(PdfName.ANNOTS));
+				PdfArray annotations = (PdfArray)PdfReader.GetPdfObject(reader.GetPageN(pageNo).Get(PdfName.Annots));
 				if(annotations != null)
 				{
 					// Errors on a single annotation are swallowed so one malformed entry does not
@@ -212,7 +248,7 @@ namespace brilaLio
 							{
 								continue;
 							}
-							annotationDict.Remove(PdfName.FILEATTACHMENT);
+							annotationDict.Remove(PdfName.Fileattachment);
 						}
 						catch
 						{
@@ -231,7 +267,7 @@ namespace brilaLio
 		public static void RemoveDigitalSignature(PdfStamper stamper)
 		{
 			AcroFields acroFields = stamper.AcroFields;
-			ArrayList signatures = acroFields.GetSignatureNames();
+			IList<string> signatures = acroFields.GetSignatureNames();
 			foreach(string signatureField in signatures)
 				acroFields.RemoveField(signatureField);
 		}
@@ -254,6 +290,55 @@ namespace brilaLio
 			for (int i=1; i<=pages; i++)
 				af.RemoveFieldsFromPage(i);
 
+		}
+		/// <summary>
+		/// The visible box of a page (its crop box), turned as the page is shown, so a rotated
+		/// page gives its width and height swapped.
+		/// </summary>
+		public static Rectangle GetActualPageSize(PdfReader reader,int pageNo)
+		{
+			Rectangle box = reader.GetCropBox(pageNo);
+			if(reader.GetPageRotation(pageNo) % 180 != 0)
+				box = box.Rotate();
+			return box;
+		}
+		/// <summary>
+		/// Draws the text with its font and colour, its top-left corner at the origin.
+		/// </summary>
+		public static void DrawTextToXGraphics(XGraphics gfx,Text text)
+		{
+			gfx.DrawString(text.String,text.Font,new XSolidBrush(text.Color),0,0,XStringFormats.TopLeft);
+		}
+		/// <summary>
+		/// Draws the text on a preview page where the layout places it.
+		/// </summary>
+		public static void AddTextToXGraphics(XGraphics gfx,Text text,SellanexLayout layout)
+		{
+			XGraphicsState state = gfx.Save();
+			gfx.MultiplyTransform(layout.PerformLayoutOnPreviewPage(ToSizeF(gfx.PageSize),ToSizeF(text.Size)));
+			DrawTextToXGraphics(gfx,text);
+			gfx.Restore(state);
+		}
+		/// <summary>
+		/// Draws the image on a preview page where the layout places it.
+		/// </summary>
+		public static void AddImageToXGraphics(XGraphics gfx,XImage image,SellanexLayout layout)
+		{
+			XGraphicsState state = gfx.Save();
+			gfx.MultiplyTransform(layout.PerformLayoutOnPreviewPage(ToSizeF(gfx.PageSize),ToSizeF(image.Size)));
+			gfx.DrawImage(image,0,0);
+			gfx.Restore(state);
+		}
+		public static System.Drawing.SizeF ToSizeF(XSize size)
+		{
+			return new System.Drawing.SizeF((float)size.Width,(float)size.Height);
+		}
+		/// <summary>
+		/// Frees what the last preview render left behind.
+		/// </summary>
+		public static void OptimizeMemoryUsage()
+		{
+			Helper.CollectGarbage();
 		}
 		public static void RemoveAnnotations(PdfReader reader)
 		{

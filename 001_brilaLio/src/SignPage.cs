@@ -1,7 +1,6 @@
 using Elegant.Ui;
 using System.Xml;
 using brilaLio.Properties;
-using Main;
 using TextBox = Elegant.Ui.TextBox;
 
 namespace brilaLio {

@@ -68,7 +68,7 @@ namespace brilaLio
         /// </summary>
         protected virtual void ClosePdf()
         {
-            SharpHelper.ClosePdf(reader);
+            SharpHelper.ClosePdf(reader, null);
         }
 
         /// <summary>

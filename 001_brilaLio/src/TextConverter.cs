@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 
 namespace brilaLio
 {

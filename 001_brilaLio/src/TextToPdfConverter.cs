@@ -1,6 +1,6 @@
 using System;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.Rendering;
 using PdfSharp.Pdf;
 using System.Text.RegularExpressions;
 
@@ -94,13 +94,14 @@ namespace brilaLio
 			Embedding=DefaultPdfFontEmbedding;
 		}
 
-		public PdfDocument Convert()
+		public PdfSharpCore.Pdf.PdfDocument Convert()
 		{
 			Document document=CreateDocument();
 			
-			// The Unicode and Embedding values are read only at this point, so changing them after
-			// Convert has no effect on the PDF already made.
-			PdfDocumentRenderer renderer = new PdfDocumentRenderer(Unicode, Embedding); 
+			// The Unicode value is read only at this point, so changing it after Convert has no
+			// effect on the PDF already made. MigraDocCore's renderer always embeds font subsets,
+			// so Embedding doesn't reach it.
+			PdfDocumentRenderer renderer = new PdfDocumentRenderer(Unicode); 
 
 			renderer.Document=document;
             renderer.RenderDocument();
@@ -137,9 +138,9 @@ namespace brilaLio
 			// Get the predefined style Normal.
 			Style style = document.Styles["Normal"];
 			
-			// A font name that MigraDoc reports as missing falls back to the default font
-			// silently, with no error.
-			if(MigraDoc.DocumentObjectModel.Font.Exists(FontName))
+			// A font name that the machine lacks falls back to the default font silently, with
+			// no error.
+			if(Array.Exists(new System.Drawing.Text.InstalledFontCollection().Families, family => family.Name == FontName))
 			{
 				style.Font.Name = FontName;
 			}

@@ -6,8 +6,8 @@ using System.Xml;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.Rendering;
 using PdfSharp.Pdf;
 using PdfSharp.Drawing;
 using System.IO;
@@ -90,12 +90,12 @@ namespace brilaLio
             }
         }
 
-        MigraDoc.DocumentObjectModel.PageFormat Format
+        MigraDocCore.DocumentObjectModel.PageFormat Format
         {
             get
             {
                 // Throws if nothing is selected, because the unboxing cast needs an enum value.
-                return (MigraDoc.DocumentObjectModel.PageFormat)PageFormat.SelectedItem;
+                return (MigraDocCore.DocumentObjectModel.PageFormat)PageFormat.SelectedItem;
             }
             set
             {
@@ -113,7 +113,7 @@ namespace brilaLio
         }
         public override FileFormat SourceFormat
         {
-            get { return FileFormat.TxtFiles; }
+            get { return FileFormat.PlainTextFormat; }
         }
 
         public override bool ActionClipEnabled
@@ -153,14 +153,14 @@ namespace brilaLio
         /// Refreshes both colour fields first. A hovered colour wins; Empty means nothing is
         /// hovered, so the selected colour is used. Alpha is dropped.
         /// </summary>
-        MigraDoc.DocumentObjectModel.Color TextFontColor
+        MigraDocCore.DocumentObjectModel.Color TextFontColor
         {
             get
             {
                 UpdateFontColor();
 
                 System.Drawing.Color c = hoverColor == System.Drawing.Color.Empty ? selectedColor : hoverColor ;
-                return new MigraDoc.DocumentObjectModel.Color(c.R, c.G, c.B);
+                return new MigraDocCore.DocumentObjectModel.Color(c.R, c.G, c.B);
             }
         }
 
@@ -349,7 +349,7 @@ namespace brilaLio
             // Written with the current culture, matching the culture-dependent parse in
             // TextFontSize.
             formatInfoNode.SetAttribute(fontSizeAttr, TextFontSize.ToString());
-            MigraDoc.DocumentObjectModel.Color c = TextFontColor;
+            MigraDocCore.DocumentObjectModel.Color c = TextFontColor;
             formatInfoNode.SetAttribute(fontColorAttr, Helper.RGBToString(c.R, c.G, c.B));
             // Throws NullReferenceException if no embedding option is selected.
             formatInfoNode.SetAttribute(fontEmbeddingOptionAttr, FontEmbedding.SelectedItem.ToString());

@@ -101,7 +101,7 @@ namespace brilaLio
                 text.Color = fontColor;
                 System.Drawing.FontFamily family = WatermarkFontFamily;
                 float size = WatermarkFontSize;
-                XFontStyle style = Helper.GetAvailableFontStyle(family);
+                XFontStyleEx style = Helper.GetAvailableFontStyle(family);
                 PdfFontEmbedding embedding = (PdfFontEmbedding)FontEmbedding.SelectedItem;
                 XPdfFontOptions options = new XPdfFontOptions(embedding);
                 XFont font = null;

@@ -60,17 +60,18 @@ namespace brilaLio
                 // 5, 4 and 3.
                 for (int RealPageNumber = from - step; RealPageNumber != to; RealPageNumber += step)
                 {
-                    // The Content level draws above the page content; any other level draws
+                    // The Overlay level draws above the page content; any other level draws
                     // beneath it.
-                    PdfContentByte cb = ((Layout.EmbeddingLevel == LayoutType.Content) ? stamper.GetOverContent(RealPageNumber + step) : stamper.GetUnderContent(RealPageNumber + step));
+                    PdfContentByte cb = ((Layout.EmbeddingLevel == WatermarkEmbeddingLevel.Overlay) ? stamper.GetOverContent(RealPageNumber + step) : stamper.GetUnderContent(RealPageNumber + step));
 
                     iTextSharp.text.Rectangle actualPageSize = SharpHelper.GetActualPageSize(stamper.Reader, RealPageNumber + step);
 
                     // The layout is worked out for each page from that page's own size, so pages
                     // of mixed sizes each get their own placement.
-                    Matrix transform = Layout.PerformLayoutOnPdfPage(actualPageSize, ElementSize.ToSizeF());
+                    Matrix transform = Layout.PerformLayoutOnPdfPage(actualPageSize, SharpHelper.ToSizeF(ElementSize));
 
-                    cb.Transform(transform);
+                    float[] m = transform.Elements;
+                    cb.ConcatCtm(m[0], m[1], m[2], m[3], m[4], m[5]);
                     cb.AddTemplate(importedPage, 0, 0);
                 }
             }

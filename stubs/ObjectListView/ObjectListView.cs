@@ -15,15 +15,14 @@ namespace BrightIdeasSoftware
         IEnumerable objects;
         string emptyListMsg;
         Font emptyListMsgFont;
-        bool selectionChangePending;
-        readonly Label emptyLabel = new Label { AutoSize = true, Visible = false, ForeColor = SystemColors.GrayText };
+        bool selectionChangePending, liftPending, lifting;
+        readonly Label emptyLabel = new Label { AutoSize = true, ForeColor = SystemColors.GrayText };
 
         public ObjectListView()
         {
             AllColumns = new List<OLVColumn>();
             OverlayImage = new ImageOverlay();
             OverlayText = new TextOverlay();
-            Controls.Add(emptyLabel);
         }
 
         public List<OLVColumn> AllColumns { get; private set; }
@@ -77,8 +76,9 @@ namespace BrightIdeasSoftware
             BeginUpdate();
             Items.Clear();
             Groups.Clear();
-            if (ShowGroups)
-                Groups.AddRange(MakeGroups(items));
+            var first = Columns.Count > 0 ? Columns[0] as OLVColumn : null;
+            if (ShowGroups && first != null)
+                Groups.AddRange(MakeGroups(first, items));
             Items.AddRange(items.ToArray());
             foreach (ListViewItem item in items)
                 if (selected.Contains(item.Tag))
@@ -92,14 +92,16 @@ namespace BrightIdeasSoftware
             get { return SelectedItems.Count > 0 ? SelectedItems[0].Tag : null; }
             set
             {
+                ListViewItem match = null;
                 foreach (ListViewItem item in Items)
+                    if (match == null && value != null && value.Equals(item.Tag))
+                        match = item;
+                foreach (ListViewItem item in Items)
+                    item.Selected = item == match;
+                if (match != null)
                 {
-                    item.Selected = value != null && value.Equals(item.Tag) && !(SelectedItems.Count > 0 && !MultiSelect && !item.Selected && SelectedItems[0] != item && value.Equals(SelectedItems[0].Tag));
-                    if (item.Selected)
-                    {
-                        item.Focused = true;
-                        item.EnsureVisible();
-                    }
+                    match.Focused = true;
+                    match.EnsureVisible();
                 }
             }
         }
@@ -154,14 +156,13 @@ namespace BrightIdeasSoftware
         }
 
         // Groups the items by the first column's group key, ordered by key.
-        ListViewGroup[] MakeGroups(List<ListViewItem> items)
+        ListViewGroup[] MakeGroups(OLVColumn first, List<ListViewItem> items)
         {
-            var first = Columns.Count > 0 ? Columns[0] as OLVColumn : null;
             var keys = new List<object>();
             var members = new Dictionary<object, List<ListViewItem>>();
             foreach (ListViewItem item in items)
             {
-                object key = first == null ? null : first.GetGroupKey(item.Tag);
+                object key = first.GetGroupKey(item.Tag);
                 object slot = key ?? DBNull.Value;
                 if (!members.ContainsKey(slot))
                 {
@@ -187,11 +188,15 @@ namespace BrightIdeasSoftware
             return groups.ToArray();
         }
 
+        // The empty-list message is a label on the list, there only while the list is empty.
         void UpdateEmptyMessage()
         {
             emptyLabel.Text = emptyListMsg;
             emptyLabel.Font = emptyListMsgFont ?? Font;
-            emptyLabel.Visible = Items.Count == 0 && !string.IsNullOrEmpty(emptyListMsg);
+            if (Items.Count > 0 || string.IsNullOrEmpty(emptyListMsg))
+                Controls.Remove(emptyLabel);
+            else if (!Controls.Contains(emptyLabel))
+                Controls.Add(emptyLabel);
             PlaceEmptyMessage();
         }
 
@@ -199,7 +204,27 @@ namespace BrightIdeasSoftware
         {
             emptyLabel.Location = new Point(Math.Max(0, (ClientSize.Width - emptyLabel.Width) / 2),
                                             Math.Max(0, (ClientSize.Height - emptyLabel.Height) / 2));
-            emptyLabel.BringToFront();
+        }
+
+        // Mono lays the list's own item area over the message when it lays the items out again
+        // (items or view changed) and invalidates the list: the message is then added anew, which
+        // puts it on top again.
+        protected override void OnInvalidated(InvalidateEventArgs e)
+        {
+            base.OnInvalidated(e);
+            if (lifting || liftPending || !Controls.Contains(emptyLabel) || !IsHandleCreated)
+                return;
+            liftPending = true;
+            BeginInvoke((MethodInvoker)delegate
+            {
+                liftPending = false;
+                if (!Controls.Contains(emptyLabel))
+                    return;
+                lifting = true;
+                Controls.Remove(emptyLabel);
+                Controls.Add(emptyLabel);
+                lifting = false;
+            });
         }
 
         protected override void OnSizeChanged(EventArgs e)
@@ -251,6 +276,13 @@ namespace BrightIdeasSoftware
         {
             e.DrawDefault = true;
             base.OnDrawSubItem(e);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                emptyLabel.Dispose();
+            base.Dispose(disposing);
         }
 
         void ISupportInitialize.BeginInit()
