@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Button = Elegant.Ui.Button;
 
 namespace brilaLio {
     /// <summary>

@@ -38,7 +38,7 @@ namespace brilaLio
                 }
                 // Opacity is baked into the bitmap here, so every read of this property builds a
                 // fresh XImage.
-                return XImage.FromGdiPlusImage(ImageUtilities.Transparentify(image, WatermarkLayout.Opacity));
+                return SharpHelper.ToXImage(ImageUtilities.Transparentify(image, WatermarkLayout.Opacity));
             }
         }
 

@@ -5,6 +5,7 @@ using PdfSharp.Drawing;
 using PdfSharp.Forms;
 using NorroRel.Windows.Forms;
 using iTextSharp.text;
+using WinApi = Elegant.Ui.WinApi;
 
 namespace brilaLio
 {

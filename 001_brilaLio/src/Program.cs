@@ -19,6 +19,8 @@ namespace brilaLio
             // window picks them up.
             SkinManager.DefaultTheme = EmbeddedTheme.Office2010Silver;
             ProcessDpiAwareSettings.IsProcessDpiAware = true;
+            // PDFsharp finds fonts only through a resolver, set once for the whole run.
+            MachineFontResolver.Install();
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new MainForm());

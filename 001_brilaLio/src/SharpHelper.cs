@@ -199,7 +199,7 @@ namespace brilaLio
 			if(System.IO.File.Exists(fileName))	// don't overwrite files
 				return;
 
-			PRStream str = (PRStream)PdfReader.GetPdfObject(refs.Get(PdfName.F));
+			PrStream str = (PrStream)PdfReader.GetPdfObject(refs.Get(PdfName.F));
 			if(str == null)
 				return;
 	
@@ -328,6 +328,17 @@ namespace brilaLio
 			gfx.MultiplyTransform(layout.PerformLayoutOnPreviewPage(ToSizeF(gfx.PageSize),ToSizeF(image.Size)));
 			gfx.DrawImage(image,0,0);
 			gfx.Restore(state);
+		}
+		/// <summary>
+		/// PDFsharp takes images from a stream: the bitmap goes in as PNG, keeping its alpha. The
+		/// stream stays open, as the image reads from it.
+		/// </summary>
+		public static XImage ToXImage(System.Drawing.Image image)
+		{
+			System.IO.MemoryStream stream = new System.IO.MemoryStream();
+			image.Save(stream,System.Drawing.Imaging.ImageFormat.Png);
+			stream.Position = 0;
+			return XImage.FromStream(stream);
 		}
 		public static System.Drawing.SizeF ToSizeF(XSize size)
 		{

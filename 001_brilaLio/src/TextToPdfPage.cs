@@ -332,7 +332,7 @@ namespace brilaLio
             // Only the stored field is set; the gallery keeps its own selection, and
             // UpdateFontColor overwrites this field only when the gallery has a non-empty
             // selection.
-            selectedColor = xc.ToGdiColor();
+            selectedColor = System.Drawing.Color.FromArgb((int)Math.Round(xc.A * 255), xc.R, xc.G, xc.B);
 
             PdfFontEmbedding fontEmbeddingOption =
                 (PdfFontEmbedding)Enum.Parse(typeof(PdfFontEmbedding), formatInfoNode.GetAttribute(fontEmbeddingOptionAttr), true);

@@ -382,7 +382,7 @@ namespace brilaLio
             var fontColor = Helper.StringToXColor(markNode.GetAttribute(fontColorAttr));
             // Stored as the selected colour so WatermarkFontColor uses it until the gallery has
             // its own non-empty selection.
-            selectedColor = fontColor.ToGdiColor();
+            selectedColor = System.Drawing.Color.FromArgb((int)Math.Round(fontColor.A * 255), fontColor.R, fontColor.G, fontColor.B);
             // Parsing ignores case, and a missing or unknown value throws.
             var option = (PdfFontEmbedding)Enum.Parse(typeof(PdfFontEmbedding),
                                                            markNode.GetAttribute(fontEmbeddingOptionAttr), true);
