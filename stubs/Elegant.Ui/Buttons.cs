@@ -2,7 +2,6 @@
 // boxes, radio buttons, labels and separators. A button draws itself large or small in a ribbon
 // group, as a menu item in a popup and as a push button elsewhere, and raises its Command.
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using WinControl = System.Windows.Forms.Control;

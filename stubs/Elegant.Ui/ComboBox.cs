@@ -40,7 +40,7 @@ namespace Elegant.Ui
     {
         readonly System.Windows.Forms.TextBox editor = new System.Windows.Forms.TextBox { BorderStyle = BorderStyle.FixedSingle };
         readonly DropDown arrow = new DropDown { TabStop = false };
-        readonly Popup list = new Popup { PlacementMode = PopupPlacementMode.BelowAlignedLeft };
+        readonly ListPopup list;
         object dataSource;
         string displayMember, labelText, labelTemplate;
         int selectedIndex = -1, editorWidth, itemHeight, hotIndex = -1;
@@ -49,6 +49,7 @@ namespace Elegant.Ui
         public ComboBox()
         {
             TabStop = false;
+            list = new ListPopup(this);
             itemHeight = Font.Height + 6;
             Items = new ComboBoxItemCollection();
             Items.Changed += (s, e) =>
@@ -285,6 +286,52 @@ namespace Elegant.Ui
             editor.Focus();
         }
 
+        // While the list is open the drop-down has the keyboard (only key codes, no characters);
+        // typing still edits the text.
+        internal bool ListKey(Keys keyData)
+        {
+            var args = new KeyEventArgs(keyData);
+            if (args.KeyCode == Keys.Back && editable)
+            {
+                if (editor.SelectionLength == 0 && editor.SelectionStart > 0)
+                    editor.Select(editor.SelectionStart - 1, 1);
+                editor.SelectedText = "";
+                return true;
+            }
+            char c = KeyChar(args);
+            if (c == '\0')
+            {
+                Editor_KeyDown(editor, args);
+                return args.Handled;
+            }
+            var press = new KeyPressEventArgs(c);
+            OnKeyPress(press);
+            if (!press.Handled && editable)
+                editor.SelectedText = c.ToString();
+            return true;
+        }
+
+        static char KeyChar(KeyEventArgs e)
+        {
+            var k = e.KeyCode;
+            if (e.Control || e.Alt)
+                return '\0';
+            if (k >= Keys.A && k <= Keys.Z)
+                return (char)((e.Shift ? 'A' : 'a') + (k - Keys.A));
+            if (k >= Keys.D0 && k <= Keys.D9 && !e.Shift)
+                return (char)('0' + (k - Keys.D0));
+            if (k >= Keys.NumPad0 && k <= Keys.NumPad9)
+                return (char)('0' + (k - Keys.NumPad0));
+            switch (k)
+            {
+                case Keys.Space: return ' ';
+                case Keys.OemPeriod: case Keys.Decimal: return '.';
+                case Keys.Oemcomma: return ',';
+                case Keys.OemMinus: case Keys.Subtract: return '-';
+                default: return '\0';
+            }
+        }
+
         void Editor_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.F4 || e.Alt && e.KeyCode == Keys.Down)
@@ -314,11 +361,19 @@ namespace Elegant.Ui
 
         protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); editor.Focus(); }
 
-        // A BackColor set on the combo box is the editor's.
+        // A BackColor set on the combo box is the editor's (while enabled).
+        Color editorColor = SystemColors.Window;
+
         public override Color BackColor
         {
             get => base.BackColor;
-            set { base.BackColor = value; editor.BackColor = value; }
+            set { base.BackColor = value; editor.BackColor = editorColor = value; }
+        }
+
+        protected override void OnEnabledChanged(EventArgs e)
+        {
+            base.OnEnabledChanged(e);
+            editor.BackColor = Enabled ? editorColor : SystemColors.Control;
         }
 
         // The caption area shows the parent's background; BackColor is the editor's.
@@ -351,6 +406,15 @@ namespace Elegant.Ui
             else if (state.StartsWith("I:") && int.TryParse(state.Substring(2), out int index) && index >= 0 && index < Items.Count)
                 SelectedIndex = index;
         }
+    }
+
+    sealed class ListPopup : Popup
+    {
+        readonly ComboBox combo;
+
+        public ListPopup(ComboBox combo) { this.combo = combo; }
+
+        internal override bool HandleKey(Keys keyData) => keyData != Keys.Escape && combo.ListKey(keyData) || base.HandleKey(keyData);
     }
 
     // One item in a combo box's list.

@@ -59,6 +59,12 @@ namespace Elegant.Ui
 
         protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); editor.Focus(); }
 
+        protected override void OnEnabledChanged(EventArgs e)
+        {
+            base.OnEnabledChanged(e);
+            editor.BackColor = banner.BackColor = Enabled ? SystemColors.Window : SystemColors.Control;
+        }
+
         protected override void OnLayout(LayoutEventArgs e)
         {
             int label = LabelWidth, h = editor.Height;

@@ -141,6 +141,7 @@ namespace Elegant.Ui
             }
 
             protected override bool ProcessDialogKey(Keys keyData) => popup.HandleKey(keyData) || base.ProcessDialogKey(keyData);
+
         }
 
         sealed class PopupPanel : Panel
