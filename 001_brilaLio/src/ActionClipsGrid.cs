@@ -137,11 +137,10 @@ namespace brilaLio {
 		/// This is usually called when the grid is about display action clips.
 		/// </remarks>
 		public void LoadActionClips() {
-			// The clip list is read from disk only while it is empty; later calls reuse it, so
-			// clips added through AddActionClip are kept.
-			if (actionClipsList.Count == 0) { 
-				FindActionClips();
-			}
+			// The clip list is read from disk again each time; clips added through AddActionClip
+			// are on disk already.
+			actionClipsList.Clear();
+			FindActionClips();
 			ShowActionClips(actionClipsList);
 		}
 
@@ -696,9 +695,9 @@ namespace brilaLio {
 			}
 
 			string ActionClipFileName {
-				// The name is lowercased when the path is built, so names that differ only in case
-				// map to the same file.
-				get { return SellanexActionClip.ActionClipsDir + Control.Text.ToLower()
+				// The name is kept as typed: on a case-sensitive file system a lowercased name
+				// would miss an existing clip file with capitals.
+				get { return SellanexActionClip.ActionClipsDir + Control.Text
 						+ SellanexActionClip.Extension; }
 			}
 
@@ -816,13 +815,13 @@ namespace brilaLio {
 				if (e.KeyCode == Keys.Delete) {
 					int currRow = sender.Position.Row;
 					// Delete removes the whole selection when the current row is part of it;
-					// otherwise only that row is taken out of the grid.
+					// otherwise only that row. Like the toolstrip's remove, each row's clip leaves
+					// the list and its file is deleted.
 					if (grid.Selection.IsSelectedRow(currRow)) {
-						grid.RemoveSelection();
+						int[] selectedRows = grid.SelectedRowsIndex;
+						grid.RemoveRows((row, removedRowsCnt, rowsCnt) => Array.IndexOf(selectedRows, row) != -1, grid.RemoveRow);
 					} else {
-						// This removes only the grid row; the clip stays in the list and its file
-						// is not deleted.
-						grid.Rows.Remove(currRow);
+						grid.RemoveRow(currRow);
 					}
 					grid.Selection.ResetSelection(false);
 				} else if (e.KeyCode == Keys.A && e.Control && !e.Shift && !e.Alt) {

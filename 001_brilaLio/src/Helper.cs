@@ -67,10 +67,10 @@ namespace brilaLio
         {
             get
             {
-                // The trailing backslash keeps the result usable with plain string concatenation,
+                // The trailing separator keeps the result usable with plain string concatenation,
                 // as BuiltInImagesDir and RecentWatermarkImagesDir do below.
                 string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                                          Global.Sellanex + @"\");
+                                          Global.Sellanex + DirectorySeparator);
                 // Reading this property creates the folder as a side effect, so callers never need
                 // to check for it themselves.
                 if (!Directory.Exists(dir))

@@ -158,7 +158,7 @@ namespace brilaLio
 		/// The folder is not created here. HasActionClips needs it to exist, and ActionClipsDir or
 		/// a constructor creates it.
 		/// </summary>
-		static string actionClipsDir = Helper.RoamingDir + "ActionClips\\";
+		static string actionClipsDir = Helper.RoamingDir + "ActionClips" + Helper.DirectorySeparator;
 		public static bool HasActionClips
 		{
 			get
@@ -380,9 +380,8 @@ namespace brilaLio
 			if (String.IsNullOrEmpty(pageName))
 				return;
 
-			Global.MainWindow.GetPageByName(pageName);
-
-			// The clip is applied to whatever page is current.
+			// The clip's page is made current first, then the clip is applied to it.
+			Global.MainWindow.SwitchToPage(Global.MainWindow.GetPageByName(pageName));
 			Global.CurrentPage.ImportActionClip(actionClipNode);
 		}
 
