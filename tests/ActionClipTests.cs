@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
@@ -86,6 +85,7 @@ namespace brilaLio.Tests
                 doc.Open();
                 doc.Add(new Paragraph("clip"));
             }
+            Clip("Earlier run", "EncryptPage", "old");
             app.Ui(() =>
             {
                 var page = Page("EncryptPage");
@@ -95,7 +95,6 @@ namespace brilaLio.Tests
                 page.StartAction();
             });
             app.WaitFor(() => !app.Form.IsBusy);
-            Clip("Earlier run", "EncryptPage", "old");
             app.Ui(() => app.Form.DataGrid.RemoveAll());
 
             string saved = Directory.GetFiles(dir, "EncryptByPassword.*.xml").Single();
@@ -116,8 +115,7 @@ namespace brilaLio.Tests
                 int y = Grid.Rows[0].Height + 2;
                 Raise(Grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, y, 0));
             });
-            Thread.Sleep(600);
-            Assert.Equal("hover", app.Ui(() => Text(Page("EncryptPage"), "OwnerPassword")));
+            app.WaitFor(() => Text(Page("EncryptPage"), "OwnerPassword") == "hover", 5);
 
             app.Ui(() => SellanexActionClip.Import(decrypt));
             Assert.Equal("DecryptPage", app.Ui(() => app.Form.CurrentPage.Name));
@@ -158,8 +156,9 @@ namespace brilaLio.Tests
             app.Ui(() =>
             {
                 new CellContext(Grid, new Position(1, 1)).StartEdit();
-                ((SourceGrid.Cells.Editors.TextBox)Grid.Info[1].Editor).Control.Text = "new words";
-                Raise(((SourceGrid.Cells.Editors.TextBox)Grid.Info[1].Editor).Control, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                var editor = (SourceGrid.Cells.Editors.TextBox)Grid.Info[1].Editor;
+                editor.Control.Text = "new words";
+                Raise(editor.Control, "OnKeyDown", new KeyEventArgs(Keys.Enter));
             });
             Assert.Equal("new words", app.Ui(() => Grid.Info[1].Value));
             Assert.Equal("new words", SellanexActionClip.ExtractActionClipNode(path).GetAttribute("Description"));
