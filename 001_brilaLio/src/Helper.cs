@@ -425,7 +425,12 @@ namespace brilaLio
         {
             if (Directory.Exists(dir))
             {
-                Process.Start("Explorer.exe", QuoteString(dir));
+                // Explorer.exe is there only on Windows; elsewhere Mono hands the folder to the
+                // desktop's opener (xdg-open), and without one the folder is not shown.
+                if (Environment.OSVersion.Platform != PlatformID.Unix)
+                    Process.Start("Explorer.exe", QuoteString(dir));
+                else
+                    try { Process.Start(dir); } catch (System.ComponentModel.Win32Exception) { }
             }
         }
 

@@ -10,7 +10,7 @@ namespace brilaLio
             Helper.VerifyFile(workItem.Source);
 
             string baseName = Path.GetFileNameWithoutExtension(workItem.Source);
-            string fileName = Global.MainWindow.DefaultOutputFolder + baseName + Global.TxtExt;
+            string fileName = Path.Combine(Global.MainWindow.DefaultOutputFolder, baseName + Global.TxtExt);
 
             // Any existing text file of the same name is removed first.
             Helper.DeleteFile(fileName);

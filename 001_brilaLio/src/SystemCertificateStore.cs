@@ -17,7 +17,8 @@ namespace brilaLio
 				{
 					X509Store systemcerts = new X509Store(StoreName.My,StoreLocation.CurrentUser);
 					systemcerts.Open(OpenFlags.ReadOnly);
-					systemCerts = systemcerts.Certificates;
+					// A copy: Mono's Close empties the collection that Certificates handed out.
+					systemCerts = new X509Certificate2Collection(systemcerts.Certificates);
 					systemcerts.Close();
 				}
 				return systemCerts;
