@@ -53,7 +53,9 @@ namespace brilaLio
             }
             else
             {
-                // Certificate mode uses the first certificate and its private key.
+                // Certificate mode uses the first certificate and its private key. BouncyCastle 2
+                // unwraps the RC2 key that iText's recipients carry only when let be lenient.
+                Org.BouncyCastle.Utilities.Properties.SetThreadBoolean(Org.BouncyCastle.Utilities.Properties.CmsAllowLenientRsaPkcs1, true);
                 reader = new PdfReader
                 (
                     fileName,
