@@ -48,6 +48,10 @@ namespace brilaLio {
 		#endregion
 
 		public static string GetFileType(string path) {
+			// Mono has no shell32: the type name is made as Windows makes it for an unregistered
+			// extension, e.g. "PNG File".
+			if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+				return (System.IO.Path.GetExtension(path).TrimStart('.').ToUpperInvariant() + " File").TrimStart();
 			int flags = SHGFI_TYPENAME;
 			SHFILEINFO shellFileInfo ;
 			IntPtr hFileInfo = SHGetFileInfo(path, 0, out shellFileInfo, SizeOfSHFILEINFO, flags);
