@@ -67,10 +67,10 @@ namespace brilaLio
         {
             get
             {
-                // The trailing backslash keeps the result usable with plain string concatenation,
+                // The trailing separator keeps the result usable with plain string concatenation,
                 // as BuiltInImagesDir and RecentWatermarkImagesDir do below.
                 string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                                          Global.Sellanex + @"\");
+                                          Global.Sellanex + Path.DirectorySeparatorChar);
                 // Reading this property creates the folder as a side effect, so callers never need
                 // to check for it themselves.
                 if (!Directory.Exists(dir))
@@ -396,7 +396,8 @@ namespace brilaLio
         public static void OpenUrl(Uri uri)
         {
             var process = new Process();
-            process.StartInfo.FileName = "iexplore";
+            // Internet Explorer is Windows'; elsewhere xdg-open, the desktop's opener, shows the page.
+            process.StartInfo.FileName = Environment.OSVersion.Platform == PlatformID.Win32NT ? "iexplore" : "xdg-open";
             process.StartInfo.Arguments = uri.AbsoluteUri;
             process.Start();
         }
@@ -410,10 +411,11 @@ namespace brilaLio
 
         public static void OpenFileLocation(string path)
         {
-            if (File.Exists(path))
+            if (File.Exists(path) && Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 // "/select," makes Explorer open the containing folder with the file highlighted.
-                // If the path is not an existing file, the parent directory is opened instead.
+                // If the path is not an existing file, or there is no Explorer, the parent
+                // directory is opened instead.
                 string cmdArgs = "/select, " + QuoteString(path);
                 Process.Start("Explorer.exe", cmdArgs);
                 return;
@@ -425,7 +427,8 @@ namespace brilaLio
         {
             if (Directory.Exists(dir))
             {
-                Process.Start("Explorer.exe", QuoteString(dir));
+                // Off Windows xdg-open, the desktop's opener, shows the folder.
+                Process.Start(Environment.OSVersion.Platform == PlatformID.Win32NT ? "Explorer.exe" : "xdg-open", QuoteString(dir));
             }
         }
 

@@ -796,7 +796,8 @@ namespace brilaLio
 
                 if (report.ErrorItemsCount > 0)
                 {
-                    message += Include.ErrorsOccurred;
+                    message += "\n" + string.Format(Include.ErrorsOccurred, report.ErrorItemsCount,
+                                                    report.ErrorItemsCount == 1 ? "error" : "errors");
                 }
 
                 message += "\n" + Include.ClickToActivate.Replace(
