@@ -1779,13 +1779,13 @@ namespace brilaLio
             hotkeyStart.Pressed += (sender, e) =>
             {
                 // Ctrl+P respects Act's enabled state, so it cannot start while Act shows Stop or
-                // is disabled.
-                if (!this.Act.Enabled)
+                // is disabled. It starts as a click on Act does, so Act then shows Stop.
+                if (!this.Act.Enabled || this.Act.Command != ApplicationCommands.Start)
                 {
                     return;
                 }
 
-                this.StartAction();
+                this.Start_Executed(sender, null);
             };
 
             SystemHotkey hotkeyStop = new SystemHotkey(this.components);
