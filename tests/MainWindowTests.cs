@@ -49,6 +49,7 @@ namespace brilaLio.Tests
                     form.Hide();
                 F.Show();
                 F.DataGrid.RemoveAll();
+                Get<OutputFolderHistoryDropDown>(F, "SetOutputFolder").DefaultOutputFolder = Helper.MyDocuments;
             });
             Directory.Delete(dir, true);
         }
@@ -171,7 +172,8 @@ namespace brilaLio.Tests
             Assert.True(app.Ui(() => Get<NotifyIcon>(F, "NotifyIcon").Visible));
             Assert.Equal(new[] { "Show", "Exit" }, app.Ui(() => Get<ContextMenuStrip>(F, "NotifyIconContextMenu").Items.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")).ToArray()));
             Assert.Contains(SellanexApplicationMenu.AddFilesButton, app.Ui(() => F.RibbonBar.QuickAccessToolbarControls.ToArray()));
-            Assert.NotNull(app.Ui(() => F.ActionClipsPanel));
+            app.Ui(() => F.SwitchToPage(F.GetPageByName("EncryptPage")));
+            Assert.True(app.Ui(() => F.ActionClipsPanel.Visible && F.ActionClips.Parent == F.ActionClipsPanel));
         }
 
         [Fact]
@@ -369,7 +371,6 @@ namespace brilaLio.Tests
                 F.Close();
                 Assert.False(F.Visible);
                 Assert.False(Get<ToolStripMenuItem>(F, "ExitToolStripMenuItem").Enabled);
-                Assert.True(F.RibbonBar.CurrentTabPage == F.GetPageByName("ImageToPdfPage"));
                 F.SwitchToPage(F.GetPageByName("MergePage"));
                 Assert.Equal("ImageToPdfPage", F.RibbonBar.CurrentTabPage.Name);
             });
