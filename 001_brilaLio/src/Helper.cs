@@ -396,7 +396,8 @@ namespace brilaLio
         public static void OpenUrl(Uri uri)
         {
             var process = new Process();
-            process.StartInfo.FileName = "iexplore";
+            // Internet Explorer is Windows'; elsewhere xdg-open, the desktop's opener, shows the page.
+            process.StartInfo.FileName = Environment.OSVersion.Platform == PlatformID.Win32NT ? "iexplore" : "xdg-open";
             process.StartInfo.Arguments = uri.AbsoluteUri;
             process.Start();
         }
@@ -410,10 +411,11 @@ namespace brilaLio
 
         public static void OpenFileLocation(string path)
         {
-            if (File.Exists(path))
+            if (File.Exists(path) && Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 // "/select," makes Explorer open the containing folder with the file highlighted.
-                // If the path is not an existing file, the parent directory is opened instead.
+                // If the path is not an existing file, or there is no Explorer, the parent
+                // directory is opened instead.
                 string cmdArgs = "/select, " + QuoteString(path);
                 Process.Start("Explorer.exe", cmdArgs);
                 return;
@@ -425,12 +427,12 @@ namespace brilaLio
         {
             if (Directory.Exists(dir))
             {
-                // Explorer.exe is there only on Windows; elsewhere Mono hands the folder to the
-                // desktop's opener (xdg-open), and without one the folder is not shown.
-                if (Environment.OSVersion.Platform != PlatformID.Unix)
+                // Explorer.exe is there only on Windows; elsewhere xdg-open, the desktop's opener,
+                // shows the folder, and without one the folder is not shown.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
                     Process.Start("Explorer.exe", QuoteString(dir));
                 else
-                    try { Process.Start(dir); } catch (System.ComponentModel.Win32Exception) { }
+                    try { Process.Start("xdg-open", QuoteString(dir)); } catch (System.ComponentModel.Win32Exception) { }
             }
         }
 
