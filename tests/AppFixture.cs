@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -19,10 +20,17 @@ namespace brilaLio.Tests
         public static readonly string InstallationPath = Path.GetFullPath(Path.Combine(
             Path.GetDirectoryName(typeof(AppFixture).Assembly.Location), "../../../../001_brilaLio/bin/Debug/net48/"));
 
+        /// <summary>
+        /// Every web request goes through this proxy, where nothing listens, so no run of the tests
+        /// reaches (or looks up) an outside host; tests that serve put their own local proxy in.
+        /// </summary>
+        public static readonly IWebProxy NoOutsideHost = new WebProxy("http://127.0.0.1:9/");
+
         internal MainForm Form { get; private set; }
 
         public AppFixture()
         {
+            WebRequest.DefaultWebProxy = NoOutsideHost;
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Cyrovo\brilaLio"))
                 key.SetValue("InstallationPath", InstallationPath);
 

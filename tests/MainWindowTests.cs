@@ -425,7 +425,7 @@ namespace brilaLio.Tests
                 }
                 finally
                 {
-                    WebRequest.DefaultWebProxy = null;
+                    WebRequest.DefaultWebProxy = AppFixture.NoOutsideHost;
                 }
                 if (!NetworkStatus.IsAvailable)
                     return;
@@ -453,7 +453,7 @@ namespace brilaLio.Tests
                 }
                 finally
                 {
-                    WebRequest.DefaultWebProxy = null;
+                    WebRequest.DefaultWebProxy = AppFixture.NoOutsideHost;
                 }
             }
         }
@@ -481,7 +481,7 @@ namespace brilaLio.Tests
                 }
                 finally
                 {
-                    WebRequest.DefaultWebProxy = null;
+                    WebRequest.DefaultWebProxy = AppFixture.NoOutsideHost;
                 }
             }
             if (requests.Count > 0)
