@@ -272,6 +272,18 @@ namespace brilaLio.Tests
         }
 
         [Fact]
+        public void RowsMovedWhileTheirPagesAreCountedGetTheirRangesAndLeaveTheWindowResponsive()
+        {
+            string[] files = Enumerable.Range(1, 3).Select(i => PdfInputs.Pdf(Path.Combine(dir, i + ".pdf"), i + 1)).ToArray();
+            // The counts start as the rows are added and report back only after the first row is gone.
+            app.Ui(() => { F.SwitchToPage(F.GetPageByName("SplitPage")); F.AddItemsToGrid(files); Grid.Selection.SelectRow(1, true); Grid.RemoveSelection(); });
+            Thread.Sleep(1000);
+            IAsyncResult answered = F.BeginInvoke(new Func<string[]>(() => Column(Grid.To)));
+            Assert.True(answered.AsyncWaitHandle.WaitOne(10000));
+            Assert.Equal(new[] { "3", "4" }, (string[])F.EndInvoke(answered));
+        }
+
+        [Fact]
         public void OutputFolderIsChosenWithItsButtonAndPickedAgainFromItsHistory()
         {
             string chosen = Directory.CreateDirectory(Path.Combine(dir, "out")).FullName;

@@ -388,7 +388,14 @@ namespace brilaLio {
         {
             lock (this)
             {
-                while (item.FileName != (string)Source.GetValueAt(item.RowIndex)) ;
+                // Rows move or go while the pages are counted, so the file's row is looked up
+                // again (waiting here on the UI thread would never end); a file no longer in the
+                // grid is left alone.
+                if (item.RowIndex >= RowsCount || item.FileName != (string)Source.GetValueAt(item.RowIndex))
+                {
+                    for (item.RowIndex = RowsCount - 1; item.RowIndex > 0 && item.FileName != (string)Source.GetValueAt(item.RowIndex); item.RowIndex--) ;
+                    if (item.RowIndex == 0) return;
+                }
 
                 // Complex associations of columns, values and objects. Attribute this to my laziness.
                 Cell fromCell = From[item.RowIndex];
