@@ -30,6 +30,11 @@ namespace brilaLio
         GrabTextPage GrabTextPage;
         EncryptPage EncryptPage;
         DecryptPage DecryptPage;
+        TextToPdfPage TextToPdfPage;
+        TextWatermarkPage TextWatermarkPage;
+        ImageWatermarkPage ImageWatermarkPage;
+        SignPage SignPage;
+        UploadPage UploadPage;
 
         StatusBar StatusBar;
         StatusBarNotificationsArea StatusBarNotificationsArea;
@@ -296,6 +301,11 @@ namespace brilaLio
             this.GrabTextPage = new brilaLio.GrabTextPage();
             this.EncryptPage = new brilaLio.EncryptPage();
             this.DecryptPage = new brilaLio.DecryptPage();
+            this.TextToPdfPage = new brilaLio.TextToPdfPage();
+            this.TextWatermarkPage = new brilaLio.TextWatermarkPage();
+            this.ImageWatermarkPage = new brilaLio.ImageWatermarkPage();
+            this.SignPage = new brilaLio.SignPage();
+            this.UploadPage = new brilaLio.UploadPage();
             this.StatusBar = new Elegant.Ui.StatusBar();
             this.StatusBarNotificationsArea = new Elegant.Ui.StatusBarNotificationsArea();
             this.StatusBarNotificationsAreaPane = new Elegant.Ui.StatusBarPane();
@@ -317,6 +327,11 @@ namespace brilaLio
             ((System.ComponentModel.ISupportInitialize)(this.GrabTextPage)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.EncryptPage)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.DecryptPage)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.TextToPdfPage)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.TextWatermarkPage)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ImageWatermarkPage)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.SignPage)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.UploadPage)).BeginInit();
             this.StatusBar.SuspendLayout();
             this.StatusBarNotificationsArea.SuspendLayout();
             this.StatusBarNotificationsAreaPane.SuspendLayout();
@@ -347,7 +362,12 @@ namespace brilaLio
                     this.BurstPage,
                     this.GrabTextPage,
                     this.AddAttachmentPage,
-                    this.GrabAttachmentPage
+                    this.GrabAttachmentPage,
+                    this.TextToPdfPage,
+                    this.TextWatermarkPage,
+                    this.ImageWatermarkPage,
+                    this.SignPage,
+                    this.UploadPage
                 });
             this.Ribbon.Text = "Ribbon";
             this.Ribbon.CurrentTabPageChanged += new System.EventHandler(this.TabPage_Change);
@@ -389,6 +409,26 @@ namespace brilaLio
             // Decrypt
             // 
             this.InitializeRibbonPage(this.DecryptPage, Include.Decrypt16, "DecryptPage", "Decrypt");
+            // 
+            // TextToPdf
+            // 
+            this.InitializeRibbonPage(this.TextToPdfPage, Include.Text16, "TextToPdfPage", "Text To PDF");
+            // 
+            // TextWatermark
+            // 
+            this.InitializeRibbonPage(this.TextWatermarkPage, Include.Text16, "TextWatermarkPage", "Text Watermark");
+            // 
+            // ImageWatermark
+            // 
+            this.InitializeRibbonPage(this.ImageWatermarkPage, Include.ImageWatermark16, "ImageWatermarkPage", "Image Watermark");
+            // 
+            // Sign
+            // 
+            this.InitializeRibbonPage(this.SignPage, Include.Sign16, "SignPage", "Sign");
+            // 
+            // Upload
+            // 
+            this.InitializeRibbonPage(this.UploadPage, Include.Service16, "UploadPage", "Upload");
             // 
             // Grid
             // 
@@ -533,6 +573,11 @@ namespace brilaLio
             ((System.ComponentModel.ISupportInitialize)(this.GrabTextPage)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.EncryptPage)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.DecryptPage)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.TextToPdfPage)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.TextWatermarkPage)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.ImageWatermarkPage)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.SignPage)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.UploadPage)).EndInit();
             this.StatusBar.ResumeLayout(false);
             this.StatusBar.PerformLayout();
             this.StatusBarNotificationsArea.ResumeLayout(false);
