@@ -403,7 +403,7 @@ namespace brilaLio
                 {
                     try
                     {
-                        Assembly assembly = Assembly.LoadFile(dllFileName);
+                        Assembly assembly = Assembly.LoadFrom(dllFileName);
                         Type[] classes = assembly.GetTypes();
                         foreach (Type classType in classes)
                         {
