@@ -388,7 +388,7 @@ namespace brilaLio {
         {
             lock (this)
             {
-                while (item.FileName != (string)Source.GetValueAt(item.RowIndex)) ;
+                if (item.FileName != (string)Source.GetValueAt(item.RowIndex)) return;
 
                 // Complex associations of columns, values and objects. Attribute this to my laziness.
                 Cell fromCell = From[item.RowIndex];
