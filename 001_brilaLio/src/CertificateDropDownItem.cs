@@ -100,7 +100,7 @@ namespace brilaLio
                 return;
             }
 
-            X509Certificate2 cert2 = SystemCertificateStore.GetCertificate(this.Text);
+            X509Certificate2 cert2 = SystemCertificateStore.GetCertificate(this.CertificateName);
             byte[] pfxData = cert2.Export(X509ContentType.Pfx, defaultExportPassword);
             this.certificates = LoadPfxCertificate(pfxData, defaultExportPassword);
         }

@@ -17,7 +17,7 @@ namespace brilaLio
 				{
 					X509Store systemcerts = new X509Store(StoreName.My,StoreLocation.CurrentUser);
 					systemcerts.Open(OpenFlags.ReadOnly);
-					systemCerts = systemcerts.Certificates;
+					systemCerts = new X509Certificate2Collection(systemcerts.Certificates);
 					systemcerts.Close();
 				}
 				return systemCerts;
