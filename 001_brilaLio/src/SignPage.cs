@@ -46,6 +46,12 @@ namespace brilaLio {
 			}
 		}
 
+		protected override string DestinationSuffix {
+			// Appended to output names so that the signed copy does not take the source's name:
+			// the source would be deleted before it is signed.
+			get { return ".Signed"; }
+		}
+
 		protected override void InitializeActor() {
 			actor = new PdfSigner();
 		}
