@@ -9,8 +9,10 @@ namespace brilaLio
 	/// <summary>
 	/// Resolves PDFsharp typefaces to the TrueType/OpenType files installed on this machine, so a
 	/// family the machine has shows in the PDF. Families it lacks fall back to a sans-serif face.
+	/// MigraDocCore renders through PdfSharpCore, whose own resolver reads only .ttf files and falls
+	/// back to whichever face it found first, so it is served by this resolver too.
 	/// </summary>
-	internal class MachineFontResolver : IFontResolver
+	internal class MachineFontResolver : IFontResolver, PdfSharpCore.Fonts.IFontResolver
 	{
 		private static readonly string[] FallbackFamilies = { "Arial", "Liberation Sans", "DejaVu Sans" };
 
@@ -23,7 +25,7 @@ namespace brilaLio
 		public static void Install()
 		{
 			if(GlobalFontSettings.FontResolver == null)
-				GlobalFontSettings.FontResolver = new MachineFontResolver();
+				PdfSharpCore.Fonts.GlobalFontSettings.FontResolver = (MachineFontResolver)(GlobalFontSettings.FontResolver = new MachineFontResolver());
 		}
 
 		public MachineFontResolver()
@@ -68,6 +70,17 @@ namespace brilaLio
 		public byte[] GetFont(string faceName)
 		{
 			return File.ReadAllBytes(faceName);
+		}
+
+		string PdfSharpCore.Fonts.IFontResolver.DefaultFontName
+		{
+			get { return FallbackFamilies[0]; }
+		}
+
+		PdfSharpCore.Fonts.FontResolverInfo PdfSharpCore.Fonts.IFontResolver.ResolveTypeface(string familyName, bool isBold, bool isItalic)
+		{
+			FontResolverInfo info = ResolveTypeface(familyName, isBold, isItalic);
+			return info == null ? null : new PdfSharpCore.Fonts.FontResolverInfo(info.FaceName, info.MustSimulateBold, info.MustSimulateItalic);
 		}
 
 		/// <summary>
