@@ -1,0 +1,304 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
+using System.Xml;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+using UglyToad.PdfPig;
+using Xunit;
+using iText = iTextSharp.text;
+using iTextPdf = iTextSharp.text.pdf;
+
+namespace brilaLio.Tests
+{
+    /// <summary>
+    /// The fuller version's pages (text to PDF, text and image watermarks, sign, upload) as the
+    /// ribbon joins them: each job runs through its page's own actor on files in the main grid.
+    /// </summary>
+    [Collection("App")]
+    public class FullerPageTests
+    {
+        private readonly AppFixture app;
+        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "fuller-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public FullerPageTests(AppFixture app)
+        {
+            this.app = app;
+        }
+
+        private static T F<T>(object owner, string name)
+        {
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        /// <summary>
+        /// Picks the page on the ribbon, empties the grid, adds the files and sets the output folder.
+        /// </summary>
+        private T Open<T>(string outputFolder, params string[] files) where T : SellanexRibbonPage
+        {
+            T page = app.Ui(() =>
+            {
+                T tab = app.Form.TabPages.OfType<T>().Single();
+                ((Elegant.Ui.Ribbon)tab.Parent).CurrentTabPage = tab;
+                app.Form.DataGrid.RemoveAll();
+                app.Form.AddItemsToGrid(files);
+                var outputFolders = F<OutputFolderHistoryDropDown>(app.Form, "SetOutputFolder");
+                // Read first: the history, loaded on first use, would take the place of a folder set before.
+                Assert.NotNull(outputFolders.DefaultOutputFolder);
+                outputFolders.DefaultOutputFolder = outputFolder;
+                // Clips saved under Windows-style paths can't be read back here (issue 9's work).
+                app.Form.ActionClips.ActionClipsList.RemoveAll(clip => clip.FullName.Contains("\\"));
+                return tab;
+            });
+            // The page count of each PDF is filled into the From/To cells in the background.
+            if (app.Ui(() => page.IsColumnVisible(app.Form.DataGrid.To)))
+                app.WaitFor(() => Enumerable.Range(1, files.Length).All(row => (int)app.Form.DataGrid.To.GetValueAt(row) > 0));
+            return page;
+        }
+
+        /// <summary>
+        /// Starts the page's action as the Start button does and waits for its actor to finish.
+        /// </summary>
+        private ActionReport Run(SellanexRibbonPage page)
+        {
+            ActionReport report = null;
+            string errors = string.Empty;
+            EventHandler<ProcessItemEventArgs> finished = (s, e) => report = e.Report;
+            EventHandler<ProcessItemEventArgs> failed = (s, e) => errors += e.Exception?.Message;
+            VirtualActor.AllItemsFinished += finished;
+            VirtualActor.ItemFinished += failed;
+            try
+            {
+                Assert.True(app.Ui(() => page.ReadyToAct));
+                app.Ui(() => page.StartAction());
+                app.WaitFor(() => report != null && !app.Form.IsBusy);
+            }
+            finally
+            {
+                VirtualActor.AllItemsFinished -= finished;
+                VirtualActor.ItemFinished -= failed;
+            }
+            Assert.True(report.ErrorItemsCount == 0, errors);
+            return report;
+        }
+
+        private string Pdf(string name, int pages)
+        {
+            string path = Path.Combine(dir, name);
+            var document = new iText.Document(iText.PageSize.A4);
+            iTextPdf.PdfWriter.GetInstance(document, new FileStream(path, FileMode.Create));
+            document.Open();
+            for (int i = 1; i <= pages; i++)
+            {
+                document.NewPage();
+                document.Add(new iText.Paragraph("Page " + i));
+            }
+            document.Close();
+            return path;
+        }
+
+        private string Dest(int row)
+        {
+            return app.Ui(() => Path.Combine(app.Form.DefaultOutputFolder, (string)app.Form.DataGrid.Destination.GetValueAt(row)));
+        }
+
+        [Fact]
+        public void TextToPdfLaysTheTextOutInTheChosenFormatFontSizeAndColour()
+        {
+            string text = Path.Combine(dir, "notes.txt");
+            File.WriteAllText(text, "First paragraph\r\nSecond paragraph");
+            var page = Open<TextToPdfPage>(dir, text);
+            app.Ui(() =>
+            {
+                // The colour comes from a clip, as the user's pick is kept there.
+                XmlDocument doc;
+                XmlElement clip = SellanexActionClip.CreateActionClipNode(out doc);
+                var format = (XmlElement)clip.GetElementsByTagName("FormatInfo")[0];
+                format.SetAttribute("PageFormat", "A5");
+                format.SetAttribute("FontSize", "20");
+                format.SetAttribute("FontColor", "#FF0000");
+                page.ImportActionClip(clip);
+                // The family is picked in the list, as a click there does.
+                var families = F<FontFamilyComboBox>(page, "FontFamily");
+                families.SelectedItem = families.Items.Cast<System.Drawing.FontFamily>().First(f => f.Name == "DejaVu Serif");
+            });
+
+            ActionReport report = Run(page);
+
+            Assert.Equal(1, report.DoneItemsCount);
+            using (var pdf = PdfDocument.Open(Dest(1)))
+            {
+                var first = pdf.GetPage(1);
+                Assert.Equal(420, first.Width, 0);
+                Assert.Equal(595, first.Height, 0);
+                Assert.Contains("Second", first.GetWords().Select(w => w.Text));
+                var letter = first.Letters.First();
+                Assert.EndsWith("+DejaVu Serif", letter.FontName);
+                Assert.Equal(20, letter.PointSize, 0);
+                Assert.Equal("RGB: (1, 0, 0)", letter.Color.ToString());
+            }
+        }
+
+        [Fact]
+        public void TextWatermarkStampsTheTextOnTheGridsPageRange()
+        {
+            string source = Pdf("report.pdf", 3);
+            var page = Open<TextWatermarkPage>(dir, source);
+            app.Ui(() =>
+            {
+                F<HoverSelectionTextBox>(page, "WaterString").Text = "DRAFT";
+                app.Form.DataGrid.From.SetValueAt(1, 2);
+            });
+
+            ActionReport report = Run(page);
+
+            Assert.Equal(1, report.DoneItemsCount);
+            using (var pdf = PdfDocument.Open(Dest(1)))
+            {
+                Assert.DoesNotContain("DRAFT", pdf.GetPage(1).Text);
+                Assert.Contains("DRAFT", pdf.GetPage(2).Text);
+                Assert.Contains("DRAFT", pdf.GetPage(3).Text);
+            }
+        }
+
+        [Fact]
+        public void ImageWatermarkStampsTheGallerysImage()
+        {
+            string source = Pdf("memo.pdf", 2);
+            var page = Open<ImageWatermarkPage>(dir, source);
+            app.Ui(() => app.Form.DataGrid.To.SetValueAt(1, 1));
+
+            ActionReport report = Run(page);
+
+            Assert.Equal(1, report.DoneItemsCount);
+            using (var pdf = PdfDocument.Open(Dest(1)))
+            {
+                Assert.NotEmpty(pdf.GetPage(1).GetImages());
+                Assert.Empty(pdf.GetPage(2).GetImages());
+            }
+        }
+
+        [Fact]
+        public void SignSignsWithTheCertificatePickedFromTheDropDown()
+        {
+            string subject = AddCertificate("Fuller Signer");
+            string source = Pdf("contract.pdf", 1);
+            byte[] original = File.ReadAllBytes(source);
+            // The output goes to the source's own folder.
+            var page = Open<SignPage>(dir, source);
+            app.Ui(() =>
+            {
+                CertificateDropDown certificates = Global.Certificate;
+                certificates.RefreshMenuItems();
+                var button = certificates.DropDownMenuItems.OfType<Elegant.Ui.ToggleButton>().FirstOrDefault(b => ((CertificateDropDownItem)b.Tag).CertificateName == subject);
+                Assert.True(button != null, subject + " | " + string.Join(" | ", certificates.DropDownMenuItems.OfType<Elegant.Ui.ToggleButton>().Select(b => ((CertificateDropDownItem)b.Tag).CertificateName)));
+                certificates.CertificateItem_Click(button, EventArgs.Empty);
+                F<Elegant.Ui.CheckBox>(page, "VisibleSignature").Checked = true;
+                F<Elegant.Ui.TextBox>(page, "Reason").Text = "Approval";
+                F<Elegant.Ui.TextBox>(page, "Location").Text = "Hanoi";
+                F<Elegant.Ui.TextBox>(page, "Title").Text = "Signed contract";
+                F<Elegant.Ui.ComboBox>(page, "CertifyLevel").SelectedIndex = 1;
+            });
+
+            ActionReport report = Run(page);
+
+            Assert.Equal(1, report.DoneItemsCount);
+            Assert.Equal(original, File.ReadAllBytes(source));
+            var reader = new iTextPdf.PdfReader(Dest(1));
+            var fields = reader.AcroFields;
+            string name = fields.GetSignatureNames().Single();
+            var signature = fields.VerifySignature(name);
+            Assert.True(signature.Verify());
+            Assert.Equal("Approval", signature.Reason);
+            Assert.Equal("Hanoi", signature.Location);
+            Assert.Equal("Signed contract", reader.Info["Title"]);
+            reader.Close();
+        }
+
+        /// <summary>
+        /// Makes a self-signed certificate with its key in a PFX file, imports it into the user's
+        /// store and returns its subject; the program reads the store once, so its cache is dropped
+        /// as a restart would.
+        /// </summary>
+        private string AddCertificate(string name, string password = "pw")
+        {
+            var keys = new RsaKeyPairGenerator();
+            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(new SecureRandom(), 2048));
+            var pair = keys.GenerateKeyPair();
+            var generator = new X509V3CertificateGenerator();
+            var dn = new X509Name("CN=" + name);
+            generator.SetSerialNumber(BigInteger.ValueOf(DateTime.Now.Ticks));
+            generator.SetIssuerDN(dn);
+            generator.SetSubjectDN(dn);
+            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            generator.SetNotAfter(DateTime.UtcNow.AddYears(1));
+            generator.SetPublicKey(pair.Public);
+            var certificate = generator.Generate(new Asn1SignatureFactory("SHA256WithRSA", pair.Private));
+            var pkcs12 = new Pkcs12StoreBuilder().SetUseDerEncoding(true).Build();
+            pkcs12.SetKeyEntry(name, new AsymmetricKeyEntry(pair.Private), new[] { new X509CertificateEntry(certificate) });
+            string pfx = Path.Combine(dir, name + ".pfx");
+            using (var file = File.Create(pfx))
+                pkcs12.Save(file, password.ToCharArray(), new SecureRandom());
+
+            // Mono keeps the user's store under ~/.config/.mono: the key goes in through certmgr,
+            // then the certificate through the store, so this process reads it again with its key.
+            var import = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("certmgr", "-importKey -c -p " + password + " My \"" + pfx + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            import.StandardOutput.ReadToEnd();
+            import.WaitForExit();
+            var cert2 = new X509Certificate2(certificate.GetEncoded());
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(cert2);
+            store.Close();
+            typeof(SystemCertificateStore).GetField("systemCerts", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            return cert2.Subject;
+        }
+
+        [Fact]
+        public void UploadPutsTheGridsFilesIntoTheFolderPickedOnTheService()
+        {
+            string cloud = Directory.CreateDirectory(Path.Combine(dir, "cloud")).FullName;
+            Environment.SetEnvironmentVariable("BRILALIO_SKYDRIVE_FOLDER", cloud);
+            string source = Pdf("upload.pdf", 1);
+            var page = Open<UploadPage>(dir, source);
+            var selector = app.Ui(() =>
+            {
+                F<TextBoxWithValidator>(page, "Username").Text = "user@example.com";
+                F<TextBoxWithValidator>(page, "Password").Text = "secret";
+                F<Elegant.Ui.Button>(page, "SelectFolder").PerformClick();
+                return F<CloudServiceFolderSelector>(page, "folderSelector");
+            });
+            app.WaitFor(() => F<Elegant.Ui.Button>(selector, "reload").Enabled);
+            app.Ui(() =>
+            {
+                F<Elegant.Ui.TextBox>(selector, "searchTextBox").Text = "Papers";
+                F<Elegant.Ui.Button>(selector, "makeNewFolderButton").PerformClick();
+            });
+            var folders = F<BrightIdeasSoftware.ObjectListView>(selector, "folderList");
+            app.WaitFor(() => F<Elegant.Ui.Button>(selector, "reload").Enabled && folders.Items.Count == 1);
+            app.Ui(() =>
+            {
+                folders.SelectedIndex = 0;
+                F<Elegant.Ui.Button>(selector, "okButton").PerformClick();
+            });
+
+            ActionReport report = Run(page);
+
+            Assert.Equal(1, report.DoneItemsCount);
+            Assert.True(File.Exists(Path.Combine(cloud, "Papers", "upload.pdf")));
+        }
+    }
+}
