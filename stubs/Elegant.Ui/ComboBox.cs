@@ -57,7 +57,17 @@ namespace Elegant.Ui
                 if (selectedIndex >= Items.Count)
                     SelectedIndex = -1;
             };
-            editor.TextChanged += (s, e) => OnTextChanged(e);
+            editor.TextChanged += (s, e) =>
+            {
+                // Text typed or set into an editable box that doesn't name the selected item
+                // leaves nothing selected.
+                if (editable && selectedIndex >= 0 && editor.Text != GetItemText(Items[selectedIndex]))
+                {
+                    selectedIndex = -1;
+                    OnSelectedIndexChanged();
+                }
+                OnTextChanged(e);
+            };
             editor.KeyDown += Editor_KeyDown;
             editor.BackColor = SystemColors.Window;
             editor.MouseDown += (s, e) => { if (!editable && !list.JustClosed) DroppedDown = !DroppedDown; };
