@@ -22,6 +22,8 @@ namespace brilaLio
                     this.previewer.Size = this.Grid.Size;
                     this.previewer.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
                     this.Controls.Add(this.previewer);
+                    // It shows the watermark of the page that opened it, so a page change hides it.
+                    this.Ribbon.CurrentTabPageChanged += (sender, e) => this.previewer.Hide();
                 }
 
                 return this.previewer;
