@@ -123,17 +123,15 @@ namespace brilaLio.Tests
             var page = Open<TextToPdfPage>(dir, text);
             app.Ui(() =>
             {
-                // The colour comes from a clip, as the user's pick is kept there.
+                // The options come from a clip, as applying one sets them.
                 XmlDocument doc;
                 XmlElement clip = SellanexActionClip.CreateActionClipNode(out doc);
                 var format = (XmlElement)clip.GetElementsByTagName("FormatInfo")[0];
                 format.SetAttribute("PageFormat", "A5");
+                format.SetAttribute("FontFamily", "DejaVu Serif");
                 format.SetAttribute("FontSize", "20");
                 format.SetAttribute("FontColor", "#FF0000");
                 page.ImportActionClip(clip);
-                // The family is picked in the list, as a click there does.
-                var families = F<FontFamilyComboBox>(page, "FontFamily");
-                families.SelectedItem = families.Items.Cast<System.Drawing.FontFamily>().First(f => f.Name == "DejaVu Serif");
             });
 
             ActionReport report = Run(page);
@@ -160,7 +158,9 @@ namespace brilaLio.Tests
             app.Ui(() =>
             {
                 F<HoverSelectionTextBox>(page, "WaterString").Text = "DRAFT";
-                app.Form.DataGrid.From.SetValueAt(1, 2);
+                // A range may run backwards.
+                app.Form.DataGrid.From.SetValueAt(1, 3);
+                app.Form.DataGrid.To.SetValueAt(1, 2);
             });
 
             ActionReport report = Run(page);
@@ -175,18 +175,28 @@ namespace brilaLio.Tests
         }
 
         [Fact]
-        public void ImageWatermarkStampsTheGallerysImage()
+        public void ImageWatermarkStampsTheGallerysImageScaledOnTheGridsPageRange()
         {
             string source = Pdf("memo.pdf", 2);
             var page = Open<ImageWatermarkPage>(dir, source);
-            app.Ui(() => app.Form.DataGrid.To.SetValueAt(1, 1));
+            int width = app.Ui(() =>
+            {
+                app.Form.DataGrid.To.SetValueAt(1, 1);
+                var gallery = F<WatermarkImagesGallery>(page, "WatermarkImages");
+                gallery.SelectedItem = gallery.Items[1];
+                F<ImageScaleDropDown>(page, "imageScaleDropDown").SelectedScaleIndex = 2;
+                F<LayoutGallery>(page, "LayoutGallery").SelectedLayout = SellanexLayout.CreateLayout(SellanexLayoutKind.LowerRight);
+                return gallery.SelectedImage.Width;
+            });
 
             ActionReport report = Run(page);
 
             Assert.Equal(1, report.DoneItemsCount);
             using (var pdf = PdfDocument.Open(Dest(1)))
             {
-                Assert.NotEmpty(pdf.GetPage(1).GetImages());
+                var image = pdf.GetPage(1).GetImages().Single();
+                Assert.Equal(width / 2, image.WidthInSamples);
+                Assert.True(image.Bounds.Left > 595 / 2 && image.Bounds.Top < 842 / 2);
                 Assert.Empty(pdf.GetPage(2).GetImages());
             }
         }
@@ -268,9 +278,9 @@ namespace brilaLio.Tests
         }
 
         [Fact]
-        public void UploadPutsTheGridsFilesIntoTheFolderPickedOnTheService()
+        public void UploadPutsTheGridsFilesIntoTheFolderMadeAndPickedOnTheService()
         {
-            string cloud = Directory.CreateDirectory(Path.Combine(dir, "cloud")).FullName;
+            string cloud = Directory.CreateDirectory(Path.Combine(dir, "cloud", "Documents")).Parent.FullName;
             Environment.SetEnvironmentVariable("BRILALIO_SKYDRIVE_FOLDER", cloud);
             string source = Pdf("upload.pdf", 1);
             var page = Open<UploadPage>(dir, source);
@@ -281,24 +291,183 @@ namespace brilaLio.Tests
                 F<Elegant.Ui.Button>(page, "SelectFolder").PerformClick();
                 return F<CloudServiceFolderSelector>(page, "folderSelector");
             });
-            app.WaitFor(() => F<Elegant.Ui.Button>(selector, "reload").Enabled);
+            var folders = F<BrightIdeasSoftware.ObjectListView>(selector, "folderList");
+            app.WaitFor(() => F<Elegant.Ui.TextBox>(selector, "searchTextBox").Enabled);
             app.Ui(() =>
             {
                 F<Elegant.Ui.TextBox>(selector, "searchTextBox").Text = "Papers";
                 F<Elegant.Ui.Button>(selector, "makeNewFolderButton").PerformClick();
             });
-            var folders = F<BrightIdeasSoftware.ObjectListView>(selector, "folderList");
-            app.WaitFor(() => F<Elegant.Ui.Button>(selector, "reload").Enabled && folders.Items.Count == 1);
+            app.WaitFor(() => F<Elegant.Ui.Button>(selector, "reload").Enabled && folders.Items.Count == 2);
             app.Ui(() =>
             {
-                folders.SelectedIndex = 0;
+                folders.SelectedIndex = folders.Items.Cast<System.Windows.Forms.ListViewItem>().Single(item => item.Text == "Papers").Index;
                 F<Elegant.Ui.Button>(selector, "okButton").PerformClick();
             });
 
             ActionReport report = Run(page);
 
             Assert.Equal(1, report.DoneItemsCount);
-            Assert.True(File.Exists(Path.Combine(cloud, "Papers", "upload.pdf")));
+            Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(Path.Combine(cloud, "Papers", "upload.pdf")));
+        }
+
+        [Fact]
+        public void UploadKeepsTheCredentialsEncryptedInItsClip()
+        {
+            var page = Open<UploadPage>(dir);
+            var user = F<TextBoxWithValidator>(page, "Username");
+            var password = F<TextBoxWithValidator>(page, "Password");
+            app.Ui(() =>
+            {
+                user.Text = "user@example.com";
+                password.Text = "secret";
+                XmlDocument doc;
+                XmlElement clip = SellanexActionClip.CreateActionClipNode(out doc);
+                Assert.DoesNotContain("example", clip.OuterXml);
+                Assert.DoesNotContain("secret", clip.OuterXml);
+                user.Text = password.Text = string.Empty;
+                page.ImportActionClip(clip);
+            });
+            Assert.Equal("user@example.com", user.Text);
+            Assert.Equal("secret", password.Text);
+        }
+
+        [Fact]
+        public void TextToPdfWritesItsDefaultFamilyWithARegularFaceOfTheMachine()
+        {
+            string text = Path.Combine(dir, "plain.txt");
+            File.WriteAllText(text, "Plain text");
+            var page = Open<TextToPdfPage>(dir, text);
+            // As the page starts: Arial, which the machine may lack.
+            app.Ui(() => F<FontFamilyComboBox>(page, "FontFamily").Text = "Arial");
+
+            Run(page);
+
+            using (var pdf = PdfDocument.Open(Dest(1)))
+                Assert.Matches(@"\+(Arial|Liberation Sans)$", pdf.GetPage(1).Letters.First().FontName);
+        }
+
+        [Theory]
+        [InlineData(SellanexLayoutKind.UpperLeft)]
+        [InlineData(SellanexLayoutKind.LowerRight)]
+        [InlineData(SellanexLayoutKind.UpperLeftToLowerRight)]
+        [InlineData(SellanexLayoutKind.LowerLeftToUpperRight)]
+        [InlineData(SellanexLayoutKind.Custom)]
+        public void TextWatermarkPreviewDrawsTheMarkWhereTheOutputHasIt(SellanexLayoutKind kind)
+        {
+            string source = Pdf("layout.pdf", 1);
+            var page = Open<TextWatermarkPage>(dir, source);
+            app.Ui(() =>
+            {
+                F<HoverSelectionTextBox>(page, "WaterString").Text = "LAYOUT";
+                F<LayoutGallery>(page, "LayoutGallery").SelectedLayout = SellanexLayout.CreateLayout(kind);
+                F<Elegant.Ui.NumericUpDown>(page, "HorizontalPosition").Value = 1;
+                F<Elegant.Ui.NumericUpDown>(page, "VerticalPosition").Value = 2;
+                F<Elegant.Ui.NumericUpDown>(page, "Rotation").Value = 30;
+                F<Elegant.Ui.ToggleButton>(page, "Preview").Pressed = true;
+            });
+            Assert.True(app.Ui(() => app.Form.Previewer.Visible));
+
+            Run(page);
+
+            var preview = app.Ui(() =>
+            {
+                var document = new PdfSharp.Pdf.PdfDocument();
+                var sheet = document.AddPage();
+                sheet.Width = PdfSharp.Drawing.XUnit.FromPoint(595);
+                sheet.Height = PdfSharp.Drawing.XUnit.FromPoint(842);
+                using (var gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(sheet))
+                    app.Form.Previewer.RenderEvent(gfx);
+                var data = new MemoryStream();
+                document.Save(data);
+                F<Elegant.Ui.ToggleButton>(page, "Preview").Pressed = false;
+                return data.ToArray();
+            });
+            using (var output = PdfDocument.Open(Dest(1)))
+            using (var shown = PdfDocument.Open(preview))
+            {
+                var marked = output.GetPage(1).Letters.Where(l => l.FontName.Contains("+")).ToList();
+                var drawn = shown.GetPage(1).Letters;
+                Assert.Equal("LAYOUT", string.Concat(marked.Select(l => l.Value)));
+                foreach (int i in new[] { 0, 5 })
+                {
+                    Assert.Equal(drawn[i].StartBaseLine.X, marked[i].StartBaseLine.X, 0);
+                    Assert.Equal(drawn[i].StartBaseLine.Y, marked[i].StartBaseLine.Y, 0);
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TextWatermarkGoesOverOrUnderTheContentWithItsOpacity(bool overlay)
+        {
+            string source = Pdf("levels.pdf", 1);
+            var page = Open<TextWatermarkPage>(dir, source);
+            app.Ui(() =>
+            {
+                F<HoverSelectionTextBox>(page, "WaterString").Text = "MARK";
+                F<LayoutGallery>(page, "LayoutGallery").SelectedLayout = SellanexLayout.CreateLayout(SellanexLayoutKind.Custom);
+                F<Elegant.Ui.NumericUpDown>(page, "OpacityLevel").Value = 40;
+                F<Elegant.Ui.RadioButton>(page, overlay ? "Overlay" : "Underlay").Checked = true;
+            });
+
+            Run(page);
+
+            using (var output = PdfDocument.Open(Dest(1)))
+            {
+                string text = string.Concat(output.GetPage(1).Letters.Select(l => l.Value));
+                Assert.Equal(overlay ? "Page 1MARK" : "MARKPage 1", text);
+            }
+            Assert.Matches(@"/ca 0\.4\b", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(Dest(1))));
+        }
+
+        [Fact]
+        public void PagesHoldStartBackOnTheMistakesTheyCheck()
+        {
+            string source = Pdf("mistakes.pdf", 1);
+            var text = Open<TextWatermarkPage>(dir, source);
+            app.Ui(() => F<HoverSelectionTextBox>(text, "WaterString").Text = string.Empty);
+            Assert.False(app.Ui(() => text.ReadyToAct));
+
+            var image = Open<ImageWatermarkPage>(dir, source);
+            app.Ui(() => F<WatermarkImagesGallery>(image, "WatermarkImages").SelectedItem = null);
+            Assert.False(app.Ui(() => image.ReadyToAct));
+
+            var upload = Open<UploadPage>(dir, source);
+            app.Ui(() =>
+            {
+                F<TextBoxWithValidator>(upload, "Username").Text = string.Empty;
+                F<TextBoxWithValidator>(upload, "Password").Text = "secret";
+                upload.StartAction();
+            });
+            Assert.False(app.Ui(() => upload.ReadyToAct || F<Elegant.Ui.Button>(upload, "SelectFolder").Enabled || app.Form.IsBusy));
+        }
+
+        [Fact]
+        public void ChangingPageHidesThePreviewAndDropsPageCountsOfRemovedRows()
+        {
+            string first = Pdf("first.pdf", 2), second = Pdf("second.pdf", 3);
+            var page = Open<TextWatermarkPage>(dir, first);
+            app.Ui(() =>
+            {
+                F<HoverSelectionTextBox>(page, "WaterString").Text = "PREVIEW";
+                F<Elegant.Ui.ToggleButton>(page, "Preview").Pressed = true;
+            });
+            // The image page counts the pages of the row again; that count comes back after the row
+            // holds another file.
+            var changed = app.Form.BeginInvoke(new Action(() =>
+            {
+                var image = app.Form.TabPages.OfType<ImageWatermarkPage>().Single();
+                ((Elegant.Ui.Ribbon)image.Parent).CurrentTabPage = image;
+                app.Form.DataGrid.RemoveAll();
+                app.Form.AddItemsToGrid(new[] { second });
+            }));
+            Assert.True(changed.AsyncWaitHandle.WaitOne(30000));
+            System.Threading.Thread.Sleep(3000);
+            var counted = app.Form.BeginInvoke(new Func<bool>(() => (int)app.Form.DataGrid.To.GetValueAt(1) == 3 && !app.Form.Previewer.Visible));
+            Assert.True(counted.AsyncWaitHandle.WaitOne(10000), "the window stopped answering");
+            Assert.True((bool)app.Form.EndInvoke(counted));
         }
     }
 }
