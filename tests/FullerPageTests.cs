@@ -213,8 +213,7 @@ namespace brilaLio.Tests
             {
                 CertificateDropDown certificates = Global.Certificate;
                 certificates.RefreshMenuItems();
-                var button = certificates.DropDownMenuItems.OfType<Elegant.Ui.ToggleButton>().FirstOrDefault(b => ((CertificateDropDownItem)b.Tag).CertificateName == subject);
-                Assert.True(button != null, subject + " | " + string.Join(" | ", certificates.DropDownMenuItems.OfType<Elegant.Ui.ToggleButton>().Select(b => ((CertificateDropDownItem)b.Tag).CertificateName)));
+                var button = certificates.DropDownMenuItems.OfType<Elegant.Ui.ToggleButton>().Single(b => ((CertificateDropDownItem)b.Tag).CertificateName == subject);
                 certificates.CertificateItem_Click(button, EventArgs.Empty);
                 F<Elegant.Ui.CheckBox>(page, "VisibleSignature").Checked = true;
                 F<Elegant.Ui.TextBox>(page, "Reason").Text = "Approval";
@@ -236,6 +235,9 @@ namespace brilaLio.Tests
             Assert.Equal("Hanoi", signature.Location);
             Assert.Equal("Signed contract", reader.Info["Title"]);
             reader.Close();
+            string raw = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(Dest(1)));
+            Assert.Contains("/TransformParams<</P 1/", raw);
+            Assert.Contains("/Rect[100 100 250 150]", raw);
         }
 
         /// <summary>
