@@ -299,11 +299,10 @@ namespace brilaLio.Tests
                 F<Elegant.Ui.Button>(selector, "makeNewFolderButton").PerformClick();
             });
             app.WaitFor(() => F<Elegant.Ui.Button>(selector, "reload").Enabled && folders.Items.Count == 2);
-            app.Ui(() =>
-            {
-                folders.SelectedIndex = folders.Items.Cast<System.Windows.Forms.ListViewItem>().Single(item => item.Text == "Papers").Index;
-                F<Elegant.Ui.Button>(selector, "okButton").PerformClick();
-            });
+            app.Ui(() => folders.SelectedIndex = folders.Items.Cast<System.Windows.Forms.ListViewItem>().Single(item => item.Text == "Papers").Index);
+            app.WaitFor(() => F<Elegant.Ui.Button>(selector, "okButton").Enabled);
+            app.Ui(() => F<Elegant.Ui.Button>(selector, "okButton").PerformClick());
+            Assert.False(app.Ui(() => selector.Visible));
 
             ActionReport report = Run(page);
 

@@ -166,6 +166,9 @@ namespace brilaLio
             if (e.CloseReason == CloseReason.UserClosing && this.IsBusy)
             {
                 e.Cancel = true;
+                // Mono gives the focus back to the last active control when the window shows
+                // again, and fails on one hidden meanwhile, so the grid takes it first.
+                this.ActiveControl = this.Grid;
                 this.Hide();
 
                 this.ShowMinimizeNotification();
