@@ -1,6 +1,8 @@
 // Stand-in for the Elegant.Ui ribbon library: the ribbon (quick-access toolbar, application
 // button and a tab for each RibbonTabPage), its tab pages, which line up their groups, and the
 // ribbon groups, which lay out their controls in columns of up to three rows under a caption.
+// Groups that don't fit the page's width collapse, widest first, into a button that shows the
+// group in a popup.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -113,12 +115,16 @@ namespace Elegant.Ui
 
         Rectangle AppBounds => new Rectangle(2, QatHeight, Math.Max(56, Theme.Measure(applicationText, Font).Width + 26), TabHeight);
 
+        // A tab is its text plus a padding, which shrinks when all the tabs don't fit the width.
         Rectangle TabBounds(int index)
         {
-            int x = AppBounds.Right + 6;
+            int x = AppBounds.Right + 6, text = 0;
+            foreach (var page in TabPages)
+                text += Theme.Measure(page.Text, Font).Width;
+            int padding = Math.Max(4, Math.Min(22, (Width - x - text) / TabPages.Count));
             for (int i = 0; i < index; i++)
-                x += Theme.Measure(TabPages[i].Text, Font).Width + 22;
-            return new Rectangle(x, QatHeight + 2, Theme.Measure(TabPages[index].Text, Font).Width + 20, TabHeight - 2);
+                x += Theme.Measure(TabPages[i].Text, Font).Width + padding;
+            return new Rectangle(x, QatHeight + 2, Theme.Measure(TabPages[index].Text, Font).Width + padding - 2, TabHeight - 2);
         }
 
         static Rectangle QatBounds(int index) => new Rectangle(4 + index * 24, 2, 22, 22);
@@ -231,11 +237,32 @@ namespace Elegant.Ui
 
         protected override void OnLayout(LayoutEventArgs e)
         {
+            var groups = new List<RibbonGroup>();
+            int total = 3;
+            foreach (WinControl c in Controls)
+            {
+                total += (c is RibbonGroup group ? group.MeasureWidth() : c.Width) + 2;
+                if (c is RibbonGroup g)
+                {
+                    g.collapsed = false;
+                    groups.Add(g);
+                }
+            }
+            groups.Sort((a, b) => b.MeasureWidth().CompareTo(a.MeasureWidth()));
+            foreach (RibbonGroup g in groups)
+            {
+                if (total <= Width)
+                    break;
+                total -= g.MeasureWidth() - g.CollapsedWidth;
+                g.collapsed = true;
+            }
             int x = 3;
             foreach (WinControl c in Controls)
             {
-                int width = c is RibbonGroup group ? group.MeasureWidth() : c.Width;
+                int width = c is RibbonGroup group ? (group.collapsed ? group.CollapsedWidth : group.MeasureWidth()) : c.Width;
                 c.SetBounds(x, 2, width, Math.Max(40, Height - 5));
+                c.PerformLayout();
+                c.Invalidate();
                 x += width + 2;
             }
         }
@@ -284,7 +311,36 @@ namespace Elegant.Ui
             PerformLayout();
         }
 
+        internal bool collapsed;
+
         internal int MeasureWidth() => Arrange(false);
+
+        internal int CollapsedWidth => Theme.Measure(Text, Font).Width + 2 * Pad + 12;
+
+        // A collapsed group shows in a popup, laid out in full, and comes back to its page when
+        // the popup closes.
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (!collapsed || e.Button != MouseButtons.Left)
+                return;
+            WinControl page = Parent;
+            int index = page.Controls.GetChildIndex(this);
+            Point at = PointToScreen(new Point(0, Height));
+            collapsed = false;
+            page.Controls.Remove(this);
+            Bounds = new Rectangle(0, 0, MeasureWidth(), Height);
+            var popup = new ToolStripDropDown { Padding = Padding.Empty };
+            popup.Items.Add(new ToolStripControlHost(this) { AutoSize = false, Size = Size, Margin = Padding.Empty, Padding = Padding.Empty });
+            popup.Closed += (s, a) =>
+            {
+                popup.Items.Clear();
+                page.Controls.Add(this);
+                page.Controls.SetChildIndex(this, index);
+                page.PerformLayout();
+            };
+            popup.Show(new Point(Math.Max(0, Math.Min(at.X, Screen.FromPoint(at).Bounds.Right - Width - 4)), at.Y));
+        }
 
         // Places the controls (when apply) and gives the width the group needs.
         int Arrange(bool apply)
@@ -336,13 +392,27 @@ namespace Elegant.Ui
             arranging = true;
             int width = Arrange(true);
             arranging = false;
-            if (width != Width)
+            if (collapsed)
+            {
+                // The controls wait out of sight until the group is shown in its popup.
+                foreach (WinControl c in Controls)
+                    c.Left = -10000;
+                return;
+            }
+            if (width != Width && Parent is RibbonTabPage)
                 RelayoutParent();
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             var g = e.Graphics;
+            if (collapsed)
+            {
+                Theme.FillRounded(g, new Rectangle(2, 2, Width - 5, Height - 5), Color.FromArgb(245, 247, 249), Theme.Border);
+                Theme.Text(g, Text + "\n\u25BE", Font, new Rectangle(0, 0, Width, Height), Enabled ? ForeColor : SystemColors.GrayText,
+                           TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+                return;
+            }
             Theme.Text(g, Text, Font, new Rectangle(0, Height - CaptionHeight - 1, Width, CaptionHeight), Enabled ? Theme.Caption : SystemColors.GrayText,
                        TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
             using (var pen = new Pen(Theme.Border))
