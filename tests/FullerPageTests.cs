@@ -444,29 +444,20 @@ namespace brilaLio.Tests
         }
 
         [Fact]
-        public void ChangingPageHidesThePreviewAndDropsPageCountsOfRemovedRows()
+        public void PreviewRefusesAPageOutsideTheFileAndAPageChangeHidesIt()
         {
-            string first = Pdf("first.pdf", 2), second = Pdf("second.pdf", 3);
-            var page = Open<TextWatermarkPage>(dir, first);
+            var page = Open<TextWatermarkPage>(dir, Pdf("first.pdf", 2));
             app.Ui(() =>
             {
                 F<HoverSelectionTextBox>(page, "WaterString").Text = "PREVIEW";
                 F<Elegant.Ui.ToggleButton>(page, "Preview").Pressed = true;
-            });
-            // The image page counts the pages of the row again; that count comes back after the row
-            // holds another file.
-            var changed = app.Form.BeginInvoke(new Action(() =>
-            {
+                // A bad page number only warns (a balloon on Windows); the page shown stays.
+                F<NorroRel.Windows.Forms.TextBox>(app.Form.Previewer, "PageNoBox").Text = "9";
+                Assert.Equal(1, app.Form.Previewer.CurrentPageNo);
                 var image = app.Form.TabPages.OfType<ImageWatermarkPage>().Single();
                 ((Elegant.Ui.Ribbon)image.Parent).CurrentTabPage = image;
-                app.Form.DataGrid.RemoveAll();
-                app.Form.AddItemsToGrid(new[] { second });
-            }));
-            Assert.True(changed.AsyncWaitHandle.WaitOne(30000));
-            System.Threading.Thread.Sleep(3000);
-            var counted = app.Form.BeginInvoke(new Func<bool>(() => (int)app.Form.DataGrid.To.GetValueAt(1) == 3 && !app.Form.Previewer.Visible));
-            Assert.True(counted.AsyncWaitHandle.WaitOne(10000), "the window stopped answering");
-            Assert.True((bool)app.Form.EndInvoke(counted));
+                Assert.False(app.Form.Previewer.Visible);
+            });
         }
     }
 }

@@ -62,9 +62,9 @@ namespace NorroRel.Windows.Forms
 		public void ShowBalloon(string message, string title, BalloonIcon balloonIcon)
 		{
 			Version osVersion = System.Environment.OSVersion.Version;
-			// Balloon tips need OS version 5.1 or later. On older systems the call does nothing
-			// and no error is reported.
-			if(osVersion.Major > 5 || (osVersion.Major == 5 && osVersion.Minor >= 1))
+			// Balloon tips need Windows 5.1 or later. On older systems, and off Windows (no
+			// user32), the call does nothing and no error is reported.
+			if(Environment.OSVersion.Platform == PlatformID.Win32NT && (osVersion.Major > 5 || (osVersion.Major == 5 && osVersion.Minor >= 1)))
 			{
 				EDITBALLOONTIP balloonTip;
 
