@@ -166,8 +166,13 @@ namespace brilaLio.Tests
         // ----- jobs
 
         [Fact]
-        public void StartShowsStatusBarTrayIconQuickAccessButtonsAndActionClipsPanel()
+        public void StartShowsRibbonPagesStatusBarTrayIconQuickAccessButtonsAndActionClipsPanel()
         {
+            string[] pages = app.Ui(() => F.TabPages.Cast<Elegant.Ui.RibbonTabPage>().Select(p => p.Name).ToArray());
+            Assert.Equal(new[] { "ImageToPdfPage", "EncryptPage", "DecryptPage", "MergePage", "SplitPage", "BurstPage", "GrabTextPage",
+                                 "AddAttachmentPage", "GrabAttachmentPage", "TextToPdfPage", "TextWatermarkPage", "ImageWatermarkPage",
+                                 "SignPage", "UploadPage" }, pages);
+            Assert.True(app.Ui(() => Grid.Visible));
             Assert.Equal("Idle", app.Ui(() => Get<Control>(F, "ActionInfo").Text));
             Assert.True(app.Ui(() => Get<NotifyIcon>(F, "NotifyIcon").Visible));
             Assert.Equal(new[] { "Show", "Exit" }, app.Ui(() => Get<ContextMenuStrip>(F, "NotifyIconContextMenu").Items.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")).ToArray()));
