@@ -16,8 +16,9 @@ namespace brilaLio
 	{
 		private static readonly string[] FallbackFamilies = { "Arial", "Liberation Sans", "DejaVu Sans" };
 
-		// family name (lower case) -> style (0 regular, 1 bold, 2 italic, 3 both) -> font file
-		private readonly Dictionary<string, string[]> families = new Dictionary<string, string[]>();
+		// family name (lower case) -> style (0 regular, 1 bold, 2 italic, 3 both) -> font file;
+		// the machine's fonts are read when the first typeface is asked for, not at start.
+		private readonly Lazy<Dictionary<string, string[]>> families = new Lazy<Dictionary<string, string[]>>(FindFonts);
 
 		/// <summary>
 		/// Installs the resolver once for the whole process.
@@ -28,8 +29,9 @@ namespace brilaLio
 				PdfSharpCore.Fonts.GlobalFontSettings.FontResolver = (MachineFontResolver)(GlobalFontSettings.FontResolver = new MachineFontResolver());
 		}
 
-		public MachineFontResolver()
+		private static Dictionary<string, string[]> FindFonts()
 		{
+			var families = new Dictionary<string, string[]>();
 			string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 			string[] folders = { Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "/usr/share/fonts", "/usr/local/share/fonts",
 				Path.Combine(home, ".fonts"), Path.Combine(home, ".local/share/fonts") };
@@ -42,18 +44,19 @@ namespace brilaLio
 				{
 					string ext = Path.GetExtension(file).ToLowerInvariant();
 					if(ext == ".ttf" || ext == ".otf")
-						AddFontFile(file);
+						AddFontFile(file, families);
 				}
 			}
+			return families;
 		}
 
 		public FontResolverInfo ResolveTypeface(string familyName, bool isBold, bool isItalic)
 		{
 			string[] faces;
-			if(!families.TryGetValue(familyName.ToLowerInvariant(), out faces))
+			if(!families.Value.TryGetValue(familyName.ToLowerInvariant(), out faces))
 			{
 				foreach(string fallback in FallbackFamilies)
-					if(families.TryGetValue(fallback.ToLowerInvariant(), out faces))
+					if(families.Value.TryGetValue(fallback.ToLowerInvariant(), out faces))
 						break;
 			}
 			if(faces == null)
@@ -87,7 +90,7 @@ namespace brilaLio
 		/// Reads the family name ('name' table) and the bold/italic bits ('head' macStyle) of one
 		/// font file; files that can't be read are skipped.
 		/// </summary>
-		private void AddFontFile(string file)
+		private static void AddFontFile(string file, Dictionary<string, string[]> families)
 		{
 			try
 			{

@@ -360,13 +360,6 @@ namespace Elegant.Ui
             e.Handled = true;
         }
 
-        void Relayout()
-        {
-            PerformLayout();
-            Invalidate();
-            RelayoutParent();
-        }
-
         int LabelWidth => Theme.LabelWidth(Font, labelText, labelTemplate);
 
         protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); editor.Focus(); }

@@ -48,13 +48,6 @@ namespace Elegant.Ui
 
         void ShowBanner() => banner.Visible = !string.IsNullOrEmpty(banner.Text) && editor.TextLength == 0 && !editor.Focused;
 
-        void Relayout()
-        {
-            PerformLayout();
-            Invalidate();
-            RelayoutParent();
-        }
-
         int LabelWidth => Theme.LabelWidth(Font, labelText, labelTemplate);
 
         protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); editor.Focus(); }
@@ -110,13 +103,6 @@ namespace Elegant.Ui
         public string LabelText { get => labelText; set { labelText = value; Relayout(); } }
         public string LabelAreaWidthTemplate { get => labelTemplate; set { labelTemplate = value; Relayout(); } }
         public int TextEditorWidth { get => editorWidth; set { editorWidth = value; Relayout(); } }
-
-        void Relayout()
-        {
-            PerformLayout();
-            Invalidate();
-            RelayoutParent();
-        }
 
         int LabelWidth => Theme.LabelWidth(Font, labelText, labelTemplate);
 
