@@ -457,6 +457,7 @@ namespace brilaLio.Tests
                 var image = app.Form.TabPages.OfType<ImageWatermarkPage>().Single();
                 ((Elegant.Ui.Ribbon)image.Parent).CurrentTabPage = image;
                 Assert.False(app.Form.Previewer.Visible);
+                Assert.Equal("Idle", F<System.Windows.Forms.Control>(app.Form, "ActionInfo").Text);
             });
         }
     }

@@ -422,6 +422,17 @@ namespace brilaLio.Tests
             app.WaitFor(() => !F.IsBusy);
             Assert.Contains("Idle", Column(Grid.Status));
 
+            // Ctrl+T while idle leaves nothing that cancels the next run.
+            app.Ui(() =>
+            {
+                F.DataGrid.RemoveAll();
+                F.AddItemsToGrid(files);
+                Hotkey(Shortcut.CtrlT);
+                Hotkey(Shortcut.CtrlP);
+            });
+            app.WaitFor(() => !F.IsBusy);
+            Assert.Equal(new[] { "Done", "Done", "Done" }, Column(Grid.Status));
+
             bool bookmark = app.Ui(() => Get<Elegant.Ui.CheckBox>(F, "Bookmark").Checked);
             app.Ui(() => Hotkey(Shortcut.CtrlB));
             Assert.Equal(bookmark, app.Ui(() => Get<Elegant.Ui.CheckBox>(F, "Bookmark").Checked));

@@ -55,6 +55,10 @@ namespace brilaLio
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+                // Mono's NotifyIcon doesn't join the container it is given, so it is hidden and
+                // disposed here, while the display is still there, not later by its finalizer.
+                this.NotifyIcon.Visible = false;
+                this.NotifyIcon.Dispose();
             }
 
             base.Dispose(disposing);

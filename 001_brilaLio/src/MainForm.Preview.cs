@@ -31,11 +31,11 @@ namespace brilaLio
         }
 
         /// <summary>
-        /// Shows the previewed page's size in points in the status bar; 0 by 0 clears it.
+        /// Shows the previewed page's size in points in the status bar; 0 by 0 shows the status again.
         /// </summary>
         public void ShowPageSize(float width, float height)
         {
-            this.UpdateStatusBar(width > 0 && height > 0 ? string.Format("Page size: {0:0.##} x {1:0.##} pt", width, height) : string.Empty);
+            this.UpdateStatusBar(width > 0 && height > 0 ? string.Format("Page size: {0:0.##} x {1:0.##} pt", width, height) : this.Status.ToString());
         }
     }
 }

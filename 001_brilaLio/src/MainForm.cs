@@ -214,7 +214,8 @@ namespace brilaLio
                 return;
             }
 
-            Application.Exit();
+            // Closes as File > Exit does: Mono's Application.Exit skips FormClosed, which saves.
+            this.Exit();
         }
 
         /// <summary>
@@ -1795,9 +1796,14 @@ namespace brilaLio
             hotkeyStop.Shortcut = Shortcut.CtrlT;
             hotkeyStop.Pressed += (sender, e) =>
             {
-                // Ctrl+T only sets the cancel flag. It has no busy check, so pressing it while
-                // idle leaves the flag set until the next ActionDone.
-                this.StopAction();
+                // Ctrl+T stops only when Act shows an enabled Stop, as a click on Act does, so a
+                // press while idle leaves no cancel flag for the next run.
+                if (!this.Act.Enabled || this.Act.Command != ApplicationCommands.Stop)
+                {
+                    return;
+                }
+
+                this.Stop_Executed(sender, null);
             };
 
             // PDF Lets
