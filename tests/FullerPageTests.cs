@@ -176,12 +176,20 @@ namespace brilaLio.Tests
         public void ImageWatermarkStampsTheGallerysImageScaledOnTheGridsPageRange()
         {
             string source = Pdf("memo.pdf", 2);
+            string png = Path.Combine(dir, "stamp.png");
+            using (var bitmap = new System.Drawing.Bitmap(64, 32))
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
             var page = Open<ImageWatermarkPage>(dir, source);
             int width = app.Ui(() =>
             {
                 app.Form.DataGrid.To.SetValueAt(1, 1);
                 var gallery = F<WatermarkImagesGallery>(page, "WatermarkImages");
-                gallery.SelectedItem = gallery.Items[1];
+                // A new image is copied among the recently used ones, which the next start lists.
+                gallery.SetSelectedImage(png);
+                string copy = (string)((Elegant.Ui.GalleryItem)gallery.SelectedItem).Data;
+                Assert.Equal(Helper.RecentWatermarkImagesDir, Path.GetDirectoryName(copy) + Path.DirectorySeparatorChar);
+                WatermarkImagesGallery.GenerateItems();
+                Assert.Contains(copy, new WatermarkImagesGallery(page).Items.Cast<Elegant.Ui.GalleryItem>().Select(item => (string)item.Data));
                 F<ImageScaleDropDown>(page, "imageScaleDropDown").SelectedScaleIndex = 2;
                 F<LayoutGallery>(page, "LayoutGallery").SelectedLayout = SellanexLayout.CreateLayout(SellanexLayoutKind.LowerRight);
                 return gallery.SelectedImage.Width;

@@ -199,6 +199,10 @@ namespace brilaLio.Tests
             Assert.Equal(new[] { "a.png", "c.png" }, Column(Grid.Source));
             Assert.Equal(new[] { "a.pdf", "c.pdf" }, Column(Grid.Destination));
             Assert.True(app.Ui(() => Button("Act").Enabled && Button("RemoveAll").Enabled && !Button("MoveUp").Enabled));
+
+            // Shown again at a folder that doesn't exist, it offers no file of the last folder.
+            app.Ui(() => FilesSelectorWrapper.GetFiles(Path.Combine(dir, "missing"), FileFormat.Images.SimpleFilterString, false, files => { }));
+            Assert.Equal(0, app.Ui(() => Get<ListView>(explorer, "fileListView").Items.Count));
         }
 
         [Fact]

@@ -253,6 +253,14 @@ namespace brilaLio
             {
                 PopulateListFromPath(path);
             }
+            else
+            {
+                // No folder, as when the initial one doesn't exist: no file of the last one stays
+                // to be picked, and picking that folder again lists it anew.
+                LastDirectory = string.Empty;
+                folderBrowser.ChoiceBar.SelectionEnabled = false;
+                fileListView.ClearObjects();
+            }
         }
 
         private void switchViewSplitButton_ButtonClick(object sender, EventArgs e)

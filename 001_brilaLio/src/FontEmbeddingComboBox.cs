@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using Elegant.Ui;
@@ -22,7 +23,8 @@ namespace brilaLio
             : base()
         {
             Editable = false;
-            DataSource = Enum.GetValues(typeof(PdfFontEmbedding));
+            // PDFsharp keeps obsolete aliases that share values, so each value is listed once.
+            DataSource = Enum.GetValues(typeof(PdfFontEmbedding)).Cast<PdfFontEmbedding>().Distinct().ToArray();
         }
 
         /// <summary>

@@ -123,14 +123,14 @@ namespace brilaLio
         /// </summary>
         public static string BuiltInImagesDir
         {
-            get { return RoamingDir + @"BuiltInImages\"; }
+            get { return RoamingDir + "BuiltInImages" + DirectorySeparator; }
         }
 
         public static string RecentWatermarkImagesDir
         {
             get
             {
-                string path = RoamingDir + @"RecentWatermarkImages\";
+                string path = RoamingDir + "RecentWatermarkImages" + DirectorySeparator;
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
