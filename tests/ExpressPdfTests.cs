@@ -308,9 +308,24 @@ namespace brilaLio.Tests
             Assert.Equal(bookmarks, File.ReadAllBytes(parts[2]).SequenceEqual(File.ReadAllBytes(pdf)));
         }
 
+        /// <summary>
+        /// A backward range is copied last page first and counts as many pages.
+        /// </summary>
+        [Fact]
+        public void MergeTakesABackwardRangeInItsOrder()
+        {
+            var files = new[] { PdfInputs.Pdf(In("b.pdf"), 3, false), PdfInputs.Pdf(In("a.pdf"), 2, false) };
+
+            Assert.Equal(new[] { "Done", "Done" }, Run("MergePage", files, page => Bookmark(false), new[] { new[] { 3, 2 }, new[] { 2, 1 } }));
+
+            Assert.Equal(new[] { "b page 3", "b page 2", "a page 2", "a page 1" }, Texts(Directory.GetFiles(dir, "Merged*.pdf").Single()));
+        }
+
         [Fact]
         public void BurstWritesAPdfPerPage()
         {
+            // A longer page file left from an earlier burst is replaced, not written over.
+            PdfInputs.Pdf(In("b.Page1.pdf"), 40);
             Assert.Equal(new[] { "Done" }, Run("BurstPage", new[] { PdfInputs.Pdf(In("b.pdf"), 3) }));
 
             Assert.Equal(new[] { "b page 1", "b page 2", "b page 3" }, Enumerable.Range(1, 3).Select(i => Texts(In("b.Page" + i + ".pdf")).Single()));

@@ -121,6 +121,10 @@ namespace brilaLio.Tests
             var page = Open<TextToPdfPage>(dir, text);
             app.Ui(() =>
             {
+                // A colour picked before in the gallery (black, the first swatch) gives way to the clip's.
+                var colours = F<System.Windows.Forms.Control>(F<FontColorGallery>(page, "FontColor"), "colorPanel");
+                typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(colours, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 3, 3, 0) });
                 // The options come from a clip, as applying one sets them.
                 XmlDocument doc;
                 XmlElement clip = SellanexActionClip.CreateActionClipNode(out doc);
@@ -146,6 +150,12 @@ namespace brilaLio.Tests
                 Assert.Equal(20, letter.PointSize, 0);
                 Assert.Equal("RGB: (1, 0, 0)", letter.Color.ToString());
             }
+
+            // A size box left empty gives the default size.
+            app.Ui(() => F<FontSizeComboBox>(page, "FontSize").Text = string.Empty);
+            Run(page);
+            using (var pdf = PdfDocument.Open(Dest(1)))
+                Assert.Equal(12, pdf.GetPage(1).Letters.First().PointSize, 0);
         }
 
         [Fact]
@@ -156,6 +166,8 @@ namespace brilaLio.Tests
             app.Ui(() =>
             {
                 F<HoverSelectionTextBox>(page, "WaterString").Text = "DRAFT";
+                // An empty size box stamps at the default size.
+                F<FontSizeComboBox>(page, "FontSize").Text = string.Empty;
                 // A range may run backwards.
                 app.Form.DataGrid.From.SetValueAt(1, 3);
                 app.Form.DataGrid.To.SetValueAt(1, 2);
@@ -169,6 +181,7 @@ namespace brilaLio.Tests
                 Assert.DoesNotContain("DRAFT", pdf.GetPage(1).Text);
                 Assert.Contains("DRAFT", pdf.GetPage(2).Text);
                 Assert.Contains("DRAFT", pdf.GetPage(3).Text);
+                Assert.Equal(12, pdf.GetPage(2).Letters.First(letter => letter.Value == "D").PointSize, 0);
             }
         }
 
@@ -226,6 +239,12 @@ namespace brilaLio.Tests
                 F<Elegant.Ui.TextBox>(page, "Location").Text = "Hanoi";
                 F<Elegant.Ui.TextBox>(page, "Title").Text = "Signed contract";
                 F<Elegant.Ui.ComboBox>(page, "CertifyLevel").SelectedIndex = 1;
+                // A clip brings the certify level back.
+                XmlDocument doc;
+                XmlElement clip = SellanexActionClip.CreateActionClipNode(out doc);
+                F<Elegant.Ui.ComboBox>(page, "CertifyLevel").SelectedIndex = 0;
+                page.ImportActionClip(clip);
+                Assert.Equal(1, F<Elegant.Ui.ComboBox>(page, "CertifyLevel").SelectedIndex);
             });
 
             ActionReport report = Run(page);
@@ -316,6 +335,11 @@ namespace brilaLio.Tests
 
             Assert.Equal(1, report.DoneItemsCount);
             Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(Path.Combine(cloud, "Papers", "upload.pdf")));
+
+            // A keyword search on a service whose folders were not read yet signs in first.
+            var service = (CloudService)Activator.CreateInstance(app.Ui(() => F<ServiceGallery>(page, "serviceGallery").SelectedService).GetType());
+            service.Credential = new System.Net.NetworkCredential("user@example.com", "secret");
+            Assert.Equal(new[] { "Papers" }, service.SearchFolders("pap").Select(folder => folder.GetType().GetProperty("Name").GetValue(folder)));
         }
 
         [Fact]

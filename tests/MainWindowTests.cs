@@ -158,6 +158,55 @@ namespace brilaLio.Tests
             return listener;
         }
 
+        /// <summary>
+        /// A local proxy on a free port that opens the tunnel asked for with CONNECT and speaks TLS
+        /// in it with a certificate of its own; the request is recorded after the CONNECT line.
+        /// </summary>
+        private static System.Net.Sockets.TcpListener ServeTls(List<string> requests)
+        {
+            var certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(PdfInputs.Pfx("CN=localhost"), "pw");
+            var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            listener.BeginAcceptTcpClient(result =>
+            {
+                try
+                {
+                    using (var client = listener.EndAcceptTcpClient(result))
+                    {
+                        var stream = client.GetStream();
+                        string connect = Head(stream);
+                        byte[] open = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+                        stream.Write(open, 0, open.Length);
+                        using (var tls = new System.Net.Security.SslStream(stream))
+                        {
+                            tls.AuthenticateAsServer(certificate);
+                            string head = Head(tls);
+                            var body = new byte[int.Parse(Regex.Match(head, "Content-Length: *([0-9]+)", RegexOptions.IgnoreCase).Groups[1].Value)];
+                            for (int read = 0; read < body.Length; )
+                                read += tls.Read(body, read, body.Length - read);
+                            lock (requests)
+                                requests.Add(connect.Split('\r')[0] + "\n" + head.Split('\r')[0] + "\n" + Encoding.UTF8.GetString(body));
+                            byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nOK");
+                            tls.Write(answer, 0, answer.Length);
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    // closed
+                }
+            }, null);
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/");
+            return listener;
+        }
+
+        private static string Head(Stream stream)
+        {
+            var head = new StringBuilder();
+            for (int b; !head.ToString().EndsWith("\r\n\r\n") && (b = stream.ReadByte()) >= 0; )
+                head.Append((char)b);
+            return head.ToString();
+        }
         private static string UpdateXml(string product, string version)
         {
             return "<update><product name='" + product + "' version='" + version + "' releasenotesurl='http://updates.example/notes.html'/></update>";
@@ -494,31 +543,34 @@ namespace brilaLio.Tests
         public void UnhandledErrorOnTheUiThreadSendsTheLogAndAsksAbortRetryIgnore()
         {
             var requests = new List<string>();
-            using (Serve(r => "OK", requests))
+            var proxy = ServeTls(requests);
+            // The proxy's self-signed certificate is taken, for this test only.
+            ServicePointManager.ServerCertificateValidationCallback = (s, c, chain, errors) => true;
+            try
             {
-                try
-                {
-                    // A control whose painting fails once, as an error in any event handler would.
-                    var faulty = new Control { Bounds = new Rectangle(0, 0, 4, 4) };
-                    faulty.Paint += (s, e) => { if (faulty.Tag == null) { faulty.Tag = faulty; throw new InvalidOperationException("boom"); } };
-                    app.Ui(() => { F.Controls.Add(faulty); faulty.Invalidate(); });
-                    app.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "Application Error"));
-                    Form box = app.Ui(() => Application.OpenForms.Cast<Form>().Single(f => f.Text == "Application Error"));
-                    string[] buttons = app.Ui(() => box.Controls.OfType<System.Windows.Forms.Button>().Select(b => b.Text).ToArray());
-                    app.Ui(() => box.Controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text.Replace("&", "") == "Ignore").PerformClick());
-                    app.Ui(() => faulty.Dispose());
-                    Assert.Equal(new[] { "Abort", "Retry", "Ignore" }, buttons.Select(b => b.Replace("&", "")));
-                    if (NetworkStatus.IsAvailable)
-                        app.WaitFor(() => { lock (requests) return requests.Count == 1; }, 30);
-                }
-                finally
-                {
-                    WebRequest.DefaultWebProxy = AppFixture.NoOutsideHost;
-                }
+                // A control whose painting fails once, as an error in any event handler would.
+                var faulty = new Control { Bounds = new Rectangle(0, 0, 4, 4) };
+                faulty.Paint += (s, e) => { if (faulty.Tag == null) { faulty.Tag = faulty; throw new InvalidOperationException("boom"); } };
+                app.Ui(() => { F.Controls.Add(faulty); faulty.Invalidate(); });
+                app.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "Application Error"));
+                Form box = app.Ui(() => Application.OpenForms.Cast<Form>().Single(f => f.Text == "Application Error"));
+                string[] buttons = app.Ui(() => box.Controls.OfType<System.Windows.Forms.Button>().Select(b => b.Text).ToArray());
+                app.Ui(() => box.Controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text.Replace("&", "") == "Ignore").PerformClick());
+                app.Ui(() => faulty.Dispose());
+                Assert.Equal(new[] { "Abort", "Retry", "Ignore" }, buttons.Select(b => b.Replace("&", "")));
+                if (NetworkStatus.IsAvailable)
+                    app.WaitFor(() => { lock (requests) return requests.Count == 1; }, 30);
+            }
+            finally
+            {
+                proxy.Stop();
+                ServicePointManager.ServerCertificateValidationCallback = null;
+                WebRequest.DefaultWebProxy = AppFixture.NoOutsideHost;
             }
             if (requests.Count > 0)
             {
-                Assert.Matches("^POST http://www.reports.example(:[0-9]+)?/ErrorLogs/ErrorLogHandler.aspx\nUser: ", requests[0]);
+                // The log goes over TLS.
+                Assert.Matches("^CONNECT www.reports.example:443 HTTP/1.1\nPOST /ErrorLogs/ErrorLogHandler.aspx HTTP/1.1\nUser: ", requests[0]);
                 Assert.Contains("Product: brilaLio Express 1.1.2\r\nSystem.InvalidOperationException: boom", requests[0]);
             }
             Assert.True(app.Ui(() => F.Visible));

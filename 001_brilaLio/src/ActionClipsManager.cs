@@ -38,6 +38,7 @@ namespace brilaLio
 
         protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
             // The grid must be loaded before the toolstrip subscribes to its selection, so the
             // toolstrip never sees a selection change from an unloaded grid.
             this.actionClipsGrid.Load();
@@ -48,6 +49,7 @@ namespace brilaLio
 
         protected override void OnVisibleChanged(EventArgs e)
         {
+            base.OnVisibleChanged(e);
             if (!DesignMode)
             {
                 // Both this control and its parent must be visible; a visible control inside a

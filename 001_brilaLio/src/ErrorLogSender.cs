@@ -21,10 +21,11 @@ namespace brilaLio
             string Product = "Product: brilaLio Express " + Global.CurrentLocalVersion.ToString(3) + "\r\n";
             string ErrorLog = ex.ToString();
 
-            Uri uri = new Uri("http://www.reports.example/ErrorLogs/ErrorLogHandler.aspx");
+            Uri uri = new Uri("https://www.reports.example/ErrorLogs/ErrorLogHandler.aspx");
             WebClient wc = new WebClient();
-            // Sends asynchronously and returns at once; no completion handler is attached, so the
-            // outcome is not seen here.
+            // Sends asynchronously over TLS and returns at once; the completion handler only
+            // disposes the client, so the outcome is not seen here.
+            wc.UploadStringCompleted += (sender, e) => wc.Dispose();
             wc.UploadStringAsync(uri, TargetData + OS + Product + ErrorLog);
         }
 

@@ -200,6 +200,7 @@ namespace brilaLio
                 string result = string.Empty;
                 for (int i = 0; i < this.extensions.Length; i++)
                 {
+                    if (i > 0) result += ';';
                     result += this.extensions[i];
                 }
 

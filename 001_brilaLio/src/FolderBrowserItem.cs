@@ -62,7 +62,7 @@ namespace brilaLio
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode() & ItemPath.GetHashCode();
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(ItemPath);
         }
         public bool Equals(BaseItem rhs)
         {

@@ -85,6 +85,14 @@ namespace brilaLio
         }
 
         /// <summary>
+        /// Drops the panel's selection, so a colour the page set itself stays in use.
+        /// </summary>
+        public void ResetSelectedColor()
+        {
+            this.colorPanel.ResetSelectedColor();
+        }
+
+        /// <summary>
         /// Handlers are attached straight to the panel, so subscribers receive the panel as sender,
         /// not this button.
         /// </summary>

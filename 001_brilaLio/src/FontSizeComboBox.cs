@@ -39,6 +39,7 @@ namespace brilaLio
                 e.Handled = true;
                 WinApi.MessageBeep(0);
             }
+            base.OnKeyPress(e);
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]

@@ -219,15 +219,18 @@ namespace brilaLio
 				if(string.IsNullOrEmpty(appInstallationPath))
 					appInstallationPath = Helper.ProgramFilesDir + @"Cyrovo\brilaLio Express\";
 
-				// The path is checked on every call before it is returned, and the call throws if
-				// the folder does not exist. Only a path that exists is ever returned.
+				// The path is checked before it is kept, and the call throws if the folder does not
+				// exist; the next call then looks it up again. Only a path that exists is ever
+				// returned.
 				if(!Directory.Exists(appInstallationPath))
+				{
+					appInstallationPath = string.Empty;
 					throw new SellanexException("brilaLio Express is not installed properly!");
+				}
 
 
-				// The cached value stays in raw registry form, and only the returned copy is
-				// regularized.
-				return Helper.RegularizeDirectory(appInstallationPath);
+				// The value is kept regularized, as it is returned.
+				return appInstallationPath = Helper.RegularizeDirectory(appInstallationPath);
 			}
 		}
 

@@ -26,11 +26,20 @@ namespace brilaLio
             iTextSharp.text.pdf.PdfWriter writer
                 = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, outFile);
 
-            // open document
-            doc.Open();
+            try
+            {
+                // open document
+                doc.Open();
 
-            // just convert
-            ImageToPdfConverter.ImageToPdfPage(doc, writer, workItem.Source);
+                // just convert
+                ImageToPdfConverter.ImageToPdfPage(doc, writer, workItem.Source);
+            }
+            catch
+            {
+                // A failed conversion closes the output file before the error goes on.
+                outFile.Close();
+                throw;
+            }
 
             // Closes the document, writer and output stream together; the PDF is complete only
             // after this.

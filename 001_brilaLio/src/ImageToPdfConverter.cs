@@ -61,7 +61,8 @@ namespace brilaLio
             // for image support, just transform all images to png for iTextSharp.text.Image
             MemoryStream ms = new MemoryStream();
 
-            System.Drawing.ImageFast.FromFile(imageFileName).Save(ms, ImageFormat.Png);
+            using (System.Drawing.Image image = System.Drawing.ImageFast.FromFile(imageFileName))
+                image.Save(ms, ImageFormat.Png);
 
             // The stream position is left at the end; callers reading it with ToArray are not
             // affected.

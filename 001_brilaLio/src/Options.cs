@@ -23,15 +23,14 @@ namespace brilaLio
         {
             get
             {
-                // Measures against an A4 context in points; a new measure context is created on
-                // every read of the property.
+                // Measures against an A4 context in points; a new measure context is created and
+                // disposed on every read of the property.
                 if ((Font == null) || String.IsNullOrEmpty(String)) return XSize.Empty;
 
                 // Khởi tạo đối tượng đo.
-                XGraphics Measurer = XGraphics.CreateMeasureContext(PdfSharp.PageSizeConverter.ToSize(PdfSharp.PageSize.A4),
+                using (XGraphics Measurer = XGraphics.CreateMeasureContext(PdfSharp.PageSizeConverter.ToSize(PdfSharp.PageSize.A4),
                                                                     PdfSharp.Drawing.XGraphicsUnit.Point,
-                                                                    XPageDirection.Downwards);
-
+                                                                    XPageDirection.Downwards))
                 // Trả về kích thước của văn bản.
                 return Measurer.MeasureString(String, Font);
             }

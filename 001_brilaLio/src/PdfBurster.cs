@@ -31,7 +31,7 @@ namespace brilaLio
                     string fileName = newName + i.ToString() + Global.PdfExt;
                     string fullName = Path.Combine(Global.MainWindow.DefaultOutputFolder, fileName);
 
-                    sourceFile = File.OpenWrite(fullName);
+                    sourceFile = File.Create(fullName);
                     document = new iTextSharp.text.Document(reader.GetPageSizeWithRotation(1));
                     writer = new PdfCopy(document, sourceFile);
 

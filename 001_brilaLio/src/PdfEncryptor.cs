@@ -1,3 +1,4 @@
+using System.Linq;
 using iTextSharp.text.pdf;
 
 namespace brilaLio
@@ -61,11 +62,11 @@ namespace brilaLio
             }
             else
             {
-                // In certificate mode every certificate becomes a recipient, sharing one
+                // In certificate mode every certificate becomes a recipient, each given the same
                 // permission value.
                 stamper.SetEncryption(
                     pageOption.Certificate.Certificates,
-                    new int[] { pageOption.Permission.Permissions },
+                    Enumerable.Repeat(pageOption.Permission.Permissions, pageOption.Certificate.Certificates.Length).ToArray(),
                     PdfWriter.STANDARD_ENCRYPTION_128);
             }
         }

@@ -69,14 +69,15 @@ namespace brilaLio
 		}
 		protected virtual PdfReader GetReader()
 		{
-            return new PdfReader(System.IO.File.OpenRead(workItem.Source));
+			// The reader takes the whole file in, so the file is closed at once.
+			using(System.IO.FileStream source = System.IO.File.OpenRead(workItem.Source))
+				return new PdfReader(source);
 		}
 		protected virtual int AddPages(PdfReader reader)
 		{
 			PdfPageRearranger.AddPages(reader,copyCat,workItem.From,workItem.To);
-			// Assumes From <= To; a reversed range would give a count of zero or less even though
-			// AddPages copies pages in reverse.
-			return (workItem.To - workItem.From + 1);	// has to return the number of added pages
+			// A reversed range is copied in reverse and counts as many pages.
+			return (System.Math.Abs(workItem.To - workItem.From) + 1);	// has to return the number of added pages
 		}
 		protected override void Finish()
 		{

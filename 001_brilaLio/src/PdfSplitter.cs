@@ -322,12 +322,11 @@ namespace brilaLio
             return false;
         }
         /// <summary>
-        /// This hash is case-sensitive while Equals is not, so two formats that are equal but
-        /// differ in case can hash differently.
+        /// Case-insensitive, as Equals is.
         /// </summary>
         public override int GetHashCode()
         {
-            return Filter.GetHashCode();
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(Filter);
         }
 
         /// <summary>

@@ -144,7 +144,7 @@ namespace brilaLio
         }
 
         protected System.ComponentModel.BackgroundWorker backgroundLoader;
-        protected bool backgroundLoadingFinished = false;
+        protected volatile bool backgroundLoadingFinished = false;
 
         void StartBackgroundLoader()
         {
@@ -153,9 +153,16 @@ namespace brilaLio
                 this.backgroundLoader = new System.ComponentModel.BackgroundWorker();
                 this.backgroundLoader.DoWork += (sender, e) =>
                 {
-                    DoBackgroundLoading();
-                    NewUpObjects();
-                    this.backgroundLoadingFinished = true;
+                    // The flag is set even when loading fails, so Initialize stops waiting.
+                    try
+                    {
+                        DoBackgroundLoading();
+                        NewUpObjects();
+                    }
+                    finally
+                    {
+                        this.backgroundLoadingFinished = true;
+                    }
                 };
                 this.backgroundLoader.RunWorkerAsync();
             }

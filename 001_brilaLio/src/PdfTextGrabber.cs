@@ -17,11 +17,9 @@ namespace brilaLio
 
             try
             {
-                FilterReader fr = new FilterReader(workItem.Source);
-                TextWriter tw = new StreamWriter(fileName);
-                tw.Write(fr.ReadToEnd());
-                tw.Close();
-                fr.Close();
+                using (FilterReader fr = new FilterReader(workItem.Source))
+                using (TextWriter tw = new StreamWriter(fileName))
+                    tw.Write(fr.ReadToEnd());
             }
             catch
             {

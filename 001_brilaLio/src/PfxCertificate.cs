@@ -59,13 +59,14 @@ namespace brilaLio
 			}
 		}
 		/// <summary>
-		/// The file stream is opened and read here but stays open after loading.
+		/// The file stream is opened and read here and closed after loading.
 		/// </summary>
 		public PfxCertificate(string path,string password)
 		{
 			input = new FileStream(path,FileMode.Open,FileAccess.Read);
 			this.password = password;
-			ProcessCert();
+			using(input)
+				ProcessCert();
 		}
 
 		public PfxCertificate(byte[] data,string password)

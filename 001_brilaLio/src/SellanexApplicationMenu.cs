@@ -128,7 +128,7 @@ namespace brilaLio
             // 
             AddFolderMenuItem.CommandName = "AddFolder";
             AddFolderMenuItem.DescriptionText = "Add Files From A Folder";
-            AddFolderMenuItem.Id = "13b3a3ce-d1c3-47ba-9cf0-cd7c18f7b4e2";
+            AddFolderMenuItem.Id = "4b428fc0-c933-4df1-b6c1-e4a127fe1be9";
             AddFolderMenuItem.InformativenessMinimumLevel = "Elegant.Ui.ApplicationMenuButtonInformativenessLevel:LargeWithDescription";
             AddFolderMenuItem.LargeImages.Images.AddRange(new Elegant.Ui.ControlImage[] {
                 new Elegant.Ui.ControlImage("Normal", brilaLio.Properties.Resources.AddFolder)});

@@ -98,10 +98,10 @@ namespace brilaLio
 
         public override int GetHashCode()
         {
+            // Only the text, as in Equals, so items equal by text hash alike whichever drop-down
+            // owns them.
+            return this.Text.GetHashCode();
 
-            // Also mixes in the owning drop-down, so items equal by text but owned by different
-            // drop-downs may hash differently.
-            return this.Text.GetHashCode() | this.sellanexDropDown.GetHashCode();
         }
     }
 }

@@ -103,8 +103,8 @@ namespace brilaLio
 		
 		public override int GetHashCode() 
 		{
-			//Retrieve the full path  and return it.
-			return FullName.GetHashCode();
+			// Case-insensitive, as Equals is.
+			return StringComparer.OrdinalIgnoreCase.GetHashCode(FullName);
 		}
 		#endregion Overriden objects
 		
@@ -155,8 +155,8 @@ namespace brilaLio
 		
 		#region Properties
 		/// <summary>
-		/// The folder is not created here. HasActionClips needs it to exist, and ActionClipsDir or
-		/// a constructor creates it.
+		/// The folder is not created here; ActionClipsDir, which HasActionClips reads, or a
+		/// constructor creates it.
 		/// </summary>
 		static string actionClipsDir = Helper.RoamingDir + "ActionClips" + Helper.DirectorySeparator;
 		public static bool HasActionClips
@@ -164,7 +164,7 @@ namespace brilaLio
 			get
 			{
 				// Subfolders count too.
-				return (Directory.GetFiles(actionClipsDir, Wildcard, SearchOption.AllDirectories).Length > 0);
+				return (Directory.GetFiles(ActionClipsDir, Wildcard, SearchOption.AllDirectories).Length > 0);
 			}
 		}
 

@@ -847,8 +847,10 @@ namespace brilaLio {
 
                 var rect = new Rectangle(new Point(0, 0), Size);
                 rect.Inflate(-20, -20);
-                var font = new Font(new FontFamily("Microsoft Sans Serif"), 18, FontStyle.Bold);
-                graphics.DrawString(tip, font, new SolidBrush(Color.Blue), rect, format);
+                using (var family = new FontFamily("Microsoft Sans Serif"))
+                using (var font = new Font(family, 18, FontStyle.Bold))
+                using (var brush = new SolidBrush(Color.Blue))
+                    graphics.DrawString(tip, font, brush, rect, format);
             }
         }
 

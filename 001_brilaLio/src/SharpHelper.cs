@@ -208,9 +208,8 @@ namespace brilaLio
 			if(!System.IO.Directory.Exists(outPath))
 				System.IO.Directory.CreateDirectory(outPath);
 
-			System.IO.FileStream file = System.IO.File.OpenWrite(fileName);
-			file.Write(fileData, 0, fileData.Length);
-			file.Close();
+			using(System.IO.FileStream file = System.IO.File.OpenWrite(fileName))
+				file.Write(fileData, 0, fileData.Length);
 		}
 		public static void RemoveAttachments(PdfReader reader)
 		{
@@ -248,7 +247,9 @@ namespace brilaLio
 							{
 								continue;
 							}
-							annotationDict.Remove(PdfName.Fileattachment);
+							// A file attachment annotation is taken out of the page with its file.
+							if(PdfName.Fileattachment.Equals(annotationDict.Get(PdfName.Subtype)))
+								annotations.Remove(idx--);
 						}
 						catch
 						{

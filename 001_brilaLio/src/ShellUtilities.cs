@@ -14,6 +14,9 @@ namespace brilaLio {
 		[DllImport("shell32.dll", EntryPoint = "SHGetFileInfo", CharSet = CharSet.Auto)]
 		private static extern IntPtr SHGetFileInfo(string pszPath, int dwFileAttributes, out SHFILEINFO psfi, int cbFileInfo, int uFlags);
 
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
+
 		#endregion
 
 		#region Constants
@@ -86,7 +89,9 @@ namespace brilaLio {
 				int flags = (SHGFI_ICON | (_iconSize == IconSize.Small ? SHGFI_SMALLICON : SHGFI_LARGEICON));
 				SHFILEINFO shellFileInfo ;
 				SHGetFileInfo(path, 0, out shellFileInfo , SizeOfSHFILEINFO, flags);
-				icon = Icon.FromHandle(shellFileInfo.hIcon);
+				// The icon is copied, so the handle the shell made can be destroyed.
+				icon = (Icon)Icon.FromHandle(shellFileInfo.hIcon).Clone();
+				DestroyIcon(shellFileInfo.hIcon);
 			}
 			catch { return null; }
 

@@ -354,6 +354,7 @@ namespace brilaLio {
 			if (!string.IsNullOrEmpty(certificateName)) {
 				Global.Certificate.DefaultCertificate = new CertificateDropDownItem(Global.Certificate, certificateName, Global.Certificate.CertificateItem_Click);
 			}
+			SetComboBoxByActionClip(actionClipNode, CertifyLevel);
 			SetCheckBoxByActionClip(actionClipNode, VisibleSignature);
 			// XmlElement.GetAttribute returns an empty string for a missing attribute, so an older
 			// definition without these fields blanks the boxes.

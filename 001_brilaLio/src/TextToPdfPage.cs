@@ -69,8 +69,7 @@ namespace brilaLio
         }
 
         /// <summary>
-        /// Defaults to 12. When the text does not parse, TryParse sets the out value to 0, so 0 is
-        /// returned rather than 12.
+        /// Defaults to 12, which is also returned when the text does not parse.
         /// </summary>
         float TextFontSize
         {
@@ -79,11 +78,11 @@ namespace brilaLio
                 float fontSize = 12;
                 if (FontSize.HoveredItem != null)
                 {
-                    float.TryParse(FontSize.HoveredItem.ToString(), out fontSize);
+                    if (!float.TryParse(FontSize.HoveredItem.ToString(), out fontSize)) fontSize = 12;
                 }
                 else
                 {
-                    float.TryParse(FontSize.Text, out fontSize);
+                    if (!float.TryParse(FontSize.Text, out fontSize)) fontSize = 12;
                 }
 
                 return fontSize;
@@ -329,10 +328,10 @@ namespace brilaLio
             FontSize.Text = formatInfoNode.GetAttribute(fontSizeAttr);
 
             XColor xc = Helper.StringToXColor(formatInfoNode.GetAttribute(fontColorAttr));
-            // Only the stored field is set; the gallery keeps its own selection, and
-            // UpdateFontColor overwrites this field only when the gallery has a non-empty
-            // selection.
+            // The gallery's selection is dropped, so UpdateFontColor keeps this colour until a new
+            // pick.
             selectedColor = System.Drawing.Color.FromArgb((int)Math.Round(xc.A * 255), xc.R, xc.G, xc.B);
+            FontColor.ResetSelectedColor();
 
             PdfFontEmbedding fontEmbeddingOption =
                 (PdfFontEmbedding)Enum.Parse(typeof(PdfFontEmbedding), formatInfoNode.GetAttribute(fontEmbeddingOptionAttr), true);

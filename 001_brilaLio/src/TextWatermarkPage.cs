@@ -72,15 +72,14 @@ namespace brilaLio
         {
             get
             {
-                // If the text cannot be parsed, TryParse sets the result to 0 rather than keeping
-                // 12.
+                // If the text cannot be parsed, the size is 12.
                 float result = 12f;
                 if (FontSize.HoveredItem != null)
                 {
-                    float.TryParse(FontSize.HoveredItem.ToString(), out result);
+                    if (!float.TryParse(FontSize.HoveredItem.ToString(), out result)) result = 12f;
                     return result;
                 }
-                float.TryParse(FontSize.Text, out result);
+                if (!float.TryParse(FontSize.Text, out result)) result = 12f;
                 return result;
             }
         }
@@ -380,9 +379,10 @@ namespace brilaLio
             FontFamily.Text = markNode.GetAttribute(fontFamilyAttr);
             FontSize.Text = markNode.GetAttribute(fontSizeAttr);
             var fontColor = Helper.StringToXColor(markNode.GetAttribute(fontColorAttr));
-            // Stored as the selected colour so WatermarkFontColor uses it until the gallery has
-            // its own non-empty selection.
+            // Stored as the selected colour, and the gallery's selection is dropped, so
+            // WatermarkFontColor uses it until a new pick.
             selectedColor = System.Drawing.Color.FromArgb((int)Math.Round(fontColor.A * 255), fontColor.R, fontColor.G, fontColor.B);
+            FontColor.ResetSelectedColor();
             // Parsing ignores case, and a missing or unknown value throws.
             var option = (PdfFontEmbedding)Enum.Parse(typeof(PdfFontEmbedding),
                                                            markNode.GetAttribute(fontEmbeddingOptionAttr), true);

@@ -54,11 +54,10 @@ namespace brilaLio
                     cb.AddImage(image);
                 }
             }
-            catch
+            finally
             {
-                // On any failure the file is closed and the original exception is rethrown.
+                // The file is closed whether the conversion succeeds or fails.
                 ra.Close();
-                throw;
             }
         }
     }

@@ -79,12 +79,12 @@ namespace brilaLio
             ((ButtonSkin)Skin).GetPaintInformation(ButtonState.CheckedNormal).BackgroundGlyphName =
                 "VistaStyleFitToScreenButton.Normal";
             ((ButtonSkin)Skin).GetPaintInformation(ButtonState.CheckedHovered).BackgroundGlyphName =
-                "VistaStyleFitToScreenButton.Normal";
+                "VistaStyleFitToScreenButton.Hovered";
             ((ButtonSkin)Skin).GetPaintInformation(ButtonState.CheckedPressed).BackgroundGlyphName =
                 "VistaStyleFitToScreenButton.Hovered";
             ((ButtonSkin)Skin).GetPaintInformation(ButtonState.CheckedDisabled).BackgroundGlyphName =
                 "VistaStyleFitToScreenButton.Pressed";
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.Flat).BackgroundGlyphName =
+            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.Focused).BackgroundGlyphName =
                 "VistaStyleFitToScreenButton.Hovered";
         }
 

@@ -718,7 +718,7 @@ namespace brilaLio
                 int rotation = 0;
                 int.TryParse(layoutNode.GetAttribute(rotationAttr), out rotation);
                 int opacity = 100;
-                int.TryParse(layoutNode.GetAttribute(opacityAttr), out opacity);
+                if (!int.TryParse(layoutNode.GetAttribute(opacityAttr), out opacity)) opacity = 100;
                 // Each assignment raises ValueChanged, which refreshes the preview if it is open.
                 HorizontalPosition.Value = (decimal)horizontal;
                 VerticalPosition.Value = (decimal)vertical;

@@ -79,8 +79,9 @@ namespace SkyDrive
                 {
                     // Otherwise, create a new root folder to store this file.
                     wcSkyDrive.CreateRootWebFolder(defaultFolderName, WebFolderItemShareType.Shared);
-                    // Get the new root folder and upload file to it.
-                    sdfolders = wcSkyDrive.ListRootWebFolders();
+                    // Get the new root folder and upload file to it; the listing is kept as the
+                    // cached one, so the next upload finds the folder.
+                    base.Folders = sdRootFolders = sdfolders = wcSkyDrive.ListRootWebFolders();
                     // Creating the folder does not return it, so the fresh listing is the only way
                     // to get it; an empty listing means creation failed and no upload is
                     // attempted.
@@ -115,6 +116,7 @@ namespace SkyDrive
         {
             if (sdRootFolders == null)
             {
+                Login(Credential);
                 sdRootFolders = wcSkyDrive.ListRootWebFolders();
             }
         }
@@ -131,8 +133,8 @@ namespace SkyDrive
                 folders.AddRange(Folders);
                 return folders;
             }
-            // This fills sdRootFolders separately from Folders, so a keyword search works even if
-            // Folders was never read, but still needs a prior sign-in.
+            // This fills sdRootFolders separately from Folders, signing in first, so a keyword
+            // search works even if Folders was never read.
             GetRootFolders();
             foreach (WebFolderInfo directory in sdRootFolders)
             {

@@ -13,7 +13,7 @@ namespace Elegant.Ui
 
     public enum ButtonState
     {
-        Normal, Hover, Hovered, Pressed, Disabled, Focused, Flat, NormalOnGlass,
+        Normal, Hovered, Pressed, Disabled, Focused, Flat, NormalOnGlass,
         CheckedNormal, CheckedHovered, CheckedPressed, CheckedDisabled,
         DropDownVisible, DropDownVisibleNormal, DropDownVisibleHovered, DropDownVisiblePressed,
     }
@@ -68,7 +68,7 @@ namespace Elegant.Ui
         // The glyph named for a state, falling back to the plain states.
         internal string GlyphName(ButtonState state)
         {
-            foreach (var s in new[] { state, state == ButtonState.Hovered ? ButtonState.Hover : ButtonState.Hovered, ButtonState.Normal })
+            foreach (var s in new[] { state, ButtonState.Normal })
                 if (states.TryGetValue(s, out var info) && info.BackgroundGlyphName != null)
                     return info.BackgroundGlyphName;
             return null;
