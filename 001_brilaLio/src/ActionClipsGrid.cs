@@ -45,8 +45,7 @@ namespace brilaLio {
 		/// Initializes columns.
 		/// </summary>
 		protected override void InitializeColumns() {
-			Id = CreateColumn(280, Resources.ActionClipIdColumnName, Resources.ActionClipIdColumnDescription
-, CreateIDColumn);
+			Id = CreateColumn(280, Resources.ActionClipIdColumnName, Resources.ActionClipIdColumnDescription, CreateIDColumn);
 			Info = CreateColumn(120, Resources.ActionClipInfoColumnName, Resources.ActionClipInfoColumnDescription, CreateInfoColumn);
 		}
 

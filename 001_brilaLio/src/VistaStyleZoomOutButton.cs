@@ -60,8 +60,7 @@ namespace brilaLio
             base.OnSkinChanged(e);
 
             this.Skin.GetPaintInformation(Elegant.Ui.ButtonState.Normal).BackgroundGlyphName = "VistaStyleZoomOutButton.Normal";
-            this.Skin.GetPaintInformation(Elegant.Ui.ButtonState.Hovered).BackgroundGlyphName
- = "VistaStyleZoomOutButton.Hovered";
+            this.Skin.GetPaintInformation(Elegant.Ui.ButtonState.Hovered).BackgroundGlyphName = "VistaStyleZoomOutButton.Hovered";
             this.Skin.GetPaintInformation(Elegant.Ui.ButtonState.Pressed).BackgroundGlyphName = "VistaStyleZoomOutButton.Pressed";
             this.Skin.GetPaintInformation(Elegant.Ui.ButtonState.Disabled).BackgroundGlyphName = "VistaStyleZoomOutButton.Disabled";
             // Drop-down states reuse the normal, hover and pressed textures, as there are only
