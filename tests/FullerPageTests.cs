@@ -4,13 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
-using Org.BouncyCastle.Asn1.X509;
-using Org.BouncyCastle.Crypto.Generators;
-using Org.BouncyCastle.Crypto.Operators;
-using Org.BouncyCastle.Math;
-using Org.BouncyCastle.Pkcs;
-using Org.BouncyCastle.Security;
-using Org.BouncyCastle.X509;
 using UglyToad.PdfPig;
 using Xunit;
 using iText = iTextSharp.text;
@@ -270,32 +263,18 @@ namespace brilaLio.Tests
         /// store and returns its subject; the program reads the store once, so its cache is dropped
         /// as a restart would.
         /// </summary>
-        private string AddCertificate(string name, string password = "pw")
+        private string AddCertificate(string name)
         {
-            var keys = new RsaKeyPairGenerator();
-            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(new SecureRandom(), 2048));
-            var pair = keys.GenerateKeyPair();
-            var generator = new X509V3CertificateGenerator();
-            var dn = new X509Name("CN=" + name);
-            generator.SetSerialNumber(BigInteger.ValueOf(DateTime.Now.Ticks));
-            generator.SetIssuerDN(dn);
-            generator.SetSubjectDN(dn);
-            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
-            generator.SetNotAfter(DateTime.UtcNow.AddYears(1));
-            generator.SetPublicKey(pair.Public);
-            var certificate = generator.Generate(new Asn1SignatureFactory("SHA256WithRSA", pair.Private));
-            var pkcs12 = new Pkcs12StoreBuilder().SetUseDerEncoding(true).Build();
-            pkcs12.SetKeyEntry(name, new AsymmetricKeyEntry(pair.Private), new[] { new X509CertificateEntry(certificate) });
+            byte[] pkcs12 = PdfInputs.Pfx("CN=" + name);
             string pfx = Path.Combine(dir, name + ".pfx");
-            using (var file = File.Create(pfx))
-                pkcs12.Save(file, password.ToCharArray(), new SecureRandom());
+            File.WriteAllBytes(pfx, pkcs12);
 
             // Mono keeps the user's store under ~/.config/.mono: the key goes in through certmgr,
             // then the certificate through the store, so this process reads it again with its key.
-            var import = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("certmgr", "-importKey -c -p " + password + " My \"" + pfx + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            var import = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("certmgr", "-importKey -c -p pw My \"" + pfx + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             import.StandardOutput.ReadToEnd();
             import.WaitForExit();
-            var cert2 = new X509Certificate2(certificate.GetEncoded());
+            var cert2 = new X509Certificate2(new X509Certificate2(pkcs12, "pw").RawData);
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
             store.Add(cert2);
