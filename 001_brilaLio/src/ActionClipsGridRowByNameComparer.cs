@@ -25,10 +25,10 @@ namespace brilaLio
 
 			// Each cell's Tag must hold a SellanexActionClip, or the cast throws. Names compare
 			// culture-sensitively.
-			SellanexActionClip fileInfoX = (SellanexActionClip) xc.Tag;
-			SellanexActionClip fileInfoY = (SellanexActionClip) yc.Tag;
+			SellanexActionClip clipX = (SellanexActionClip) xc.Tag;
+			SellanexActionClip clipY = (SellanexActionClip) yc.Tag;
 
-			return fileInfoX.Name.CompareTo(fileInfoY.Name);
+			return clipX.Name.CompareTo(clipY.Name);
 		}
 	}
 }

@@ -23,13 +23,13 @@ namespace brilaLio
 			if (xc == null || yc == null)
 				throw new ArgumentException("Invalid arguments");
 
-			SellanexActionClip fileInfoX = (SellanexActionClip) xc.Tag;
-			SellanexActionClip fileInfoY = (SellanexActionClip) yc.Tag;
+			SellanexActionClip clipX = (SellanexActionClip) xc.Tag;
+			SellanexActionClip clipY = (SellanexActionClip) yc.Tag;
 
 			// Reads last write times from disk on every comparison, oldest first. A missing file
 			// reports the earliest possible file time, so it sorts first.
-			FileInfo fi1 = new FileInfo(fileInfoX.FullName);
-			FileInfo fi2 = new FileInfo(fileInfoY.FullName);
+			FileInfo fi1 = new FileInfo(clipX.FullName);
+			FileInfo fi2 = new FileInfo(clipY.FullName);
 
 			return fi1.LastWriteTime.CompareTo(fi2.LastWriteTime);
 		}

@@ -81,9 +81,9 @@ namespace brilaLio
         {
             const string dots = "...";
             
-            GalleryItem nItem = e.Item as GalleryItem;
+            GalleryItem item = e.Item as GalleryItem;
 
-            string file = nItem.Data as string;
+            string file = item.Data as string;
             string text = Path.GetFileNameWithoutExtension(file);
 
             // Names over 30 characters are cut to 27 plus "...", so the label is never longer than

@@ -111,7 +111,7 @@ namespace brilaLio
             {
                 PfxCertificate pfxFile = new PfxCertificate(data, password);
 
-                this.privateKey = pfxFile.Akp;
+                this.privateKey = pfxFile.PrivateKey;
                 return pfxFile.Chain;
             }
             catch

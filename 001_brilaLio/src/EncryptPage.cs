@@ -55,21 +55,21 @@ namespace brilaLio
     {
       get
       {
-        var ActionOption = new EncryptOption();
-        ActionOption.SecurityLevel = this.SecurityLevel;
+        var option = new EncryptOption();
+        option.SecurityLevel = this.SecurityLevel;
         // Certificate mode sends no passwords, and password mode sends no certificate. Permissions
         // are attached in both modes.
         if (SecurityLevel == SecurityLevelId.CertificateSecurity)
         {
-          ActionOption.Certificate = Global.Certificate.DefaultCertificate;
+          option.Certificate = Global.Certificate.DefaultCertificate;
         }
         else
         {
-          ActionOption.OwnerPassword = this.OwnerPassword.Text;
-          ActionOption.OpenPassword = this.OpenPassword.Text;
+          option.OwnerPassword = this.OwnerPassword.Text;
+          option.OpenPassword = this.OpenPassword.Text;
         }
-        ActionOption.Permission = this.Permission;
-        return ActionOption;
+        option.Permission = this.Permission;
+        return option;
       }
     }
 

@@ -40,13 +40,13 @@ namespace brilaLio
         {
             get
             {
-                string sURL = string.Empty;
+                string fileName = string.Empty;
                 if (fileListView.SelectedObject != null)
                 {
                     FileInfo fi = (FileInfo)fileListView.SelectedObject;
-                    sURL = fi.FullName;
+                    fileName = fi.FullName;
                 }
-                return sURL;
+                return fileName;
             }
         }
         /// <summary>
@@ -56,12 +56,12 @@ namespace brilaLio
         {
             get
             {
-                List<string> sURLs = new List<string>();
+                List<string> fileNames = new List<string>();
                 foreach (FileInfo f in fileListView.SelectedObjects)
                 {
-                    sURLs.Add(f.FullName);
+                    fileNames.Add(f.FullName);
                 }
-                return sURLs.ToArray();
+                return fileNames.ToArray();
             }
         }
 

@@ -46,11 +46,11 @@ namespace brilaLio
 		#endregion Constructors
 
 		#region Override functions
-		private void Control_Enter(object o, EventArgs e)
+		private void Control_Enter(object sender, EventArgs e)
 		{
 			// hasEntered stays true until a name is accepted, so refocusing after a rejected name
 			// does not strip the text again. For example, a typed "a.b" would become "a".
-			if (hasEntered == true)
+			if (hasEntered)
 				return;
 
 			hasEntered = true;
@@ -71,18 +71,18 @@ namespace brilaLio
 				fileName += extension;
 		}
 
-		private void Control_Leave(object o, EventArgs e)
+		private void Control_Leave(object sender, EventArgs e)
 		{
-			string newFilePath = Control.Text;
+			string newFileName = Control.Text;
 
-			RegularizeExtension(ref newFilePath, extension);
+			RegularizeExtension(ref newFileName, extension);
 
 			// Validation uses the full path under the default output folder, but only the file
 			// name is written back to the cell.
-			string newFileFullName = System.IO.Path.Combine(Global.MainWindow.DefaultOutputFolder, newFilePath);
+			string newFileFullName = System.IO.Path.Combine(Global.MainWindow.DefaultOutputFolder, newFileName);
 			if (IsValidFilePath(newFileFullName))
 			{
-				Control.Text = newFilePath;
+				Control.Text = newFileName;
 				hasEntered = false;
 			}
 			else
@@ -135,12 +135,12 @@ namespace brilaLio
 
 		void Control_Validating(object sender, CancelEventArgs e)
 		{
-			string newFilePath = Control.Text;
+			string newFileName = Control.Text;
 
-			RegularizeExtension(ref newFilePath, extension);
+			RegularizeExtension(ref newFileName, extension);
 
 			//Get the full path name.
-			string newFileFullName = System.IO.Path.Combine(Global.MainWindow.DefaultOutputFolder, newFilePath);
+			string newFileFullName = System.IO.Path.Combine(Global.MainWindow.DefaultOutputFolder, newFileName);
 			if (!IsValidFilePath(newFileFullName))
 			{
 				// Cancel keeps focus in the editor and skips Validated, so the ribbon stays
@@ -149,7 +149,7 @@ namespace brilaLio
 			}
 			else
 			{
-				Control.Text = newFilePath;
+				Control.Text = newFileName;
 				hasEntered = false;
 			}
 		}

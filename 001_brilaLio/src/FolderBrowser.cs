@@ -244,11 +244,11 @@ namespace brilaLio
 
         private void locationBar_GoUp(object sender, EventArgs e)
         {
-            TreeNodeAdv preNode = SelectedNode.Parent;
+            TreeNodeAdv parentNode = SelectedNode.Parent;
             // The parent's subtree is collapsed before it is selected, so going up shows the
             // parent closed.
-            preNode.CollapseAll();
-            SelectedNode = preNode;
+            parentNode.CollapseAll();
+            SelectedNode = parentNode;
         }
 
         void locationBar_LocationTextChanged(object sender, EventArgs e)

@@ -46,19 +46,19 @@ namespace brilaLio
             List<BaseItem> items = new List<BaseItem>();
             if (treePath.IsEmpty())
             {
-                foreach (string str in Environment.GetLogicalDrives())
+                foreach (string drive in Environment.GetLogicalDrives())
                 {
                     // Drives whose root can't be read, such as an empty removable drive, are left
                     // out.
-                    if (Directory.Exists(str))
+                    if (Directory.Exists(drive))
                     {
-                        items.Add(new RootItem(str, this));
+                        items.Add(new RootItem(drive, this));
                     }
                 }
                 var myDocs = new FolderItem(Helper.MyDocuments, null, this);
-                var DesktD = new FolderItem(Helper.Desktop, null, this);
+                var desktop = new FolderItem(Helper.Desktop, null, this);
                 items.Add(myDocs);
-                items.Add(DesktD);
+                items.Add(desktop);
                 if (history != null)
                 {
                     foreach (var item in history.Items)

@@ -26,15 +26,15 @@ namespace brilaLio
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             System.Globalization.NumberFormatInfo nfi = System.Globalization.CultureInfo.CurrentCulture.NumberFormat;
-            string separator1 = nfi.NumberDecimalSeparator;
-            string separator2 = nfi.NumberGroupSeparator;
+            string decimalSeparator = nfi.NumberDecimalSeparator;
+            string groupSeparator = nfi.NumberGroupSeparator;
 
             char keyChar = e.KeyChar;
-            string str = keyChar.ToString();
+            string keyText = keyChar.ToString();
             // Allows digits, the current culture's decimal and group separators, and backspace.
             // Ctrl and Alt combinations pass through so clipboard shortcuts still work, and
             // anything else beeps.
-            if (!char.IsDigit(keyChar) && !str.Equals(separator1) && !str.Equals(separator2) && keyChar != '\b' && (ModifierKeys & (Keys.Control | Keys.Alt)) == Keys.None)
+            if (!char.IsDigit(keyChar) && !keyText.Equals(decimalSeparator) && !keyText.Equals(groupSeparator) && keyChar != '\b' && (ModifierKeys & (Keys.Control | Keys.Alt)) == Keys.None)
             {
                 e.Handled = true;
                 WinApi.MessageBeep(0);

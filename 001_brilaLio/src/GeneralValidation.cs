@@ -7,12 +7,12 @@ namespace brilaLio
 		public static bool IsUrl(string Url)
 		{
 			// Only the listed schemes count, followed by "//" or two backslashes.
-			string Pattern = "((https?|ftp|gopher|telnet|file|notes|ms-help):((//)|(\\\\\\\\))+[\\w\\d:#@%/;$()~_?\\+-=\\\\\\.&]*)";
-			Regex Ree = new Regex(Pattern);
+			string pattern = "((https?|ftp|gopher|telnet|file|notes|ms-help):((//)|(\\\\\\\\))+[\\w\\d:#@%/;$()~_?\\+-=\\\\\\.&]*)";
+			Regex regex = new Regex(pattern);
       
 			// The pattern is not anchored, so this is true if a matching address appears anywhere
 			// in the string.
-			if (Ree.IsMatch(Url))
+			if (regex.IsMatch(Url))
 				return true;
 			else
 				return false;

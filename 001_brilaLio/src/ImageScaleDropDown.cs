@@ -98,8 +98,8 @@ namespace brilaLio {
             for (int i = 0; i < this.scalesArray.Length; i++) {
                 float ratio = this.scalesArray[i];
                 // For example, 0.75 becomes 75 and the text "75%".
-                int percentile = (int)(ratio * 100);
-                string displayText = percentile.ToString() + "%";
+                int percent = (int)(ratio * 100);
+                string displayText = percent.ToString() + "%";
                 ToggleButton tb = new ToggleButton();
                 tb.Id = Helper.GenerateGuid();
                 // Relies on InitializeComponent having set Name first, giving ImageScale0 to

@@ -6,7 +6,7 @@ namespace brilaLio
 {
     class ImageWatermarker : Watermarker
     {
-        private XImage WaterImage
+        private XImage WatermarkImage
         {
             get
             {
@@ -21,13 +21,13 @@ namespace brilaLio
             {
                 // The image's size becomes the watermark page size, so the image covers that page
                 // exactly when drawn at the origin.
-                return WaterImage.Size;
+                return WatermarkImage.Size;
             }
         }
 
         protected override void AddWatermark(XGraphics gfx)
         {
-            gfx.DrawImage(WaterImage, 0, 0);
+            gfx.DrawImage(WatermarkImage, 0, 0);
         }
     }
 }

@@ -41,27 +41,27 @@ namespace brilaLio
             navigator.TotalWidth = cellWidth * numberOfColumns;
             navigator.DefaultCell.HorizontalAlignment = Element.ALIGN_CENTER;
 
-            PdfPCell cell = CreateNavigatorCell(new Phrase(new Chunk("First Page", cellFont).SetAction(new PdfAction(PdfAction.FIRSTPAGE))));            
-            PdfPCell cell2 = CreateNavigatorCell(new Phrase(new Chunk("Prev Page", cellFont).SetAction(new PdfAction(PdfAction.PREVPAGE))));
-            PdfPCell cell3 = CreateNavigatorCell(new Phrase(new Chunk("Next Page", cellFont).SetAction(new PdfAction(PdfAction.NEXTPAGE))));
-            PdfPCell cell4 = CreateNavigatorCell(new Phrase(new Chunk("Last Page", cellFont).SetAction(new PdfAction(PdfAction.LASTPAGE))));
+            PdfPCell firstPageCell = CreateNavigatorCell(new Phrase(new Chunk("First Page", cellFont).SetAction(new PdfAction(PdfAction.FIRSTPAGE))));            
+            PdfPCell previousPageCell = CreateNavigatorCell(new Phrase(new Chunk("Prev Page", cellFont).SetAction(new PdfAction(PdfAction.PREVPAGE))));
+            PdfPCell nextPageCell = CreateNavigatorCell(new Phrase(new Chunk("Next Page", cellFont).SetAction(new PdfAction(PdfAction.NEXTPAGE))));
+            PdfPCell lastPageCell = CreateNavigatorCell(new Phrase(new Chunk("Last Page", cellFont).SetAction(new PdfAction(PdfAction.LASTPAGE))));
 
-            navigator.AddCell(cell);
-            navigator.AddCell(cell2);
-            navigator.AddCell(cell3);
-            navigator.AddCell(cell4);
+            navigator.AddCell(firstPageCell);
+            navigator.AddCell(previousPageCell);
+            navigator.AddCell(nextPageCell);
+            navigator.AddCell(lastPageCell);
 
 
             firstPageNavigator = new PdfPTable(2);
             firstPageNavigator.TotalWidth = 2 * cellWidth;
-            firstPageNavigator.AddCell(cell3);
-            firstPageNavigator.AddCell(cell4);
+            firstPageNavigator.AddCell(nextPageCell);
+            firstPageNavigator.AddCell(lastPageCell);
 
 
             lastPageNavigator = new PdfPTable(2);
             lastPageNavigator.TotalWidth = 2 * cellWidth;
-            lastPageNavigator.AddCell(cell2);
-            lastPageNavigator.AddCell(cell);
+            lastPageNavigator.AddCell(previousPageCell);
+            lastPageNavigator.AddCell(firstPageCell);
          }
 
         public List<PdfPCell> CreateJumpOverCells(PdfStamper stamper, int pageNo, int numberOfPages)

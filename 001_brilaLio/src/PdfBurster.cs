@@ -18,8 +18,8 @@ namespace brilaLio
         {
             PdfCopy writer = null;
             iTextSharp.text.Document document = null;
-            FileStream sourceFile = null;
-            FileStream destFile = null;
+            FileStream outputFile = null;
+            FileStream inputFile = null;
             // Output names are the source name, ".Page", the page number and Global.PdfExt.
             // Example: a 3-page "report" gives report.Page1 to report.Page3.
             string newName = Path.GetFileNameWithoutExtension(workItem.Source) + pageSuffix;
@@ -31,21 +31,21 @@ namespace brilaLio
                     string fileName = newName + i.ToString() + Global.PdfExt;
                     string fullName = Path.Combine(Global.MainWindow.DefaultOutputFolder, fileName);
 
-                    sourceFile = File.Create(fullName);
+                    outputFile = File.Create(fullName);
                     document = new iTextSharp.text.Document(reader.GetPageSizeWithRotation(1));
-                    writer = new PdfCopy(document, sourceFile);
+                    writer = new PdfCopy(document, outputFile);
 
                     document.Open();
                     // Copies only page i, so each output file holds one page.
                     PdfPageRearranger.AddPages(reader, writer, i, i);
 
-                    SharpHelper.ClosePdf(document, writer, sourceFile);
+                    SharpHelper.ClosePdf(document, writer, outputFile);
                 }
             }
             finally
             {
                 // Closes the last page's objects and the reader, also when a page fails.
-                SharpHelper.ClosePdf(document, writer, sourceFile, reader, destFile, true);
+                SharpHelper.ClosePdf(document, writer, outputFile, reader, inputFile, true);
             }
         }
     }

@@ -105,11 +105,11 @@ namespace brilaLio
         /// </summary>
         public Byte[] GetStreamedMetadata()
         {
-            MemoryStream baos = new MemoryStream();
-            XmpWriter xmp = new XmpWriter(baos, info);
+            MemoryStream stream = new MemoryStream();
+            XmpWriter xmp = new XmpWriter(stream, info);
             xmp.Close();
 
-            return baos.ToArray();
+            return stream.ToArray();
         }
     }
 }

@@ -70,8 +70,8 @@ namespace brilaLio
 		public static Hashtable GetNamedDestinations(PdfReader reader)
 		{
 			Hashtable destinations = new Hashtable((IDictionary)SimpleNamedDestination.GetNamedDestination(reader,false));
-			Hashtable _names = new Hashtable((IDictionary)SimpleNamedDestination.GetNamedDestination(reader,true));
-			foreach(DictionaryEntry de in _names)
+			Hashtable nameTreeDestinations = new Hashtable((IDictionary)SimpleNamedDestination.GetNamedDestination(reader,true));
+			foreach(DictionaryEntry de in nameTreeDestinations)
 			{
 				// Add throws if the same name shows up in both lookups.
 				destinations.Add(de.Key,de.Value);

@@ -20,20 +20,20 @@ namespace brilaLio
 			PdfCopy copy = null;
 			Document doc = null;
 
-			FileStream fwDest = null;
-			FileStream frSrc = null;
+			FileStream destinationStream = null;
+			FileStream sourceStream = null;
 			// Every stream and PDF object is declared outside the try so the finally block can
 			// close whatever was opened before a failure.
 			try {
-				frSrc = File.OpenRead(workItem.Source);
-				reader = new PdfReader(frSrc);
+				sourceStream = File.OpenRead(workItem.Source);
+				reader = new PdfReader(sourceStream);
 
 				// If this is a complete split and bookmarks option is on
 				if (workItem.From == 1 &&
 					workItem.To == reader.NumberOfPages &&
 					pageOption.Bookmark) {
 					// No need to carry out this clipping & bookmarks job!!
-					SharpHelper.ClosePdf(reader, frSrc);
+					SharpHelper.ClosePdf(reader, sourceStream);
 					// The reader and the source stream are closed first and garbage is collected,
 					// so the source file is released before File.Copy reads it.
 					Helper.CollectGarbage();
@@ -41,16 +41,16 @@ namespace brilaLio
 					// simply copy
 					File.Copy(workItem.Source, workItem.Destination);
 					// Returning here still runs the finally block. The reader and source stream
-					// were already closed, and doc, copy and fwDest are still null.
+					// were already closed, and doc, copy and destinationStream are still null.
 					return;
 				}
 
-				fwDest = File.OpenWrite(workItem.Destination);
+				destinationStream = File.OpenWrite(workItem.Destination);
 
 				// The output page size comes from page 1, not from the first page of the range.
 				// Each copied page keeps its own size through PdfCopy.
 				doc = new Document(reader.GetPageSizeWithRotation(1));
-				copy = new PdfCopy(doc, fwDest);
+				copy = new PdfCopy(doc, destinationStream);
 
 				// The document must be opened before outlines or pages are added to the copy.
 				doc.Open();
@@ -77,7 +77,7 @@ namespace brilaLio
 			finally {
 				// Closes the document, the copy, both streams and the reader in one call. Each may
 				// still be null if an earlier step threw.
-				SharpHelper.ClosePdf(doc, copy, fwDest, reader, frSrc, true);
+				SharpHelper.ClosePdf(doc, copy, destinationStream, reader, sourceStream, true);
 			}
 		}
 	}
@@ -201,7 +201,7 @@ namespace brilaLio
         {
             get
             {
-                System.Collections.Generic.List<FileFormat> giFormats = new System.Collections.Generic.List<FileFormat>();
+                System.Collections.Generic.List<FileFormat> subFormats = new System.Collections.Generic.List<FileFormat>();
 
                 string[] exts = Filter.Split(';');
 
@@ -210,10 +210,10 @@ namespace brilaLio
                     string majorExtension = ext.Substring(2);
                     string subFormatDescription = majorExtension.ToUpper() + " Files";
 
-                    giFormats.Add(new FileFormat(subFormatDescription, ext));
+                    subFormats.Add(new FileFormat(subFormatDescription, ext));
                 }
 
-                return giFormats;
+                return subFormats;
             }
         }
 

@@ -8,7 +8,7 @@ namespace brilaLio
 	// http://itextpdf.com/examples/iia.php?id=286
 	internal class PfxCertificate
 	{
-		private AsymmetricKeyParameter akp;
+		private AsymmetricKeyParameter privateKey;
 
 		private X509Certificate[] chain;
 
@@ -24,11 +24,11 @@ namespace brilaLio
 			}
 		}
 
-		public AsymmetricKeyParameter Akp
+		public AsymmetricKeyParameter PrivateKey
 		{
 			get
 			{
-				return akp;
+				return privateKey;
 			}
 		}
 		/// <summary>
@@ -50,7 +50,7 @@ namespace brilaLio
 			}
 			// If no alias is a key entry, alias is the last one seen (or null when empty), and
 			// GetKey may then return null.
-			akp = pk12.GetKey(alias).Key;
+			privateKey = pk12.GetKey(alias).Key;
 			X509CertificateEntry[] ce = pk12.GetCertificateChain(alias);
 			chain = new X509Certificate[ce.Length];
 			for(int k=0; k<ce.Length; ++k)

@@ -13,8 +13,8 @@ namespace brilaLio
             // Routes UI-thread exceptions to ThreadExceptionHandler instead of terminating the
             // application.
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
-            var tem = new ThreadExceptionHandler();
-            Application.ThreadException += tem.Application_ThreadException;
+            var exceptionHandler = new ThreadExceptionHandler();
+            Application.ThreadException += exceptionHandler.Application_ThreadException;
             // The theme and the DPI setting are applied before any form is created, so the main
             // window picks them up.
             SkinManager.DefaultTheme = EmbeddedTheme.Office2010Silver;

@@ -19,9 +19,9 @@ namespace brilaLio
         {
             if (sender is ToggleButton)
             {
-                ToggleButton compMenuItem = (ToggleButton)sender;
+                ToggleButton button = (ToggleButton)sender;
 
-                SellanexDropDownItem item = (SellanexDropDownItem)compMenuItem.Tag;
+                SellanexDropDownItem item = (SellanexDropDownItem)button.Tag;
                 this.sellanexDropDown.SelectedItem = item.Text;
             }
         }

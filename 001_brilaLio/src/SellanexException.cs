@@ -44,8 +44,8 @@ namespace brilaLio
         /// The resource is a composite format string with {0} as source and {1} as destination;
         /// Cause stays "Unknown".
         /// </summary>
-        public ConversionFailed(string source, string destinatioin)
-            : base(String.Format(Properties.Resources.ConversionFailed, source, destinatioin))
+        public ConversionFailed(string source, string destination)
+            : base(String.Format(Properties.Resources.ConversionFailed, source, destination))
         {
             Solution = Properties.Resources.ConversionFailedSolution;
         }

@@ -841,8 +841,8 @@ namespace brilaLio
 			// Out-of-range indexes are ignored.
 			if (index >= 0 && index < ControlItems.Count)
 			{
-				Elegant.Ui.RecentDocumentsControlItemClickEventArgs a = new Elegant.Ui.RecentDocumentsControlItemClickEventArgs(ControlItems[index]);			
-				RecentDocumentsItem_Click(control, a);
+				Elegant.Ui.RecentDocumentsControlItemClickEventArgs args = new Elegant.Ui.RecentDocumentsControlItemClickEventArgs(ControlItems[index]);			
+				RecentDocumentsItem_Click(control, args);
 				
 				Global.RibbonMenu.Hide();
 			}

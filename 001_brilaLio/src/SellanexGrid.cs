@@ -262,9 +262,9 @@ namespace brilaLio {
 
                 if (IsColumnVisible(Destination) && dest != null)
                 {
-                    string save = Path.Combine(Global.MainWindow.DefaultOutputFolder, dest.ToString());
-                    if (format.IsOneOf(save) && File.Exists(save))
-                        Source.SetValueAt(row, save);
+                    string outputPath = Path.Combine(Global.MainWindow.DefaultOutputFolder, dest.ToString());
+                    if (format.IsOneOf(outputPath) && File.Exists(outputPath))
+                        Source.SetValueAt(row, outputPath);
                     else
                     {
                         RemoveRow(row);
@@ -540,11 +540,11 @@ namespace brilaLio {
 
             // If the selection can move up or down
             int lastSelectedRow = 0;
-            int ccnt = rows.Length;
+            int selectedCount = rows.Length;
             canSelectionMoveUp = false;
             // Walks the selected rows upward from row 1. The first gap means some selected row has
             // an unselected row above it. For example, rows {1,2,4} stop at 4, because 4 is not 3.
-            for (int i = 0; i < ccnt; i++)
+            for (int i = 0; i < selectedCount; i++)
             {
                 int currSelRow = rows[i];
 
@@ -569,7 +569,7 @@ namespace brilaLio {
             int rowCnt = RowsCount;
             // Mirrors the upward scan from the last row. For example, with RowsCount 5, the
             // selection {3,4} matches 4 and then 3, so it cannot move down.
-            for (int i = ccnt - 1; i >= 0; i--)
+            for (int i = selectedCount - 1; i >= 0; i--)
             {
                 int currSelRow = rows[i];
 
@@ -1107,8 +1107,8 @@ namespace brilaLio {
                 InvertRemoveMenuItem.Enabled = grid.RowsCount > 2 && !grid.AllSelected;
 
                 // Open and Open File Location
-                var dest = (SellanexGridColumnInfo)Global.Grid.Columns[context.Position.Column];
-                if (dest == Global.Grid.Source || dest == Global.Grid.Destination)
+                var column = (SellanexGridColumnInfo)Global.Grid.Columns[context.Position.Column];
+                if (column == Global.Grid.Source || column == Global.Grid.Destination)
                 {
                     var cell = (Cell)grid.GetCell(context.Position);
                     string fileName = cell.DisplayText;

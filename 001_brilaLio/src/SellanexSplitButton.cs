@@ -151,9 +151,9 @@ namespace brilaLio
 
         public void AddItem(string item, EventHandler clickHandler)
         {
-            SellanexSplitButtonItem it = new SellanexSplitButtonItem(this, item, clickHandler);
+            SellanexSplitButtonItem splitButtonItem = new SellanexSplitButtonItem(this, item, clickHandler);
 
-            AddItem(it);
+            AddItem(splitButtonItem);
         }
 
         public void AddItems(SellanexSplitButtonItem[] items)
@@ -197,9 +197,9 @@ namespace brilaLio
 
             foreach (string item in items)
             {
-                SellanexSplitButtonItem it = new SellanexSplitButtonItem(this, item, clickHandler);
+                SellanexSplitButtonItem splitButtonItem = new SellanexSplitButtonItem(this, item, clickHandler);
 
-                CreatePopupMenuItem(it);
+                CreatePopupMenuItem(splitButtonItem);
             }
         }
 

@@ -11,7 +11,7 @@ namespace brilaLio
     {
         public EventHandler Click;
 
-        protected SellanexSplitButton sellanexDropDown;
+        protected SellanexSplitButton splitButton;
 
         public virtual bool IsValid
         {
@@ -32,7 +32,7 @@ namespace brilaLio
                 Elegant.Ui.ToggleButton selectedItem = (Elegant.Ui.ToggleButton)sender;
                 SellanexSplitButtonItem theItem = (SellanexSplitButtonItem)(selectedItem.Tag);
 
-                sellanexDropDown.SelectedItem = theItem.Text;
+                splitButton.SelectedItem = theItem.Text;
             }
         }
 
@@ -42,16 +42,16 @@ namespace brilaLio
             protected set;
         }
 
-        public SellanexSplitButtonItem(SellanexSplitButton sellanexDropDown)
+        public SellanexSplitButtonItem(SellanexSplitButton splitButton)
         {
-            this.sellanexDropDown = sellanexDropDown;
+            this.splitButton = splitButton;
             Text = string.Empty;
             // Subscribed first so the selection is recorded before a caller's handler runs, since
             // delegates fire in subscription order.
             Click += ClickThrough;
         }
 
-        public SellanexSplitButtonItem(SellanexSplitButton sellanexDropDown, string text, EventHandler clickHandler) : this(sellanexDropDown)
+        public SellanexSplitButtonItem(SellanexSplitButton splitButton, string text, EventHandler clickHandler) : this(splitButton)
         {
             Text = text;
 
@@ -96,7 +96,7 @@ namespace brilaLio
 
         public override int GetHashCode()
         {
-            return this.Text.GetHashCode() | sellanexDropDown.GetHashCode();
+            return this.Text.GetHashCode() | splitButton.GetHashCode();
         }
     }
 }

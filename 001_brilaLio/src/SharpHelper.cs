@@ -150,11 +150,11 @@ namespace brilaLio
 		/// </summary>
 		public static int GetNumberOfPagesOfPdfFile(string pdfFileName)
 		{
-			PdfReader r = null;
+			PdfReader reader = null;
 			try
 			{
-				r = new PdfReader(new RandomAccessFileOrArray(pdfFileName), null);
-				int numOfPages = r.NumberOfPages;
+				reader = new PdfReader(new RandomAccessFileOrArray(pdfFileName), null);
+				int numOfPages = reader.NumberOfPages;
 				return numOfPages;
 			}
 			catch
@@ -163,9 +163,9 @@ namespace brilaLio
 			}
 			finally
 			{
-				if(r != null)
+				if(reader != null)
 				{
-					r.Close();
+					reader.Close();
 				}
 			}
 		}
@@ -199,11 +199,11 @@ namespace brilaLio
 			if(System.IO.File.Exists(fileName))	// don't overwrite files
 				return;
 
-			PrStream str = (PrStream)PdfReader.GetPdfObject(refs.Get(PdfName.F));
-			if(str == null)
+			PrStream embeddedStream = (PrStream)PdfReader.GetPdfObject(refs.Get(PdfName.F));
+			if(embeddedStream == null)
 				return;
 	
-			byte[] fileData = PdfReader.GetStreamBytes(str);
+			byte[] fileData = PdfReader.GetStreamBytes(embeddedStream);
 
 			if(!System.IO.Directory.Exists(outPath))
 				System.IO.Directory.CreateDirectory(outPath);
@@ -214,11 +214,11 @@ namespace brilaLio
 		public static void RemoveAttachments(PdfReader reader)
 		{
 			PdfDictionary catalog = reader.Catalog;
-			PdfDictionary embFiles = (PdfDictionary)PdfReader.GetPdfObject(catalog.Get(PdfName.Names));
+			PdfDictionary names = (PdfDictionary)PdfReader.GetPdfObject(catalog.Get(PdfName.Names));
 
-			if(embFiles != null)
+			if(names != null)
 			{
-				PdfDictionary nameTree = (PdfDictionary)PdfReader.GetPdfObject(embFiles.Get(PdfName.Embeddedfiles));
+				PdfDictionary nameTree = (PdfDictionary)PdfReader.GetPdfObject(names.Get(PdfName.Embeddedfiles));
 				if(nameTree != null)
 				{
 					// The keys are copied first because removing entries while enumerating the
@@ -285,11 +285,11 @@ namespace brilaLio
 */
 		public static void RemoveAcroFields(PdfStamper stamper)
 		{
-			AcroFields af = stamper.AcroFields;
+			AcroFields acroFields = stamper.AcroFields;
 			int pages = stamper.Reader.NumberOfPages;
 			// Pages are 1-based in iTextSharp, hence the loop from 1 to the page count inclusive.
 			for (int i=1; i<=pages; i++)
-				af.RemoveFieldsFromPage(i);
+				acroFields.RemoveFieldsFromPage(i);
 
 		}
 		/// <summary>

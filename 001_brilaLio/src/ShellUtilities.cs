@@ -80,13 +80,13 @@ namespace brilaLio {
 			}
 		}
 
-		public static Icon GetFileIcon(string path, IconSize _iconSize) {
+		public static Icon GetFileIcon(string path, IconSize iconSize) {
 			Icon icon = null;
 			// Any exception while getting the icon makes the method return null.
 			try {
 				// The large-icon flag is zero, so only a small-icon request adds a bit next to
 				// SHGFI_ICON.
-				int flags = (SHGFI_ICON | (_iconSize == IconSize.Small ? SHGFI_SMALLICON : SHGFI_LARGEICON));
+				int flags = (SHGFI_ICON | (iconSize == IconSize.Small ? SHGFI_SMALLICON : SHGFI_LARGEICON));
 				SHFILEINFO shellFileInfo ;
 				SHGetFileInfo(path, 0, out shellFileInfo , SizeOfSHFILEINFO, flags);
 				// The icon is copied, so the handle the shell made can be destroyed.

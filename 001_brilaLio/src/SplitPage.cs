@@ -9,7 +9,7 @@ namespace brilaLio
     /// Counts how many destinations each source has been given, so that parts of one file get
     /// numbered names.
     /// </summary>
-    private Dictionary<string, int> showUpTimeDict;
+    private Dictionary<string, int> partCounts;
     
     public override PdfLetOption PdfLets
     {
@@ -38,7 +38,7 @@ namespace brilaLio
 
     public SplitPage()
     {
-      showUpTimeDict = new Dictionary<string, int>();
+      partCounts = new Dictionary<string, int>();
       visibleColumns.Add(Global.Grid.Destination);
       visibleColumns.Add(Global.Grid.From);
       visibleColumns.Add(Global.Grid.To);
@@ -67,23 +67,23 @@ namespace brilaLio
     /// </summary>
     public override string GetDestination(string item)
     {
-      int ithItem = 1;
-      if (showUpTimeDict.ContainsKey(item))
+      int partNumber = 1;
+      if (partCounts.ContainsKey(item))
       {
-        ithItem = showUpTimeDict[item] + 1;
+        partNumber = partCounts[item] + 1;
       }
-      showUpTimeDict[item] = ithItem;
+      partCounts[item] = partNumber;
 
-      string ds = base.GetDestination(item);
-      int dotIndex = ds.LastIndexOf(".");
-      return ds.Insert(dotIndex, ithItem.ToString());
+      string destination = base.GetDestination(item);
+      int dotIndex = destination.LastIndexOf(".");
+      return destination.Insert(dotIndex, partNumber.ToString());
     }
 
     public override void OnTabPageChanged()
     {
       base.OnTabPageChanged();
       // Numbering restarts from 1 whenever the tab changes.
-      showUpTimeDict.Clear();
+      partCounts.Clear();
     }
   }
 }

@@ -15,11 +15,11 @@ namespace brilaLio
 			{
 				if(systemCerts == null)
 				{
-					X509Store systemcerts = new X509Store(StoreName.My,StoreLocation.CurrentUser);
-					systemcerts.Open(OpenFlags.ReadOnly);
+					X509Store store = new X509Store(StoreName.My,StoreLocation.CurrentUser);
+					store.Open(OpenFlags.ReadOnly);
 					// A copy: Mono's Close empties the collection that Certificates handed out.
-					systemCerts = new X509Certificate2Collection(systemcerts.Certificates);
-					systemcerts.Close();
+					systemCerts = new X509Certificate2Collection(store.Certificates);
+					store.Close();
 				}
 				return systemCerts;
 			}

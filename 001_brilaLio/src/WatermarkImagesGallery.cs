@@ -196,11 +196,11 @@ namespace brilaLio
         void BrowseImagesButton_Click(object sender, EventArgs e)
         {
             FilesSelectorWrapper.GetFiles(Helper.MyPicturesDir, format.SimpleFilterString, false,
-                delegate(string[] items)
+                delegate(string[] fileNames)
                 {
                     // Only the first chosen file is used; the call passes false, which the
                     // single-file handling here relies on.
-                    AddImage(items[0]);
+                    AddImage(fileNames[0]);
                 });
         }
 

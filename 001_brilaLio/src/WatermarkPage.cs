@@ -13,8 +13,8 @@ using System.Drawing;
 namespace brilaLio
 {
     /// <summary>
-    /// The base class of the <see cref="TextWatermarkActionPage"/> and
-    /// <see cref="ImageWatermarkActionPage"/>.
+    /// The base class of the <see cref="TextWatermarkPage"/> and
+    /// <see cref="ImageWatermarkPage"/>.
     /// </summary>
     abstract class WatermarkPage : ActionPage<DestinationItem, WatermarkOption>
     {
@@ -461,14 +461,14 @@ namespace brilaLio
         {
             get
             {
-                SellanexPosition tp;
+                SellanexPosition position;
                 // The inch inputs are converted to points here. Rotation is passed through in
                 // degrees.
-                tp.X = UnitConverter.InchToPoints((float)HorizontalPosition.Value);
-                tp.Y = UnitConverter.InchToPoints((float)VerticalPosition.Value);
-                tp.Rotation = (float)Rotation.Value;
+                position.X = UnitConverter.InchToPoints((float)HorizontalPosition.Value);
+                position.Y = UnitConverter.InchToPoints((float)VerticalPosition.Value);
+                position.Rotation = (float)Rotation.Value;
                  
-                return tp;
+                return position;
             }
         }
 

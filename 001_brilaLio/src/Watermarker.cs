@@ -41,11 +41,11 @@ namespace brilaLio
 
             AddWatermark(xgraphics);
 
-            MemoryStream writer = new MemoryStream(MemoryStreamCapacity);
-            watermarkDocument.Save(writer);
+            MemoryStream watermarkStream = new MemoryStream(MemoryStreamCapacity);
+            watermarkDocument.Save(watermarkStream);
             // The one-page watermark document is saved to memory and read back by iTextSharp, so
             // it can be imported as a template onto each target page.
-            PdfReader stampReader = new PdfReader(writer.ToArray());
+            PdfReader stampReader = new PdfReader(watermarkStream.ToArray());
 
             PdfImportedPage importedPage = stamper.GetImportedPage(stampReader, 1);
 
@@ -55,16 +55,16 @@ namespace brilaLio
 
             try
             {
-                // The counter starts one step before From and the page used is RealPageNumber +
+                // The counter starts one step before From and the page used is pageBefore +
                 // step, so From and To are both stamped. For example, From 5 and To 3 give pages
                 // 5, 4 and 3.
-                for (int RealPageNumber = from - step; RealPageNumber != to; RealPageNumber += step)
+                for (int pageBefore = from - step; pageBefore != to; pageBefore += step)
                 {
                     // The Overlay level draws above the page content; any other level draws
                     // beneath it.
-                    PdfContentByte cb = ((Layout.EmbeddingLevel == WatermarkEmbeddingLevel.Overlay) ? stamper.GetOverContent(RealPageNumber + step) : stamper.GetUnderContent(RealPageNumber + step));
+                    PdfContentByte cb = ((Layout.EmbeddingLevel == WatermarkEmbeddingLevel.Overlay) ? stamper.GetOverContent(pageBefore + step) : stamper.GetUnderContent(pageBefore + step));
 
-                    iTextSharp.text.Rectangle actualPageSize = SharpHelper.GetActualPageSize(stamper.Reader, RealPageNumber + step);
+                    iTextSharp.text.Rectangle actualPageSize = SharpHelper.GetActualPageSize(stamper.Reader, pageBefore + step);
 
                     // The layout is worked out for each page from that page's own size, so pages
                     // of mixed sizes each get their own placement.
@@ -77,7 +77,7 @@ namespace brilaLio
             }
             finally
             {
-                SharpHelper.ClosePdf(stampReader, writer);
+                SharpHelper.ClosePdf(stampReader, watermarkStream);
             }
         }
 	}
