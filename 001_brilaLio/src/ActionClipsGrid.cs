@@ -689,8 +689,7 @@ namespace brilaLio {
 			SellanexActionClip ActionClip {
 				get {
 					Cell cell = (Cell)EditCell;
-					SellanexActionClip actionClip = (SellanexActionClip)cell.Tag;
-					return actionClip;
+					return (SellanexActionClip)cell.Tag;
 				}
 			}
 

@@ -109,9 +109,7 @@ namespace brilaLio
                     sf.Alignment = StringAlignment.Center;
                     sf.LineAlignment = StringAlignment.Center;
 
-                    // get string width.
-                    SizeF sizeF = e.Graphics.MeasureString(text, SystemFonts.MenuFont, e.ContentBounds.Width, sf);
-                    Size textSize = new Size(Convert.ToInt32(Math.Ceiling(sizeF.Width)), Convert.ToInt32(Math.Ceiling(sizeF.Height)));
+
 
                     // draw string.
                     e.Graphics.DrawString(text, SystemFonts.MenuFont, SystemBrushes.WindowText, e.ContentBounds, sf);

@@ -131,14 +131,10 @@ namespace brilaLio
 
         protected void LoadSystemCertificates()
         {
-            X509CertificateCollection certs = SystemCertificateStore.SystemCertificates;
-
-            foreach (X509Certificate cert in certs)
+            foreach (X509Certificate2 cert in SystemCertificateStore.SystemCertificates)
             {
-                // The cast assumes every entry in the store collection is an X509Certificate2.
-                X509Certificate2 cert2 = (X509Certificate2)cert;
                 CertificateDropDownItem item
-                    = new CertificateDropDownItem(this, cert2.Subject, new EventHandler(CertificateItem_Click));
+                    = new CertificateDropDownItem(this, cert.Subject, new EventHandler(CertificateItem_Click));
 
                 this.AddItem(item);
             }

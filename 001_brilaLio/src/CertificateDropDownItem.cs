@@ -20,8 +20,7 @@ namespace brilaLio
             {
                 string sigStr = "CN=";
                 int index = base.Text.IndexOf(sigStr);
-                string strVal = base.Text.Substring(index + sigStr.Length);
-                return strVal;
+                return base.Text.Substring(index + sigStr.Length);
             }
         }
 

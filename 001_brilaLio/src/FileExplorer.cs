@@ -13,8 +13,6 @@ using BrightIdeasSoftware;
 
 #endregion
 
-using FileInfo = System.IO.FileInfo;
-using DirectoryInfo = System.IO.DirectoryInfo;
 
 namespace brilaLio
 {
@@ -116,7 +114,7 @@ namespace brilaLio
 
             this.filteredFiles = new List<FileInfo>();
             // Every confirmed choice records the current folder in FolderBrowser.History.
-            this.folderBrowser.SelectionDone += (sender, e) => FolderBrowser.History.Add(new RootItem(this.folderBrowser.SelectedFolder, null)); ;
+            this.folderBrowser.SelectionDone += (sender, e) => FolderBrowser.History.Add(new RootItem(this.folderBrowser.SelectedFolder, null));
         }
 
 

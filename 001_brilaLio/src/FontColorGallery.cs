@@ -6,7 +6,6 @@ using Elegant.Ui;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms.Design;
 
-using brilaLio;
 using PJLControls;
 
 namespace brilaLio

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms.Design;
 
-using brilaLio;
-
 namespace brilaLio
 {
     /// <summary>

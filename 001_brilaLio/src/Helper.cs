@@ -324,10 +324,6 @@ namespace brilaLio
             {
                 directory += DirectorySeparator;
             }
-            if (!directory.EndsWith(DirectorySeparator))
-            {
-                directory += DirectorySeparator;
-            }
             return directory;
         }
 

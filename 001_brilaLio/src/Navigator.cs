@@ -30,7 +30,6 @@ namespace brilaLio
             cell.BackgroundColor = BaseColor.Blue;
 
             //make the text center at the cell
-            cell.UseBorderPadding = true;
             cell.HorizontalAlignment = Element.ALIGN_CENTER;
             return cell;
         }

@@ -13,7 +13,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Elegant.Ui;
-using brilaLio;
 
 namespace brilaLio
 {

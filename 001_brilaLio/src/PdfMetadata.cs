@@ -20,7 +20,7 @@ namespace brilaLio
         {
             get
             {
-                return (String)info["Author"];
+                return info["Author"];
             }
             set
             {
@@ -34,7 +34,7 @@ namespace brilaLio
         {
             get
             {
-                return (String)info["Title"];
+                return info["Title"];
             }
             set
             {
@@ -46,7 +46,7 @@ namespace brilaLio
         {
             get
             {
-                return (String)info["Subject"];
+                return info["Subject"];
             }
             set
             {
@@ -58,7 +58,7 @@ namespace brilaLio
         {
             get
             {
-                return (String)info["Keywords"];
+                return info["Keywords"];
             }
             set
             {
@@ -70,7 +70,7 @@ namespace brilaLio
         {
             get
             {
-                return (String)info["Creator"];
+                return info["Creator"];
             }
             set
             {
@@ -82,7 +82,7 @@ namespace brilaLio
         {
             get
             {
-                return (String)info["Producer"];
+                return info["Producer"];
             }
             set
             {

@@ -239,7 +239,7 @@ namespace brilaLio
             if (!Visible) return;
 
             // Số trang mới là hợp lệ để hiển thị?
-            bool validPageNo = (PageNo >= 1) && !(PageNo > NumberOfPages);
+            bool validPageNo = (PageNo >= 1) && (PageNo <= NumberOfPages);
             // Biến đổi trạng thái của các nút dịch chuyển trang theo kết quả kiểm tra.
             PreviousPage.Enabled = validPageNo && (PageNo > 1);
             NextPage.Enabled = validPageNo && (PageNo < NumberOfPages);

@@ -620,9 +620,7 @@ namespace brilaLio
 			if (String.IsNullOrEmpty(fileName) || !File.Exists(fileName))
 				return;
 			
-			SellanexFile file = new SellanexFile(fileName);
-
-			Add(file);
+			Add(new SellanexFile(fileName));
 		}
 		
 		public void Remove(SellanexFile file)
@@ -657,7 +655,7 @@ namespace brilaLio
 			Clear();
 			
 			// The items in the control are the SellanexFile objects added by Update.
-			SellanexFile file = (SellanexFile) (object) e.Item;
+			SellanexFile file = (SellanexFile) e.Item;
 			if (file.IsValid)
 			{
 				file.Click();

@@ -441,8 +441,7 @@ namespace brilaLio {
             // before touching the grid.
             if (InvokeRequired)
             {
-                object[] args = new object[2] { item, numOfPages };
-                Invoke(new FromToCellsUpdator(UpdateFromToCells), args);
+                Invoke(new FromToCellsUpdator(UpdateFromToCells), item, numOfPages);
             }
             else
                 UpdateFromToCells(item, numOfPages);

@@ -106,8 +106,7 @@ namespace brilaLio
 		{
 			Hashtable bookmark = new Hashtable();
 			bookmark["Action"] = "GoTo";
-			string page = pageNo + " FitV 0";
-			bookmark["Page"] = page;
+			bookmark["Page"] = pageNo + " FitV 0";
 			bookmark["Title"] = title;
 			return bookmark;
 		}
@@ -154,8 +153,7 @@ namespace brilaLio
 			try
 			{
 				reader = new PdfReader(new RandomAccessFileOrArray(pdfFileName), null);
-				int numOfPages = reader.NumberOfPages;
-				return numOfPages;
+				return reader.NumberOfPages;
 			}
 			catch
 			{

@@ -29,8 +29,7 @@ namespace brilaLio
 		/// </summary>
 		static public bool Contains(string certName)
 		{
-			X509Certificate2Collection certificates = SystemCertificates;
-			foreach (X509Certificate2 cert in certificates)
+			foreach (X509Certificate2 cert in SystemCertificates)
 				if(cert.Subject == certName)
 					return true;
 			return false;
@@ -40,8 +39,7 @@ namespace brilaLio
 		/// </summary>
 		static public X509Certificate2 GetCertificate(string certName)
 		{
-			X509Certificate2Collection certificates = SystemCertificates;
-			foreach (X509Certificate2 cert in certificates)
+			foreach (X509Certificate2 cert in SystemCertificates)
 				if(cert.Subject == certName)
 					return cert;
 			return null;

@@ -98,7 +98,7 @@ namespace brilaLio
             }
             set
             {
-                PageFormat.SelectedItem = (object)value;
+                PageFormat.SelectedItem = value;
             }
         }
 

@@ -7,7 +7,6 @@ using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using XFont = PdfSharp.Drawing.XFont;
 using Color = System.Drawing.Color;
-using SystemFont = System.Drawing.Font;
 using System.Xml;
 
 
@@ -96,8 +95,7 @@ namespace brilaLio
                 {
                     text.String = " ";
                 }
-                XColor fontColor = WatermarkFontColor;
-                text.Color = fontColor;
+                text.Color = WatermarkFontColor;
                 System.Drawing.FontFamily family = WatermarkFontFamily;
                 float size = WatermarkFontSize;
                 XFontStyleEx style = Helper.GetAvailableFontStyle(family);
@@ -108,11 +106,11 @@ namespace brilaLio
                 // the same size, style and embedding.
                 try
                 {
-                    font = new XFont(family.Name, (double)size, style, options);
+                    font = new XFont(family.Name, size, style, options);
                 }
                 catch
                 {
-                    font = new XFont(defaultFontFamily, (double)size, style, options);
+                    font = new XFont(defaultFontFamily, size, style, options);
                 }
                 text.Font = font;
                 return text;
@@ -136,8 +134,7 @@ namespace brilaLio
                 Color gdiColor = hoverColor == Color.Empty ? selectedColor : hoverColor;
                 // Opacity in 0..1 becomes an alpha byte, e.g. 0.5 * 255 = 127.5, rounded to 128.
                 int alpha = (int)Math.Round(WatermarkLayout.Opacity * 255f);
-                XColor xColor = XColor.FromArgb(alpha, gdiColor.R, gdiColor.G, gdiColor.B);
-                return xColor;
+                return XColor.FromArgb(alpha, gdiColor.R, gdiColor.G, gdiColor.B);
             }
         }
 

@@ -11,31 +11,23 @@ internal class TiffImageSplitter
     /// </summary>
     public static int GetPageCount(string fileName)
     {
-        int iPageCount = -1;
         using (Image img = Image.FromFile(fileName))
         {
-            iPageCount = img.GetFrameCount(FrameDimension.Page);
-            img.Dispose();
+            return img.GetFrameCount(FrameDimension.Page);
         }
-        return iPageCount;
     }
 
     public static int GetPageCount(Image img)
     {
-        int iPageCount = -1;
-        iPageCount = img.GetFrameCount(FrameDimension.Page);
-        return iPageCount;
+        return img.GetFrameCount(FrameDimension.Page);
     }
 
     public static Image GetTiffImage(string sourceFile, int pageNumber)
     {
-        Image tiffImage;
-
         using (Image sourceImage = Image.FromFile(sourceFile))
         {
-            tiffImage = GetTiffImage(sourceImage, pageNumber);
+            return GetTiffImage(sourceImage, pageNumber);
         }
-        return tiffImage;
     }
 
     /// <summary>
@@ -45,11 +37,7 @@ internal class TiffImageSplitter
     public static Image GetTiffImage(Image sourceImage, int pageNumber)
     {
         MemoryStream msTiff = new MemoryStream();
-        Image tiffImage = null;
-        Guid objGuidTiff;
-        FrameDimension objDimensionTiff;
-        objGuidTiff = sourceImage.FrameDimensionsList[0];
-        objDimensionTiff = new FrameDimension(objGuidTiff);
+        FrameDimension objDimensionTiff = new FrameDimension(sourceImage.FrameDimensionsList[0]);
         int iTotFrames = GetPageCount(sourceImage);
         // Single-frame images are saved as they are, whatever pageNumber says.
         if (iTotFrames > 1)
@@ -58,7 +46,6 @@ internal class TiffImageSplitter
             sourceImage.SelectActiveFrame(objDimensionTiff, pageNumber);
         }
         sourceImage.Save(msTiff, ImageFormat.Tiff);
-        tiffImage = Image.FromStream(msTiff);
-        return tiffImage;
+        return Image.FromStream(msTiff);
     }
 }

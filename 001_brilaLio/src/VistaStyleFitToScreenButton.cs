@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using Elegant.Ui;
 
-using brilaLio;
-
 namespace brilaLio
 {
     /// <summary>

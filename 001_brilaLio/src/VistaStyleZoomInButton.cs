@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using Elegant.Ui;
 
-using brilaLio;
-
 namespace brilaLio
 {
     /// <summary>
@@ -63,26 +61,26 @@ namespace brilaLio
             // Glyph names are set after the base call, because the base call replaces Skin.
             base.OnSkinChanged(e);
 
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.Normal).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.Normal).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Normal";
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.Hovered).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.Hovered).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Hovered";
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.Pressed).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.Pressed).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Pressed";
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.Disabled).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.Disabled).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Disabled";
 
             //The following code is for custom states and you can remove it if
             //you do not define any custom states
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.CheckedNormal).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.CheckedNormal).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Normal";
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.CheckedHovered).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.CheckedHovered).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Normal";
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.CheckedPressed).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.CheckedPressed).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Hovered";
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.CheckedDisabled).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.CheckedDisabled).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Pressed";
-            ((ButtonSkin)Skin).GetPaintInformation(ButtonState.Flat).BackgroundGlyphName =
+            Skin.GetPaintInformation(ButtonState.Flat).BackgroundGlyphName =
                 "VistaStyleZoomInButton.Hovered";
         }
 

@@ -6,8 +6,6 @@ using Elegant.Ui;
 using System.IO;
 using PdfSharp.Pdf;
 
-using brilaLio;
-
 namespace brilaLio
 {
     /// <summary>

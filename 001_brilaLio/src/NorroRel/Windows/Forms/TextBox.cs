@@ -31,11 +31,6 @@ namespace NorroRel.Windows.Forms
 		private static extern bool SendMessage(HandleRef hWnd,
 			uint msg, IntPtr wParam, ref EDITBALLOONTIP tip);
 
-		protected override void Dispose(bool disposing)
-		{
-			base.Dispose(disposing);
-		}
-
 		public TextBox()
 		{
 		}
