@@ -102,7 +102,7 @@ namespace brilaLio
 
             if (filter != null)
             {
-                string[] tokens = filter.Split('|');
+                string[] tokens = filter.Split(filterSeparator);
 
                 for (int i = 1; i < tokens.Length; i+=2)
                 {

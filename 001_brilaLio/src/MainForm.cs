@@ -35,7 +35,7 @@ namespace brilaLio
         private Collection<RibbonGroup> commonGroups =
             new Collection<RibbonGroup>();
         private bool firstMinimize = true;
-        private WorkStatus status = 0;
+        private WorkStatus status = WorkStatus.Idle;
         private ExtendedPanel actionClipsPanel;
         private ActionClipsManager actionClipsManager;
         private Recent recents;

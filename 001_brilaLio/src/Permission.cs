@@ -1,3 +1,5 @@
+using iTextSharp.text.pdf;
+
 namespace brilaLio
 {
   class Permission
@@ -37,34 +39,34 @@ namespace brilaLio
         int permissions = 0;
         if (AllowCopyContent)
         {
-          permissions |= 16;
+          permissions |= PdfWriter.AllowCopy;
         }
         if (AllowScreenReader)
         {
-          permissions |= 512;
+          permissions |= PdfWriter.AllowScreenReaders;
         }
         switch (PrintingPermission)
         {
           case PrintingPermissionId.HighResolution:
-            permissions |= 2052;
+            permissions |= PdfWriter.AllowPrinting;
             break;
           case PrintingPermissionId.LowResolution:
-            permissions |= 4;
+            permissions |= PdfWriter.AllowDegradedPrinting;
             break;
         }
         switch (EditingPermission)
         {
           case EditingPermissionId.ManipulatePages:
-            permissions |= 1024;
+            permissions |= PdfWriter.AllowAssembly;
             break;
           case EditingPermissionId.FillingInFormFieldsAndSigning:
-            permissions |= 1280;
+            permissions |= PdfWriter.AllowAssembly | PdfWriter.AllowFillIn;
             break;
           case EditingPermissionId.FillingInFormFieldsAndSigningAndCommenting:
-            permissions |= 1312;
+            permissions |= PdfWriter.AllowAssembly | PdfWriter.AllowFillIn | PdfWriter.AllowModifyAnnotations;
             break;
           case EditingPermissionId.AllExceptPageExtraction:
-            permissions |= 1320;
+            permissions |= PdfWriter.AllowAssembly | PdfWriter.AllowFillIn | PdfWriter.AllowModifyAnnotations | PdfWriter.AllowModifyContents;
             break;
         }
         return permissions;

@@ -177,7 +177,7 @@ namespace brilaLio
             char ch = e.KeyChar;
 
             // Chỉ cho phép nhập chữ số và phím BackSpace là hợp lệ.
-            if (!Char.IsDigit(ch) && (ch != 8) && ((Control.ModifierKeys & (Keys.Control | Keys.Alt)) == 0))
+            if (!Char.IsDigit(ch) && (ch != '\b') && ((Control.ModifierKeys & (Keys.Control | Keys.Alt)) == 0))
             {
                 e.Handled = true;
                 WinApi.MessageBeep(0);

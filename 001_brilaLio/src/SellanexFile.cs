@@ -230,13 +230,13 @@ namespace brilaLio
 					xmlDoc.XmlResolver = null;
 					xmlDoc.Load(FullName);
 
-					System.Xml.XmlNodeList nodes = xmlDoc.GetElementsByTagName("ActionClip");
+					System.Xml.XmlNodeList nodes = xmlDoc.GetElementsByTagName(ActionClipTag);
 					if ((nodes == null) || (nodes.Count == 0))
 						return String.Empty; 
 
 					System.Xml.XmlElement xmlElem = (System.Xml.XmlElement) nodes[0];
 
-					description = xmlElem.GetAttribute("Description");
+					description = xmlElem.GetAttribute(DescriptionAttr);
 				}
 				return description;
 			}
@@ -253,12 +253,12 @@ namespace brilaLio
 				xmlDoc.XmlResolver = null;
 				xmlDoc.Load(FullName);
 
-				System.Xml.XmlNodeList nodes = xmlDoc.GetElementsByTagName("ActionClip");
+				System.Xml.XmlNodeList nodes = xmlDoc.GetElementsByTagName(ActionClipTag);
 				if ((nodes == null) || (nodes.Count == 0))
 					throw new System.IO.InvalidDataException("Invalid actionClip");
 
 				System.Xml.XmlElement xmlElem = (System.Xml.XmlElement) nodes[0];
-				xmlElem.SetAttribute("Description", description);
+				xmlElem.SetAttribute(DescriptionAttr, description);
 
 				xmlDoc.Save(FullName);
 			}
@@ -852,11 +852,10 @@ namespace brilaLio
 		/// <param name="key">key data</param>
 		public void ProcessKey(System.Windows.Forms.Keys key)
 		{
-			// Maps key codes to 0-based item indexes: 49 is the digit 1 key and 97 is numpad 1, so
-			// either "1" key opens the first item. The other call lands out of range and does
-			// nothing.
-			Click((int) key - 49);
-			Click((int) key - 97);
+			// Maps key codes to 0-based item indexes, so either "1" key (digit or numpad) opens
+			// the first item. The other call lands out of range and does nothing.
+			Click((int) key - (int) System.Windows.Forms.Keys.D1);
+			Click((int) key - (int) System.Windows.Forms.Keys.NumPad1);
 		}
 		#endregion Functions
 	}

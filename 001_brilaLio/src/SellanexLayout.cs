@@ -413,7 +413,7 @@ namespace brilaLio
                         this.ItemHeight = 62;
                         this.ItemContentPadding = new System.Windows.Forms.Padding(6);
                         this.ItemContentBackgroundColor = Color.LightSkyBlue;
-                        this.InteractionMode = default(Elegant.Ui.GalleryInteractionMode);
+                        this.InteractionMode = Elegant.Ui.GalleryInteractionMode.Default;
                         this.InformativenessMinimumLevel = "Elegant.Ui.RibbonGroupGalleryInformativenessLevel:Expanded";
                         this.SmallImages.Images.AddRange(new Elegant.Ui.ControlImage[] {
                                                new Elegant.Ui.ControlImage("Normal", Properties.Resources.Layout16)});

@@ -52,7 +52,7 @@ namespace brilaLio
 
             ItemContentPadding = new Padding(6);
 
-            InteractionMode = default(GalleryInteractionMode);
+            InteractionMode = GalleryInteractionMode.Default;
 
             InformativenessMinimumLevel = "Elegant.Ui.RibbonGroupGalleryInformativenessLevel:Expanded";
             SmallImages.Images.AddRange(new ControlImage[] { 

@@ -89,7 +89,7 @@ namespace brilaLio
 			Bold=false;
 			Italic=false;
 			FontColor=DefaultFontColor;
-			Underline=Underline.None;
+			Underline=DefaultUnderline;
 			Unicode=true;
 			Embedding=DefaultPdfFontEmbedding;
 		}
