@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-using Include = brilaLio.Properties.Resources;
+using Resources = brilaLio.Properties.Resources;
 
 namespace brilaLio
 {
@@ -102,7 +102,7 @@ namespace brilaLio
             this.MoveGroup.Location = new System.Drawing.Point(226, 3);
             this.MoveGroup.Name = "MoveGroup";
             this.MoveGroup.Size = new System.Drawing.Size(198, 94);
-            this.MoveGroup.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.Move16) });
+            this.MoveGroup.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.Move16) });
             this.MoveGroup.TabIndex = 1;
             this.MoveGroup.Text = "Move";
             // 
@@ -117,7 +117,7 @@ namespace brilaLio
             this.MoveUp.ScreenTip.Image = global::brilaLio.Properties.Resources.MoveUp16;
             this.MoveUp.ScreenTip.Text = "Move up the selected items";
             this.MoveUp.Size = new System.Drawing.Size(42, 72);
-            this.MoveUp.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.MoveUp16) });
+            this.MoveUp.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.MoveUp16) });
             this.MoveUp.TabIndex = 0;
             this.MoveUp.Text = "Move Up";
             // 
@@ -132,7 +132,7 @@ namespace brilaLio
             this.MoveDown.ScreenTip.Image = global::brilaLio.Properties.Resources.MoveDown16;
             this.MoveDown.ScreenTip.Text = "Move down the selected items";
             this.MoveDown.Size = new System.Drawing.Size(42, 72);
-            this.MoveDown.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.MoveDown16) });
+            this.MoveDown.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.MoveDown16) });
             this.MoveDown.TabIndex = 1;
             this.MoveDown.Text = "Move Down";
             // 
@@ -147,7 +147,7 @@ namespace brilaLio
             this.RemoveSelection.ScreenTip.Image = global::brilaLio.Properties.Resources.Remove16;
             this.RemoveSelection.ScreenTip.Text = "Remove Selected Items";
             this.RemoveSelection.Size = new System.Drawing.Size(52, 72);
-            this.RemoveSelection.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.Remove16) });
+            this.RemoveSelection.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.Remove16) });
             this.RemoveSelection.TabIndex = 2;
             this.RemoveSelection.Text = "Remove Selection";            
             // 
@@ -156,14 +156,14 @@ namespace brilaLio
             this.RemoveAll.CommandName = "RemoveAll";
             this.RemoveAll.Id = "86c8a2f0-e451-4030-a1db-703d280fb624";
             this.RemoveAll.InformativenessMinimumLevel = "Elegant.Ui.RibbonGroupButtonInformativenessLevel:LargeImageWithText";
-            this.RemoveAll.LargeImages.Images.AddRange(new[] { new ControlImage("Normal", Include.RemoveAll) });
+            this.RemoveAll.LargeImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.RemoveAll) });
             this.RemoveAll.Location = new System.Drawing.Point(143, 0);
             this.RemoveAll.Name = "RemoveAll";
             this.RemoveAll.ScreenTip.Caption = "Remove All";
             this.RemoveAll.ScreenTip.Image = global::brilaLio.Properties.Resources.RemoveAll;
             this.RemoveAll.ScreenTip.Text = "Remove All Items";
             this.RemoveAll.Size = new System.Drawing.Size(47, 72);
-            this.RemoveAll.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.RemoveAll16) });
+            this.RemoveAll.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.RemoveAll16) });
             this.RemoveAll.TabIndex = 3;
             this.RemoveAll.Text = "Remove All";   
             // 
@@ -178,16 +178,16 @@ namespace brilaLio
             this.OptionsGroup.Location = new System.Drawing.Point(181, 3);
             this.OptionsGroup.Name = "OptionGroup";
             this.OptionsGroup.Size = new System.Drawing.Size(148, 94);
-            this.OptionsGroup.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.Option16) });
+            this.OptionsGroup.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.Option16) });
             this.OptionsGroup.TabIndex = 1;
             this.OptionsGroup.Text = "Options";
             // 
             // SetOutputFolder
             // 
             this.SetOutputFolder.Id = "9fa42668-a9bf-408d-b8cc-7cf789233fbc";
-            this.SetOutputFolder.LargeImages.Images.AddRange(new[] { new ControlImage("Normal", Include.SetFolder) });
+            this.SetOutputFolder.LargeImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.SetFolder) });
             this.SetOutputFolder.Location = new System.Drawing.Point(4, 2);
-            this.SetOutputFolder.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.SetFolder16) });
+            this.SetOutputFolder.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.SetFolder16) });
             this.SetOutputFolder.Name = "SetOutputFolder";
             this.SetOutputFolder.Popup = this.OutputFolderHistory;
             this.SetOutputFolder.ScreenTip.Caption = "Set Output Folder (Ctrl + O Click/Ctrl + M Drop Down)";
@@ -244,7 +244,7 @@ namespace brilaLio
             this.ActionGroup.Location = new System.Drawing.Point(498, 3);
             this.ActionGroup.Name = "ActionGroup";
             this.ActionGroup.Size = new System.Drawing.Size(95, 94);
-            this.ActionGroup.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.Action16) });
+            this.ActionGroup.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.Action16) });
             this.ActionGroup.TabIndex = 3;
             this.ActionGroup.Text = "Action";
             // 
@@ -252,13 +252,13 @@ namespace brilaLio
             // 
             this.Act.CommandName = "Start";
             this.Act.Id = "d980a991-af2f-4ef4-b1f2-f96fabe1b905";
-            this.Act.LargeImages.Images.AddRange(new[] { new ControlImage("Normal", Include.Start) });
+            this.Act.LargeImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.Start) });
             this.Act.Location = new System.Drawing.Point(5, 0);
             this.Act.Name = "Start";
             this.Act.ScreenTip.Caption = "Start (Ctrl + P)";
             this.Act.ScreenTip.Image = global::brilaLio.Properties.Resources.Start;
             this.Act.Size = new System.Drawing.Size(42, 72);
-            this.Act.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Include.Start16) });
+            this.Act.SmallImages.Images.AddRange(new[] { new ControlImage("Normal", Resources.Start16) });
             this.Act.TabIndex = 0;
             this.Act.Text = "Start";
 
@@ -380,59 +380,59 @@ namespace brilaLio
             // 
             // ImageToPdf
             // 
-            this.InitializeRibbonPage(this.ImageToPdfPage, Include.Image16, "ImageToPdfPage", "Image To PDF");            
+            this.InitializeRibbonPage(this.ImageToPdfPage, Resources.Image16, "ImageToPdfPage", "Image To PDF");            
             // 
             // GrabAttachment
             // 
-            this.InitializeRibbonPage(this.GrabAttachmentPage, Include.GrabAttachment16, "GrabAttachmentPage", "Grab Attachment");            
+            this.InitializeRibbonPage(this.GrabAttachmentPage, Resources.GrabAttachment16, "GrabAttachmentPage", "Grab Attachment");            
             // 
             // Merge
             // 
-            this.InitializeRibbonPage(this.MergePage, Include.Merge16, "MergePage", "Merge");
+            this.InitializeRibbonPage(this.MergePage, Resources.Merge16, "MergePage", "Merge");
             // 
             // Split
             // 
-            this.InitializeRibbonPage(this.SplitPage, Include.Split16, "SplitPage", "Split");
+            this.InitializeRibbonPage(this.SplitPage, Resources.Split16, "SplitPage", "Split");
             // 
             // burst
             // 
-            this.InitializeRibbonPage(this.BurstPage, Include.Burst16, "BurstPage", "Burst");
+            this.InitializeRibbonPage(this.BurstPage, Resources.Burst16, "BurstPage", "Burst");
             // 
             // AddAttachment
             // 
-            this.InitializeRibbonPage(this.AddAttachmentPage, Include.Attachment16, "AddAttachmentPage", "Add Attachment");
+            this.InitializeRibbonPage(this.AddAttachmentPage, Resources.Attachment16, "AddAttachmentPage", "Add Attachment");
             // 
             // GrabText
             // 
-            this.InitializeRibbonPage(this.GrabTextPage, Include.GrabText16, "GrabTextPage", "Grab Text");
+            this.InitializeRibbonPage(this.GrabTextPage, Resources.GrabText16, "GrabTextPage", "Grab Text");
             // 
             // Encrypt
             // 
-            this.InitializeRibbonPage(this.EncryptPage, Include.Encrypt16, "EncryptPage", "Encrypt");
+            this.InitializeRibbonPage(this.EncryptPage, Resources.Encrypt16, "EncryptPage", "Encrypt");
             // 
             // Decrypt
             // 
-            this.InitializeRibbonPage(this.DecryptPage, Include.Decrypt16, "DecryptPage", "Decrypt");
+            this.InitializeRibbonPage(this.DecryptPage, Resources.Decrypt16, "DecryptPage", "Decrypt");
             // 
             // TextToPdf
             // 
-            this.InitializeRibbonPage(this.TextToPdfPage, Include.Text16, "TextToPdfPage", "Text To PDF");
+            this.InitializeRibbonPage(this.TextToPdfPage, Resources.Text16, "TextToPdfPage", "Text To PDF");
             // 
             // TextWatermark
             // 
-            this.InitializeRibbonPage(this.TextWatermarkPage, Include.Text16, "TextWatermarkPage", "Text Watermark");
+            this.InitializeRibbonPage(this.TextWatermarkPage, Resources.Text16, "TextWatermarkPage", "Text Watermark");
             // 
             // ImageWatermark
             // 
-            this.InitializeRibbonPage(this.ImageWatermarkPage, Include.ImageWatermark16, "ImageWatermarkPage", "Image Watermark");
+            this.InitializeRibbonPage(this.ImageWatermarkPage, Resources.ImageWatermark16, "ImageWatermarkPage", "Image Watermark");
             // 
             // Sign
             // 
-            this.InitializeRibbonPage(this.SignPage, Include.Sign16, "SignPage", "Sign");
+            this.InitializeRibbonPage(this.SignPage, Resources.Sign16, "SignPage", "Sign");
             // 
             // Upload
             // 
-            this.InitializeRibbonPage(this.UploadPage, Include.Service16, "UploadPage", "Upload");
+            this.InitializeRibbonPage(this.UploadPage, Resources.Service16, "UploadPage", "Upload");
             // 
             // Grid
             // 

@@ -12,7 +12,7 @@ using KNotifier;
 using Jalletra.UI;
 using Timer = System.Windows.Forms.Timer;
 using Control = System.Windows.Forms.Control;
-using Include = brilaLio.Properties.Resources;
+using Resources = brilaLio.Properties.Resources;
 
 namespace brilaLio
 {
@@ -394,7 +394,7 @@ namespace brilaLio
         }
 
         /// <summary>
-        /// The grid_ drag drop.
+        /// The grid_ drag enter.
         /// </summary>
         /// <param name="sender">
         /// The sender.
@@ -509,7 +509,7 @@ namespace brilaLio
         }
 
         /// <summary>
-        /// The process_ executed.
+        /// The start_ executed.
         /// </summary>
         /// <param name="sender">
         /// The sender.
@@ -534,7 +534,7 @@ namespace brilaLio
         }
 
         /// <summary>
-        /// The process_ executed.
+        /// The stop_ executed.
         /// </summary>
         /// <param name="sender">
         /// The sender.
@@ -555,7 +555,7 @@ namespace brilaLio
         /// </summary>
         private void StopAction()
         {
-            string text = Include.CancellingAction;
+            string text = Resources.CancellingAction;
             this.UpdateStatusBar(text);
             this.ShowNotification(text);
             // The flag is static and shared across pages. Workers poll it, and ActionDone resets
@@ -787,10 +787,10 @@ namespace brilaLio
 
                 // The cancel flag is read here before it is reset below. The report text then says
                 // whether the run was cancelled or completed.
-                string message = ActionCancelled ? Include.ActionCancelled :
-                                                    Include.ActionDone;
+                string message = ActionCancelled ? Resources.ActionCancelled :
+                                                    Resources.ActionDone;
 
-                string msgFormat = Include.ActionReport;
+                string msgFormat = Resources.ActionReport;
                 // Placeholders are filled by plain text replacement. The resource string must
                 // contain {done}, {error} and {undone} literally for the counts to appear.
                 msgFormat = msgFormat.Replace("{done}", report.DoneItemsCount.ToString());
@@ -800,11 +800,11 @@ namespace brilaLio
 
                 if (report.ErrorItemsCount > 0)
                 {
-                    message += "\n" + string.Format(Include.ErrorsOccurred, report.ErrorItemsCount,
+                    message += "\n" + string.Format(Resources.ErrorsOccurred, report.ErrorItemsCount,
                                                     report.ErrorItemsCount == 1 ? "error" : "errors");
                 }
 
-                message += "\n" + Include.ClickToActivate.Replace(
+                message += "\n" + Resources.ClickToActivate.Replace(
                     "{AppName}", "brilaLio");
 
                 // A notification is only shown when the user is not looking at the window.
@@ -1052,7 +1052,7 @@ namespace brilaLio
         }
 
         /// <summary>
-        /// Gets the index of current tab
+        /// Gets the current page
         /// 
         /// </summary>
         public SellanexRibbonPage CurrentPage
@@ -1619,7 +1619,7 @@ namespace brilaLio
 
             this.firstMinimize = false;
             this.ShowNotification(
-                Include.RunningInSystemTray.Replace("{AppName}", "brilaLio"));
+                Resources.RunningInSystemTray.Replace("{AppName}", "brilaLio"));
         }
 
         private void UpdateActionClipsPanel()
@@ -1856,19 +1856,19 @@ namespace brilaLio
                 case ActionType.Start:
                     this.Act.Command = ApplicationCommands.Start;
                     this.Act.Text = "Start";
-                    this.Act.LargeImages.SetImage(ControlState.Normal, Include.Start);
-                    this.Act.SmallImages.SetImage(ControlState.Normal, Include.Start16);
+                    this.Act.LargeImages.SetImage(ControlState.Normal, Resources.Start);
+                    this.Act.SmallImages.SetImage(ControlState.Normal, Resources.Start16);
                     this.Act.ScreenTip.Caption = "Start (Ctrl + P)";
-                    this.Act.ScreenTip.Image = Include.Start;
+                    this.Act.ScreenTip.Image = Resources.Start;
                     break;
 
                 case ActionType.Stop:
                     this.Act.Command = ApplicationCommands.Stop;
                     this.Act.Text = "Stop";
-                    this.Act.LargeImages.SetImage(ControlState.Normal, Include.Stop);
-                    this.Act.SmallImages.SetImage(ControlState.Normal, Include.Stop16);
+                    this.Act.LargeImages.SetImage(ControlState.Normal, Resources.Stop);
+                    this.Act.SmallImages.SetImage(ControlState.Normal, Resources.Stop16);
                     this.Act.ScreenTip.Caption = "Stop (Ctrl + T)";
-                    this.Act.ScreenTip.Image = Include.Stop;
+                    this.Act.ScreenTip.Image = Resources.Stop;
                     break;
             }
         }
@@ -1906,7 +1906,7 @@ namespace brilaLio
             int random = ms % 6;
             if (random == 0 || random == 1 || random == 2)
             {
-                this.ShowNotification(Include.UpgradeForMoreFeatures,
+                this.ShowNotification(Resources.UpgradeForMoreFeatures,
                                       Helper.BuyNow);
             }
         }
