@@ -581,9 +581,9 @@ namespace brilaLio
 		protected void SetupScreenTip()
 		{
 			// Every shown item's Tag must be a SellanexFile.
-			for (int i = control.Items.Count, s = 0; s < i; s++)
+			for (int count = control.Items.Count, i = 0; i < count; i++)
 			{
-				Elegant.Ui.Control recentDocumentsItem = control.GetItemControl(s);
+				Elegant.Ui.Control recentDocumentsItem = control.GetItemControl(i);
 
 				SellanexFile file = (SellanexFile) recentDocumentsItem.Tag;
 

@@ -471,8 +471,7 @@ namespace brilaLio {
                         if (editor != null)
                         {
                             fromCell.Editor = toCell.Editor = editor;
-                            var numOfPages = editor.Control.Maximum.ToString();
-                            int value = int.Parse(numOfPages);
+                            int numOfPages = int.Parse(editor.Control.Maximum.ToString());
 
                             // The page range starts after the previous item's page range, or from 1 if that reaches the last page
                             int fromPage = int.Parse(prevFromCell.Value.ToString());
@@ -483,12 +482,12 @@ namespace brilaLio {
                                 fromPage = toPage;
                                 toPage = page;
                             }
-                            if (toPage < value)
+                            if (toPage < numOfPages)
                                 fromCell.Value = toPage + 1;
                             else
                                 fromCell.Value = 1;
 
-                            toCell.Value = value;
+                            toCell.Value = numOfPages;
                             return;
                         }
                     }

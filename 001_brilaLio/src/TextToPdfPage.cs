@@ -52,8 +52,7 @@ namespace brilaLio
 
                 if (FontFamily.HoveredItem != null)
                 {
-                    fontFamily = (System.Drawing.FontFamily)FontFamily.HoveredItem;
-                    return fontFamily;
+                    return (System.Drawing.FontFamily)FontFamily.HoveredItem;
                 }
 
                 fontFamily = (System.Drawing.FontFamily)FontFamily.SelectedItem;

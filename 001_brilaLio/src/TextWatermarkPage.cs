@@ -51,8 +51,7 @@ namespace brilaLio
                 System.Drawing.FontFamily result = null;
                 if (FontFamily.HoveredItem != null)
                 {
-                    result = (System.Drawing.FontFamily)FontFamily.HoveredItem;
-                    return result;
+                    return (System.Drawing.FontFamily)FontFamily.HoveredItem;
                 }
                 result = (System.Drawing.FontFamily)FontFamily.SelectedItem;
                 if (result == null && FontFamily.SupposedIndex != -1)
