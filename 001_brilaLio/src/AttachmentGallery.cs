@@ -109,8 +109,6 @@ namespace brilaLio
                     sf.Alignment = StringAlignment.Center;
                     sf.LineAlignment = StringAlignment.Center;
 
-
-
                     // draw string.
                     e.Graphics.DrawString(text, SystemFonts.MenuFont, SystemBrushes.WindowText, e.ContentBounds, sf);
                 }
