@@ -237,29 +237,33 @@ namespace Elegant.Ui
 
         protected override void OnLayout(LayoutEventArgs e)
         {
-            var groups = new List<RibbonGroup>();
+            // Each group's full width is measured once per layout.
+            var widths = new Dictionary<RibbonGroup, int>();
             int total = 3;
             foreach (WinControl c in Controls)
             {
-                total += (c is RibbonGroup group ? group.MeasureWidth() : c.Width) + 2;
                 if (c is RibbonGroup g)
                 {
                     g.collapsed = false;
-                    groups.Add(g);
+                    widths[g] = g.MeasureWidth();
+                    total += widths[g] + 2;
                 }
+                else
+                    total += c.Width + 2;
             }
-            groups.Sort((a, b) => b.MeasureWidth().CompareTo(a.MeasureWidth()));
+            var groups = new List<RibbonGroup>(widths.Keys);
+            groups.Sort((a, b) => widths[b].CompareTo(widths[a]));
             foreach (RibbonGroup g in groups)
             {
                 if (total <= Width)
                     break;
-                total -= g.MeasureWidth() - g.CollapsedWidth;
+                total -= widths[g] - g.CollapsedWidth;
                 g.collapsed = true;
             }
             int x = 3;
             foreach (WinControl c in Controls)
             {
-                int width = c is RibbonGroup group ? (group.collapsed ? group.CollapsedWidth : group.MeasureWidth()) : c.Width;
+                int width = c is RibbonGroup group ? (group.collapsed ? group.CollapsedWidth : widths[group]) : c.Width;
                 c.SetBounds(x, 2, width, Math.Max(40, Height - 5));
                 c.PerformLayout();
                 c.Invalidate();
