@@ -113,6 +113,20 @@ namespace brilaLio.Tests
             Get<EventHandler>(key, "Pressed")(key, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Right-clicks the row and clicks the named item of the menu that opens.
+        /// </summary>
+        private void RowMenu(int row, string item)
+        {
+            app.Ui(() =>
+            {
+                var menu = Get<SourceGrid.Cells.Controllers.ControllerBase>(Grid, "PopupMenuProcessor");
+                menu.OnMouseUp(new CellContext(Grid, new Position(row, 1)), new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+                Get<Elegant.Ui.ContextMenu>(menu, "PopUpMenu").Hide();
+                Get<Elegant.Ui.Button>(menu, item).PerformClick();
+            });
+        }
+
         private void Key(Keys keys)
         {
             Call(Grid, "OnKeyDown", new KeyEventArgs(keys));
@@ -314,19 +328,20 @@ namespace brilaLio.Tests
             Assert.True(app.Ui(() => Grid.AllSelected && !Button("MoveUp").Enabled && !Button("MoveDown").Enabled));
 
             // The right-click menu moves the row under the mouse when it is not selected.
-            app.Ui(() =>
-            {
-                Grid.Selection.ResetSelection(false);
-                var menu = Get<SourceGrid.Cells.Controllers.ControllerBase>(Grid, "PopupMenuProcessor");
-                menu.OnMouseUp(new CellContext(Grid, new Position(1, 1)), new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
-                Get<Elegant.Ui.ContextMenu>(menu, "PopUpMenu").Hide();
-                Get<Elegant.Ui.Button>(menu, "MoveDownMenuItem").PerformClick();
-            });
+            app.Ui(() => Grid.Selection.ResetSelection(false));
+            RowMenu(1, "MoveDownMenuItem");
             Assert.Equal(new[] { "b.png", "a.png", "d.png" }, Column(Grid.Source));
 
             app.Ui(() => Button("RemoveAll").PerformClick());
             Assert.Empty(Column(Grid.Source));
             Assert.False(app.Ui(() => Button("RemoveAll").Enabled || Button("Act").Enabled));
+
+            // Invert Remove that leaves one row on Merge, which needs two, disables Start.
+            string[] pdfs = { PdfInputs.Pdf(Path.Combine(dir, "e.pdf"), 1), PdfInputs.Pdf(Path.Combine(dir, "f.pdf"), 1) };
+            app.Ui(() => { F.SwitchToPage(F.GetPageByName("MergePage")); F.AddItemsToGrid(pdfs); });
+            RowMenu(2, "InvertRemoveMenuItem");
+            Assert.Equal(new[] { "f.pdf" }, Column(Grid.Source));
+            Assert.False(app.Ui(() => Button("Act").Enabled));
         }
 
         [Fact]

@@ -1161,6 +1161,7 @@ namespace brilaLio {
             private void InvertRemoveMenuItem_Click(object sender, EventArgs e)
             {
                 DoOperation(grid.InvertRemoveSelection, grid.InvertRemoveRow);
+                Global.MainWindow.UpdateRibbon();
             }
 
             private void MoveUpMenuItem_Click(object sender, EventArgs e)
